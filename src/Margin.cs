@@ -1,0 +1,22 @@
+using System;
+using UnityEngine;
+
+
+// マージン.
+[Serializable]
+public class Margin
+{
+	// マージン.left.
+    public float left;
+    // マージン.top.
+	public float top;
+    // マージン.right.
+	public float right;
+    // マージン.bottom.
+	public float bottom;
+
+    /// <summary>
+    /// Initializes a new instance of the <see cref="Margin"/> class.
+    /// </summary>
+	public Margin() { }
+}
