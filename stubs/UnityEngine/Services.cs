@@ -242,7 +242,9 @@ namespace UnityEngine.UI
         public Sprite sprite { get; set; }
         public Type type { get; set; }
         public float fillAmount { get; set; } = 1f;
-        public Material material { get; set; }
+        private Material mat;
+        /// <summary>The image's own material, made on first use as Unity gives a default one.</summary>
+        public Material material { get { return mat ?? (mat = new Material((Shader)null)); } set { mat = value; } }
         public Texture mainTexture { get { return sprite != null ? sprite.texture : null; } }
     }
     public class Button : Behaviour

@@ -1,0 +1,82 @@
+using System;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class CameraFadeTests
+{
+    private static CameraFade fade;
+
+    /// <summary>The CameraFade object as the title scene holds it: a body with the fade image and caption.</summary>
+    public static CameraFade BuildCameraFade()
+    {
+        var root = new GameObject("CameraFade(Prefab)");
+        var body = new GameObject("Body");
+        body.transform.SetParent(root.transform);
+        var image = new GameObject("Image").AddComponent<Image>();
+        image.transform.SetParent(body.transform);
+        var label = new GameObject("Label").AddComponent<Text>();
+        label.transform.SetParent(body.transform);
+        var camerafade = root.AddComponent<CameraFade>();
+        EngineHost.SetField(camerafade, "body", body);
+        EngineHost.SetField(camerafade, "loading_label", label);
+        return camerafade;
+    }
+
+    private static void Load(string scene)
+    {
+        SceneManagerLoad(scene);
+        EngineHost.Frame();
+    }
+
+    private static void SceneManagerLoad(string scene) { UnityEngine.SceneManagement.SceneManager.LoadScene(scene); }
+
+    public CameraFadeTests()
+    {
+        EngineHost.Reset();
+        EngineHost.RegisterScene("A", () => fade = BuildCameraFade());
+        EngineHost.RegisterScene("B", () => new GameObject("B object"));
+        Load("A");
+    }
+
+    [Fact]
+    public void TransLoadsTheSceneAndUncoversOnlyAfterTheLockIsReleased()
+    {
+        CameraFade.IsFadeLock = true;
+        CameraFade.Trans(0.5f, "B", 0.2f);
+        Assert.True(CameraFade.IsActive);
+        EngineHost.RunSeconds(2f);
+        Assert.Equal("B", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+        Assert.NotNull(GameObject.Find("CameraFade"));
+        Assert.True(CameraFade.IsActive);
+
+        CameraFade.IsFadeLock = false;
+        Assert.True(EngineHost.RunUntil(() => !CameraFade.IsActive, 2f));
+        Assert.False(fade.transform.Find("Body").gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void OneWayFadeOutWaitsForTheLockThenRunsItsAction()
+    {
+        bool done = false;
+        CameraFade.IsFadeLock = true;
+        CameraFade.Start(CameraFade.Mode.Out, 0.5f, "", () => done = true);
+        EngineHost.RunSeconds(1f);
+        Assert.False(done);
+        CameraFade.IsFadeLock = false;
+        EngineHost.RunSeconds(1f);
+        Assert.True(done);
+        Assert.False(CameraFade.IsActive);
+    }
+
+    [Fact]
+    public void SetCameraActiveShowsAndHidesTheCover()
+    {
+        CameraFade.SetCameraActive(true);
+        Assert.True(CameraFade.IsActive);
+        Assert.True(fade.transform.Find("Body").gameObject.activeSelf);
+        CameraFade.SetCameraActive(false);
+        Assert.False(CameraFade.IsActive);
+        Assert.False(fade.transform.Find("Body").gameObject.activeSelf);
+    }
+}
