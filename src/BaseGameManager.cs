@@ -134,6 +134,14 @@ public class BaseGameManager : Singleton<BaseGameManager>
         private set;
     }
 
+    /// <summary>
+    /// このプレイのフラグ (Session の静的メソッドをインスタンスからも呼べるように)
+    /// </summary>
+    protected Session Session
+    {
+        get { return null; }
+    }
+
     void OnDestroy()
     {
         Session.AllDelete();
