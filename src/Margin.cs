@@ -19,4 +19,15 @@ public class Margin
     /// Initializes a new instance of the <see cref="Margin"/> class.
     /// </summary>
 	public Margin() { }
+
+    /// <summary>
+    /// 4辺をまとめて設定します
+    /// </summary>
+    public void SetMargin(int left, int top, int right, int bottom)
+    {
+        this.left = left;
+        this.top = top;
+        this.right = right;
+        this.bottom = bottom;
+    }
 }
