@@ -1094,7 +1094,6 @@ public class AdManager : Singleton<AdManager> {
                 nend_icons.Add(icons[i].GetCallTag, icon);
             }
             icon.AdLoaded += OnFinishLoadIconAd;
-            icon.AdLoaded += OnFinishLoadIconAd;
             icon.AdReceived += OnReceiveIconAd;
             icon.AdFailedToReceive += OnFailToReceiveIconAd;
             icon.AdClicked += OnClickIconAd;
@@ -1341,7 +1340,7 @@ public class AdManager : Singleton<AdManager> {
                 webview_rectangles.Add(data.name, rectangle);
             }
         }
-        DebugEx.AdLog("Nend------->Rectangle Init/" + nend_rectangles.Count);
+        DebugEx.AdLog("WebView------->Rectangle Init/" + webview_rectangles.Count);
     }
 
     public void WebViewBannerShow(string tag = "")

@@ -28,11 +28,11 @@ public static class DeviceInfo
     }
 
     /// <summary>
-    /// Screen pixels per density-independent pixel.
+    /// Density-independent pixels per screen pixel: turns screen coordinates into the dp the ad views take.
     /// </summary>
     public static float DpiRatio
     {
-        get { return Screen.dpi / BaseDpi; }
+        get { return BaseDpi / Screen.dpi; }
     }
 
     /// <summary>
@@ -40,6 +40,6 @@ public static class DeviceInfo
     /// </summary>
     public static float WebDpiRatio
     {
-        get { return DpiRatio; }
+        get { return Screen.dpi / BaseDpi; }
     }
 }

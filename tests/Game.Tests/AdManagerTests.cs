@@ -1,4 +1,6 @@
+using AdSettings.Imobile;
 using AdSettings.Nend;
+using AdSettings.WebView;
 using NendUnityPlugin.AD;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -109,5 +111,76 @@ public class AdManagerTests
         Assert.False(AdManager.IsExclusion);
         manager.FullScreenAdShow();
         Assert.Equal(1, InterstitialsShown);
+    }
+
+    [Fact]
+    public void ModeKeysChooseTheNetworks()
+    {
+        PlayerPrefs.SetString("bannermode", "imobile");
+        PlayerPrefs.SetString("rectanglemode", "webview");
+        PlayerPrefs.SetString("interstitialmode", "goodad");
+        EngineHost.RegisterScene("Ad", () =>
+        {
+            manager = BuildAdManager();
+            AdSetting setting = manager.GetAdSettings;
+            setting.GetImobileInfo.GetBannerInfo.Add(Set(new AdImobileSettings.AdInlineInfo(), "calltag", "上段バナー", "spotid", "top"));
+            setting.GetImobileInfo.GetBannerInfo.Add(Set(new AdImobileSettings.AdInlineInfo(), "calltag", "下段バナー", "spotid", "bottom"));
+            setting.GetWebViewInfo.GetRectangleInfo.Add(new AdWebViewSettings.BannerInfo { name = "レクタングル", url = "http://ad.example/rect" });
+        });
+        Load();
+        int goodads = GoodAdPlugin.shownCount;
+
+        manager.BannerShow("上段バナー");
+        Assert.True(IMobileSdkAdsUnityPlugin.visible["top"]);
+        Assert.False(IMobileSdkAdsUnityPlugin.visible.ContainsKey("bottom"));
+        manager.BannerHide(string.Empty);
+        Assert.False(IMobileSdkAdsUnityPlugin.visible["top"]);
+
+        manager.RectangleShow("レクタングル");
+        UniWebView rectangle = Ad<UniWebView>("WebViewAdRectangle00");
+        Assert.True(rectangle.IsShown);
+        Assert.Equal("top 543, left 170, bottom 343, right 170", rectangle.insets.ToString());
+
+        manager.FullScreenAdShow();
+        Assert.Equal(goodads + 1, GoodAdPlugin.shownCount);
+        Assert.Equal(0, InterstitialsShown);
+    }
+
+    [Fact]
+    public void AdsOffBuildsOnlyTheNendBanners()
+    {
+        PlayerPrefs.SetString("adenable", "adoff");
+        PlayerPrefs.SetString("bannermode", "webview");
+        Load();
+        Assert.False(AdManager.IsAd);
+        manager.BannerShow("上段バナー");
+        Assert.True(Ad<NendAdBanner>("NendAdBanner00").IsShown);
+        Assert.Null(Ad<NendAdBanner>("NendAdRectangle00"));
+        EngineHost.Frames(2);
+        manager.FullScreenAdShow();
+        Assert.Equal(0, InterstitialsShown);
+    }
+
+    [Fact]
+    public void MarginsComeFromThePlaceholdersThroughTheCamera()
+    {
+        AdNendSettings.AdIconInfo icons = Set(new AdNendSettings.AdIconInfo(), "calltag", "アイコン");
+        icons.GetIcons.Add(new AdNendSettings.Icon());
+        EngineHost.RegisterScene("Ad", () =>
+        {
+            manager = BuildAdManager();
+            manager.GetAdSettings.GetNendInfo.GetIconInfo.Add(icons);
+            // Pointinit moves the icon's box to its reference point, the screen's centre.
+            Placeholder(manager, "アイコン", new Vector3(200, 300, 0), 100, 100);
+        });
+        Load();
+
+        // The 300x250 box at (0, -100) spans x 170..470 and y 343..593 on the 640x1136 screen: distances from each edge.
+        Margin rectangle = manager.GetAdSettings.GetNendInfo.GetRectanInfo[0].GetMargin;
+        Assert.Equal(new[] { 170f, 543f, 170f, 343f }, new[] { rectangle.left, rectangle.top, rectangle.right, rectangle.bottom });
+        // The 100x100 box at the centre spans x 270..370 and y 518..618: screen coordinates in dp (320 dpi, half).
+        Margin icon = icons.GetIcons[0].GetMargin;
+        Assert.Equal(new[] { 135f, 259f, 185f, 259f }, new[] { icon.left, icon.top, icon.right, icon.bottom });
+        Assert.Equal(50, EngineHost.GetField(icons.GetIcons[0], "size"));
     }
 }
