@@ -227,6 +227,7 @@ namespace UnityEngine
         public void Play(bool withChildren) { playing = true; started = Time.time; }
         public void Stop() { Stop(true); }
         public void Stop(bool withChildren) { playing = false; }
+        public void Emit(int count) { }
         public void Clear() { }
         public bool IsAlive() { return IsAlive(true); }
         public bool IsAlive(bool withChildren) { return isPlaying; }

@@ -224,6 +224,12 @@ namespace UnityEngine.Events
     }
 }
 
+namespace UnityEngine.Networking
+{
+    /// <summary>Nothing of it is called: the namespace is imported by the asset-bundle loader.</summary>
+    public class UnityWebRequest { }
+}
+
 namespace UnityEngine.UI
 {
     public class Graphic : Behaviour

@@ -1,0 +1,59 @@
+using System.Collections.Generic;
+using System.Linq;
+using GameExtention;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class AssetBundleTests : IClassFixture<GameServerFixture>
+{
+    private readonly GameServerFixture server;
+
+    public AssetBundleTests(GameServerFixture server)
+    {
+        this.server = server;
+        EngineHost.Reset();
+    }
+
+    [Fact]
+    public void SpriteBundlesAreFetchedFromTheServerAndPutOnTheirRenderers()
+    {
+        GameObject bar = null;
+        SpriteRenderer render = null;
+        SpriteAssetChange loader = null;
+        EngineHost.RegisterScene("Home", () =>
+        {
+            var data = ScriptableObject.CreateInstance<AssetBundleData>();
+            data.abtags = new List<string> { "title_sprite", "bgm_audio", "stage_sprite" };
+            data.asset_filenames = new List<string> { "title", "bgm", "stage01" };
+            var progress = new GameObject("DLProgressBar").AddComponent<DLProgressBar>();
+            bar = new GameObject("Bar");
+            bar.transform.SetParent(progress.transform);
+            bar.SetActive(false);
+            EngineHost.SetField(progress, "body", bar);
+            EngineHost.SetField(progress, "bar", bar.AddComponent<Image>());
+            var utility = new GameObject("AssetBundle").AddComponent<AssetBundleUtility>();
+            EngineHost.SetField(utility, "dlprogressbar", progress);
+            EngineHost.SetField(utility, "data", data);
+            var title = new GameObject("title");
+            render = title.AddComponent<SpriteRenderer>();
+            loader = title.AddComponent<SpriteAssetChange>();
+            EngineHost.SetField(loader, "filename", "stage01");
+        });
+        UnityEngine.SceneManagement.SceneManager.LoadScene("Home");
+        EngineHost.Frame();
+
+        bool barshown = false;
+        AssetBundleUtility.AysncLoad();
+        Assert.True(EngineHost.RunUntil(() => (barshown |= bar.activeSelf) && AssetBundleUtility.IsLoaded && !bar.activeSelf, 5f));
+        Assert.True(barshown);
+        Assert.Equal("stage_sprite", AssetBundleUtility.GetAssetBundleTag("stage01"));
+        Assert.Null(AssetBundleUtility.GetAsset("bgm_audio"));
+        loader.SpriteAssetLoad();
+        Assert.Equal("stage01", render.sprite.name);
+
+        var paths = server.Requests.Where(r => r.StartsWith("GET ")).ToList();
+        Assert.Equal(new[] { "Android/Android", "Android/title_sprite", "Android/stage_sprite" }, paths.Select(p => p.Substring(p.IndexOf("Android/"))));
+        Assert.All(paths, p => Assert.StartsWith("GET /tenku/import/AssetBundles/", p));
+    }
+}
