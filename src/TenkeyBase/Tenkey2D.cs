@@ -43,6 +43,13 @@ namespace TenkeyBase
             display_label.SetActive(true);
         }
 
+        public override void PushedKeyClear()
+        {
+            base.PushedKeyClear();
+            label = string.Empty;
+            display_label.text = label;
+        }
+
         public override void OnClearKey()
         {
             AudioController.Play("Tenkey_Btn");

@@ -51,6 +51,16 @@ namespace TenkeyBase
 		}
 
 		/// <summary>
+		/// 入力と表示の初期化
+		/// </summary>
+		public override void PushedKeyClear()
+		{
+			base.PushedKeyClear();
+			this.displays.ForEach(display => display.sprite2D = this.sprites[0]);
+			this.tapcount = 0;
+		}
+
+		/// <summary>
 		/// 文字入力
 		/// </summary>
 		/// <returns>Void</returns>

@@ -108,7 +108,11 @@ namespace TenkeyBase
 		/// </summary>
 		public virtual void PushedKeyClear()
 		{
-			this.pushedkeys.Clear();
+			// One slot per key stays, since OnTenKey indexes it by the key's name.
+			for (int i = 0; i < this.pushedkeys.Count; i++)
+			{
+				this.pushedkeys[i] = 0;
+			}
 		}
 
 		/// <summary>
