@@ -396,7 +396,7 @@ public class BaseGameManager : Singleton<BaseGameManager>
         GetDoor.Open( isfirst );
     }
 
-    public void EventLock( ToolBarType toolbar, bool islock )
+    public void EventLock( ToolBarType toolbar, bool islock = true )
     {
         // Upscreenが表示されてない時に処理
         if ( !GetUpScreen.IsUp )

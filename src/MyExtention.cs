@@ -31,9 +31,9 @@ public static class MyExtention
         return color;
     }
 
-    public static string IntToString(this List<int> list, string format)
+    public static List<string> IntToString(this List<int> list, string format)
     {
-        return string.Concat(list.Select(value => value.ToString(format)));
+        return list.Select(value => value.ToString(format)).ToList();
     }
 
     public static bool ListEqual(this List<string> a, List<string> b)

@@ -365,7 +365,7 @@ namespace EscapeSystem
 					continue;
 				}
 
-				bool isactive = false;
+				bool isactive = true;
 				if ( !string.IsNullOrEmpty( locationkey ) )
 				{
 					isactive = bggroups[ i ].Location == locationkey;

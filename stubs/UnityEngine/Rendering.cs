@@ -196,11 +196,20 @@ namespace UnityEngine
         private readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
         private string state = "";
         private float statestart;
+        private bool endsent;
+        /// <summary>Animation events: the message sent to this object when the named state reaches its end (the clip's event).</summary>
+        public readonly Dictionary<string, string> endEvents = new Dictionary<string, string>();
         public float speed { get; set; } = 1f;
         public float stateLength { get; set; } = 1f;
         public string CurrentState { get { return state; } }
         public void Play(string stateName) { Play(stateName, -1, 0f); }
-        public void Play(string stateName, int layer, float normalizedTime = 0f) { state = stateName; statestart = Time.time - normalizedTime * stateLength; }
+        public void Play(string stateName, int layer, float normalizedTime = 0f) { state = stateName; statestart = Time.time - normalizedTime * stateLength; endsent = false; }
+        private void Update()
+        {
+            if (endsent || !endEvents.TryGetValue(state, out string message) || GetCurrentAnimatorStateInfo(0).normalizedTime < 1f) return;
+            endsent = true;
+            gameObject.SendMessage(message);
+        }
         public void SetBool(string name, bool value) { parameters[name] = value; }
         public bool GetBool(string name) { return parameters.TryGetValue(name, out object v) && (bool)v; }
         public void SetTrigger(string name) { parameters[name] = true; }

@@ -27,7 +27,17 @@ namespace EscapeSystem.StoneInput
 		}
 		public virtual void Err()
 		{
-			pushedkey.Clear();
+			// Entries go back to "00" in place, as the types that write pushedkey by index need one
+			// per stone; the stones AllPushed switched off take taps again.
+			for (int i = 0; i < pushedkey.Count; i++)
+			{
+				pushedkey[i] = "00";
+			}
+			buttons.ForEach(button => {
+				button.OnRelease();
+				button.IsSwitch = false;
+				button.IsColl2D = true;
+			});
 		}
 		public virtual void OnKeyDown(UpStoneButton button){}
 		public virtual void OnOK(UpStoneButton button){}

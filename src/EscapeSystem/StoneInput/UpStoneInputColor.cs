@@ -28,6 +28,16 @@ namespace EscapeSystem.StoneInput
         }
 
 
+        public override void Err()
+        {
+            base.Err();
+            for (int i = 0; i < tapcounts.Count; i++)
+            {
+                tapcounts[i] = 0;
+                buttonsymbols[i].color = colors[0];
+            }
+        }
+
         public override void OnKeyDown(UpStoneButton button)
         {
             if (IsAnswer)

@@ -28,7 +28,7 @@ namespace EscapeSystem.StoneInput {
 		}
 		public void Init (AnswerCheck answercheck) {
 			this.OnAnswerCheck = answercheck;
-			var butons = transform.GetAllChildren <RotationButton>();
+			var butons = transform.GetAllChildren <RotationButton>(true);
 			butons.ForEach (temp => {
 				this.rotebuttons.Add (temp);
 			});

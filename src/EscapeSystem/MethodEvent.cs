@@ -1,0 +1,7 @@
+namespace EscapeSystem
+{
+	/// <summary>
+	/// タップ時などに呼ばれるメソッド
+	/// </summary>
+	public delegate void MethodEvent();
+}
