@@ -10,9 +10,9 @@ public class EscapePartsTests
 {
     private static List<string> entry;
 
-    private static StageBuilder Load(System.Action<StageBuilder> add)
+    private static StageBuilder Load(System.Action<StageBuilder> add, params string[] itemsprites)
     {
-        return StageScene.Load("Stage1", () => { StageBuilder s = StageScenes.BuildStage1(); add(s); return s; });
+        return StageScene.Load("Stage1", () => { StageBuilder s = StageScenes.BuildStage1(); add(s); return s; }, null, itemsprites);
     }
 
     private static UpObjEvent Key(string uptag, string name)
@@ -149,7 +149,7 @@ public class EscapePartsTests
     [Fact]
     public void CloseUpsRunTheirEventsAndItemsKeepTheirSessionFlag()
     {
-        StageBuilder stage = Load(s => { s.Up("松明(アイテム)"); s.Up("箱"); });
+        StageBuilder stage = Load(s => { s.Up("松明(アイテム)"); s.Up("箱"); }, "item_02_torch");
         BaseGameManager manager = stage.Manager;
         UpScreenManager up = manager.GetUpScreen;
         var calls = new List<string>();
@@ -166,6 +166,9 @@ public class EscapePartsTests
         manager.ItemGet("item_02_torch", "松明(アイテム)");
         Assert.True(Session.GetBoolean("松明(アイテム)"));
         Assert.True(up.GetUpObj("松明(アイテム)").IsActive);
+        UI2DSprite[] slots = StageScene.UI.ToolBar.GetComponentsInChildren<UI2DSprite>(true);
+        Assert.Equal("item_02_torch", slots[0].sprite2D.name);
+        Assert.False(slots[1].gameObject.activeSelf);
         up.Close();
         manager.GetItem.ItemUsedToFrame("松明(アイテム)");
         Assert.True(Session.GetBoolean("松明(アイテム)"));
@@ -173,6 +176,7 @@ public class EscapePartsTests
         Assert.True(up.GetUpObj("松明(アイテム)").IsActive);
         manager.GetItem.ItemUsed("松明(アイテム)");
         Assert.False(Session.GetBoolean("松明(アイテム)"));
+        Assert.False(slots[0].gameObject.activeSelf);
 
         up.Show("箱");
         up.RemoveUpObj("箱");

@@ -102,4 +102,21 @@ public class StageManagerTests : IClassFixture<GameServerFixture>
         window.OnClose();
         Assert.False(window.IsActive);
     }
+
+    [Fact]
+    public void BannersShowAfterTheFadeAndAResumeAfterAPauseShowsOneFullScreenAd()
+    {
+        StageScene.Load("Stage1", StageScenes.BuildStage1);
+        AdManager ads = AdManager.Instance;
+        Assert.True(ads.transform.Find("NendAdBanner00").GetComponent<NendUnityPlugin.AD.NendAdBanner>().IsShown);
+        NendUnityPlugin.AD.NendAdInterstitial interstitial = ads.GetComponentInChildren<NendUnityPlugin.AD.NendAdInterstitial>();
+
+        EngineHost.Resume();
+        Assert.Equal(0, interstitial.ShownCount);
+        EngineHost.Pause();
+        EngineHost.Pause();
+        EngineHost.Resume();
+        EngineHost.Resume();
+        Assert.Equal(1, interstitial.ShownCount);
+    }
 }
