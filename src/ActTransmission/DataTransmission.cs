@@ -14,7 +14,7 @@ namespace ActTransmission
         public bool transmission;
         public bool auto;
 
-        private string member_check_url = "None";
+        private string member_check_url { get { return PublicMethod.StringBuild(ServerExamination.BaseURL, Constans.InstallCheck); } }
 
         public static bool ishash { get; private set; }
         /// <summary>
