@@ -1,0 +1,94 @@
+using System.Linq;
+using NendUnityPlugin.AD;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+public class TitleTests : IClassFixture<GameServerFixture>
+{
+    private readonly GameServerFixture server;
+    private int opened, selected;
+    private Home home;
+    private GameObject title;
+
+    public TitleTests(GameServerFixture server)
+    {
+        this.server = server;
+        EngineHost.Reset();
+        EngineHost.RegisterScene("OP", () => opened++);
+        EngineHost.RegisterScene("Select", () => selected++);
+    }
+
+    /// <summary>Loads scene Home and runs its first frame: the screen is covered.</summary>
+    private void LoadHome(bool package = false)
+    {
+        HomeScene.Register(package);
+        SceneManager.LoadScene("Home");
+        EngineHost.Frame();
+        home = Object.FindObjectOfType<Home>();
+        title = home.transform.Find("Title").gameObject;
+        Assert.True(CameraFade.IsActive);
+    }
+
+    private static bool BannersShown { get { return Object.FindObjectsOfType<NendAdBanner>().Count(b => b.IsShown) == 2; } }
+
+    private UniWebView WebView(string name) { return home.transform.Find(name).GetComponent<UniWebView>(); }
+
+    [Fact]
+    public void TheTitleShowsAfterTheLogThenTheBannersAndGameStartGoesToTheOpening()
+    {
+        LoadHome();
+        home.GameStart();
+        Assert.True(EngineHost.RunUntil(() => title.activeSelf, 5f));
+        Assert.Contains(server.Requests, r => r.StartsWith("POST /tenku/appli_log.php form: hash=") && r.EndsWith(" os=android device_type=Host Device.26"));
+        Assert.True(EngineHost.RunUntil(() => BannersShown, 2f));
+        Assert.False(CameraFade.IsActive);
+        EngineHost.RunSeconds(5f);
+        Assert.Equal(Color.white, RenderSettings.ambientLight);
+
+        home.GameStart();
+        home.StageSelect();
+        Assert.True(EngineHost.RunUntil(() => SceneManager.GetActiveScene().name == "OP", 3f));
+        Assert.Equal(1, opened);
+        Assert.Equal(0, selected);
+    }
+
+    [Fact]
+    public void StageSelectLoadsSelectOncePerVisitAndNotDuringAFade()
+    {
+        LoadHome();
+        home.StageSelect();
+        Assert.True(EngineHost.RunUntil(() => BannersShown, 5f));
+        Assert.Equal(0, selected);
+        home.StageSelect();
+        home.StageSelect();
+        home.GameStart();
+        EngineHost.RunSeconds(2f);
+        Assert.Equal("Select", SceneManager.GetActiveScene().name);
+        Assert.Equal(1, selected);
+        Assert.Equal(0, opened);
+    }
+
+    [Fact]
+    public void ThePackageViewComesInsteadOfTheBannersAndClosingItShowsTheEscapeBannerAndTitle()
+    {
+        LoadHome(true);
+        UniWebView package = null;
+        Assert.True(EngineHost.RunUntil(() => (package = WebView("ActPackage")) != null, 5f));
+        Assert.True(package.IsShown);
+        Assert.Equal(Constans.baseurl + Constans.ActPackageURL, package.url);
+        Assert.False(title.activeSelf);
+        Assert.False(BannersShown);
+
+        home.OnActPackageClose();
+        Assert.False(package.IsShown);
+        UniWebView escape = WebView("AdEscapeBaner");
+        Assert.True(escape.IsShown);
+        Assert.Equal(Constans.subbaseurl + Constans.EscapeBannerURL, escape.url);
+        Assert.True(title.activeSelf);
+
+        home.GameStart();
+        Assert.False(escape.IsShown);
+        Assert.True(EngineHost.RunUntil(() => SceneManager.GetActiveScene().name == "OP", 3f));
+    }
+}
