@@ -301,6 +301,15 @@ public sealed class StageBuilder
         return input;
     }
 
+    /// <summary>A stopped tween T on the object, as a scene holds it; a TweenPosition goes from and to where it stands.</summary>
+    public static T Tween<T>(Component target) where T : UITweener
+    {
+        T tween = target.gameObject.AddComponent<T>();
+        if (tween is TweenPosition move) move.from = move.to = target.transform.localPosition;
+        tween.enabled = false;
+        return tween;
+    }
+
     /// <summary>Sets an enum field (private enum types too) by the value's name, as the inspector would.</summary>
     public static void SetEnum(object target, string field, string value)
     {
