@@ -33,7 +33,7 @@ namespace Puzzle {
 		/// <param name="callback">OnEvent</param>
 		public void Init (OnEvent callback) {
 			this.onevent = callback;
-			var children = transform.GetAllChildren<PuzzlePiece> ();
+			var children = transform.GetAllChildren<PuzzlePiece> (true);
 			children.ForEach (temp => {
 				temp.SetFinish (PieceTweenFinish);
 				this.pieces.Add (temp);
