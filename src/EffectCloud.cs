@@ -79,8 +79,8 @@ public class EffectCloud : BaseObject
         tweener.to.x = rang.xMin - this.GetRenderer.bounds.size.x / 2;
         tweener.to.y = LocalPosition.y;
 
-        float min = Mathf.Abs(Mathf.Min(tweener.to.x, tweener.from.x));
-        float max = Mathf.Abs(Mathf.Max(tweener.to.x, tweener.from.x));
+        float min = Mathf.Min(tweener.to.x, tweener.from.x);
+        float max = Mathf.Max(tweener.to.x, tweener.from.x);
 
         // Duration scales with travel distance and sprite width; for 4 units, factor 15 and width
         // 2 it is 4 * 15 * 1.2 = 72 seconds.
