@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -11,6 +12,14 @@ public class BgEffectManager : MonoBehaviour
 	private GameObject doorfire;
 
 	private bool isdoorfire;
+
+	/// <summary>流れる雲</summary>
+	[SerializeField]
+	private List<EffectCloud> clouds = new List<EffectCloud>();
+
+	/// <summary>雲の流れる範囲</summary>
+	[SerializeField]
+	private Rect cloudrange;
 
 	/// <summary>
 	/// 脱出ドアの炎（点いている間ドアが開く）
@@ -29,11 +38,12 @@ public class BgEffectManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// 初期化：ドアの炎は消えた状態から
+	/// 初期化：ドアの炎は消えた状態から、雲は流し始める
 	/// </summary>
 	public IEnumerator Init( BaseGameManager manager = null )
 	{
 		IsDoorFire = false;
+		clouds.ForEach( cloud => cloud.Init( transform, cloudrange, null ) );
 		yield return null;
 	}
 }

@@ -218,31 +218,33 @@ public class WidgetTests
     }
 
     [Fact]
-    public void CloudsDriftLeftAcrossTheirRangeAndComeBackFromTheRight()
+    public void CloudsStartedByTheBackgroundEffectsDriftLeftAndComeBackFromTheRight()
     {
+        BgEffectManager effects = null;
         EffectCloud cloud = null;
-        Transform sky = null;
         Scene(() =>
         {
-            sky = new GameObject("sky").transform;
+            effects = new GameObject("BgEffect").AddComponent<BgEffectManager>();
             var obj = new GameObject("cloud");
             var render = obj.AddComponent<SpriteRenderer>();
             render.sprite = Sprite.Create(new Texture2D(200, 100), new Rect(0, 0, 200, 100), Vector2.zero);
             cloud = obj.AddComponent<EffectCloud>();
             EngineHost.SetField(cloud, "renderer", render);
+            EngineHost.SetField(effects, "clouds", new List<EffectCloud> { cloud });
+            EngineHost.SetField(effects, "cloudrange", new Rect(-6, -2, 12, 4));
         });
-        var passes = new List<float>();
-        cloud.Init(sky, new Rect(-6, -2, 12, 4), c => passes.Add(c.LocalPosition.x));
-        Assert.Same(sky, cloud.transform.parent);
+        effects.StartCoroutine(effects.Init());
+        Assert.Same(effects.transform, cloud.transform.parent);
         float start = cloud.LocalPosition.x;
         Assert.InRange(start, -5f, 5f);
         EngineHost.RunSeconds(1f);
         Assert.True(cloud.LocalPosition.x < start);
-        Assert.True(EngineHost.RunUntil(() => passes.Count == 1, 600f));
-        Assert.Equal(-7f, passes[0], 2);
-        Assert.Equal(8f, cloud.LocalPosition.x, 2);
+        var tween = cloud.GetComponent<TweenPosition>();
+        Assert.True(EngineHost.RunUntil(() => cloud.LocalPosition.x > start, 600f));
+        Assert.Equal(-7f, tween.to.x, 2);
+        Assert.Equal(8f, tween.from.x, 2);
         // 15 units at 10 to 20 seconds a unit, times 1.2 for a sprite 2 units wide.
-        Assert.InRange(cloud.GetComponent<TweenPosition>().duration, 180f, 360f);
+        Assert.InRange(tween.duration, 180f, 360f);
     }
 
     private void Report(List<int> keys) { reports.Add(keys.ToList()); }
