@@ -75,12 +75,12 @@ namespace AssetBundles
             BaseDownloadingURL = absolutePath + platform + "/";
         }
 
-        /// <summary>Fetches the manifest bundle, named after the platform.</summary>
+        /// <summary>Fetches the manifest bundle, named after the platform, on every call.</summary>
         public static AssetBundleLoadManifestOperation Initialize()
         {
             string manifest = BaseDownloadingURL.TrimEnd('/');
             manifest = manifest.Substring(manifest.LastIndexOf('/') + 1);
-            return new AssetBundleLoadManifestOperation(Load(manifest), "AssetBundleManifest");
+            return new AssetBundleLoadManifestOperation(new WWW(BaseDownloadingURL + manifest), "AssetBundleManifest");
         }
 
         /// <summary>Fetches the bundle once (until it is unloaded) and loads one asset of it.</summary>

@@ -13,6 +13,8 @@ public class AssetBundleTests : IClassFixture<GameServerFixture>
     {
         this.server = server;
         EngineHost.Reset();
+        // A fresh start of the app: nothing loaded yet (the flag is static, as it lives for the whole app).
+        typeof(AssetBundleUtility).GetField("_isLoaded", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, false);
     }
 
     [Fact]
