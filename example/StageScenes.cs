@@ -23,8 +23,8 @@ public static class StageScenes
     }
 
     /// <summary>
-    /// Scene "UI": the root "UI Root" with the UI manager, the toolbar (arrows, bottom bar with six item slots) and the
-    /// text window. Item slots show the sprite of <paramref name="itemsprites"/> named as the item.
+    /// Scene "UI": the root "UI Root" with the UI manager, the toolbar (arrows, bottom bar with six item slots), the text
+    /// window and the stage-clear screen. Item slots show the sprite of <paramref name="itemsprites"/> named as the item.
     /// </summary>
     public static UIManager BuildUI(TextDataAsset texts, params string[] itemsprites)
     {
@@ -53,6 +53,22 @@ public static class StageScenes
         EngineHost.SetField(textwindow, "face", Child("Face", window).AddComponent<UI2DSprite>());
         EngineHost.SetField(textwindow, "sendbutton", Child("SendButton", window));
 
+        UIStageClear stageclear = Child("StageClear", root).AddComponent<UIStageClear>();
+        GameObject panel = Child("Panel", stageclear.gameObject, false);
+        GameObject clearfade = Child("ClearFade", panel);
+        GameObject fadesprite = Child("FadeSprite", clearfade);
+        fadesprite.AddComponent<UI2DSprite>().alpha = 0f;
+        GameObject clearbutton = Child("ClearButton", clearfade);
+        clearbutton.AddComponent<UI2DSprite>().alpha = 0f;
+        clearbutton.AddComponent<BoxCollider2D>();
+        TweenAlpha buttonfade = clearbutton.AddComponent<TweenAlpha>();
+        buttonfade.from = 0f;
+        buttonfade.enabled = false;
+        EngineHost.SetField(stageclear, "panel", panel);
+        EngineHost.SetField(stageclear, "clearfade", clearfade);
+        EngineHost.SetField(stageclear, "fadesprite", fadesprite);
+        EngineHost.SetField(stageclear, "clearbutton", buttonfade);
+        EngineHost.SetField(stageclear, "clearobj", Child("ClearObj", panel, false));
         return uimanager;
     }
 

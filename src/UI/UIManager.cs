@@ -7,6 +7,12 @@ namespace UI
 	/// </summary>
 	public class UIManager : MonoBehaviour
 	{
+		/// <summary>クリアボタンを押してからクリア画面が出るまでの時間</summary>
+		[SerializeField]
+		private float clearfadetime = 1f;
+
+		private UIStageClear stageclear;
+
 		public UIToolBar ToolBar
 		{
 			get;
@@ -23,11 +29,21 @@ namespace UI
 		{
 			ToolBar = GetComponentInChildren<UIToolBar>( true );
 			GetTextWindow = GetComponentInChildren<UITextWindow>( true );
+			stageclear = GetComponentInChildren<UIStageClear>( true );
 			ToolBar.Init( manager );
 			foreach( IUIObject uiobject in GetComponentsInChildren<IUIObject>( true ) )
 			{
 				uiobject.Init( manager );
 			}
+		}
+
+		/// <summary>
+		/// ステージクリア：画面を暗くしてクリアボタンを出す。押されたらクリア画面へ
+		/// </summary>
+		public void StageClear()
+		{
+			stageclear.FadeInit( clearfadetime, stageclear.EventStart );
+			stageclear.FadeStart();
 		}
 	}
 }

@@ -15,6 +15,32 @@ public class StageManagerTests : IClassFixture<GameServerFixture>
     }
 
     [Fact]
+    public void Stage1RunsFromStartToTheClearScreenAndNext()
+    {
+        StageBuilder stage = StageScene.Load("Stage1", StageScenes.BuildStage1);
+        EngineHost.RegisterScene("Stage2", () => new GameObject("Stage2"));
+        Assert.True(stage.Manager.GetCameraCon.GetBgCamera.IsImageEffect);
+        Assert.True(stage.BgObj.GetBg("浮島", "空の門").activeSelf);
+
+        StageScene.Tap(stage.BgObj.GetBgObjEvent("空の門", "脱出ドア"));
+        UIStageClear clear = StageScene.UI.GetComponentInChildren<UIStageClear>(true);
+        Assert.True(EngineHost.RunUntil(() => clear.IsFadeScreen, 3f));
+        EngineHost.RunSeconds(1f);
+        clear.OnClearButton();
+        Assert.True(EngineHost.RunUntil(() => clear.IsClearScreen, 3f));
+        Assert.Equal(1, PlayerPrefs.GetInt("ステージ2_解放"));
+        Assert.Equal(1, PlayerPrefs.GetInt("ステージ1_クリア"));
+        Assert.Contains(server.Requests, line => line.Contains("clearstage=1"));
+        Transform ads = AdManager.Instance.transform;
+        Assert.True(ads.Find("NendAdRectangle00").GetComponent<NendUnityPlugin.AD.NendAdBanner>().IsShown);
+        Assert.False(ads.Find("NendAdBanner00").GetComponent<NendUnityPlugin.AD.NendAdBanner>().IsShown);
+
+        clear.OnNext();
+        Assert.False(ads.Find("NendAdRectangle00").GetComponent<NendUnityPlugin.AD.NendAdBanner>().IsShown);
+        Assert.True(EngineHost.RunUntil(() => SceneManager.GetActiveScene().name == "Stage2", 5f));
+    }
+
+    [Fact]
     public void EventLockLocksEveryInputLayerAndUnlocksIt()
     {
         StageBuilder stage = StageScene.Load("Stage1", StageScenes.BuildStage1);
@@ -118,5 +144,25 @@ public class StageManagerTests : IClassFixture<GameServerFixture>
         EngineHost.Resume();
         EngineHost.Resume();
         Assert.Equal(1, interstitial.ShownCount);
+    }
+
+    [Theory]
+    [InlineData("OnHome", "Home")]
+    [InlineData("OnSelect", "Select")]
+    [InlineData("OnRetry", "Stage1")]
+    public void TheClearScreenButtonsGoHomeToSelectOrRetry(string button, string scene)
+    {
+        StageBuilder stage = StageScene.Load("Stage1", StageScenes.BuildStage1);
+        EngineHost.RegisterScene(scene, () => new GameObject(scene));
+        UIStageClear clear = StageScene.UI.GetComponentInChildren<UIStageClear>(true);
+        StageScene.Tap(stage.BgObj.GetBgObjEvent("空の門", "脱出ドア"));
+        EngineHost.RunSeconds(2f);
+        clear.OnClearButton();
+        EngineHost.RunSeconds(1.5f);
+
+        typeof(UIStageClear).GetMethod(button).Invoke(clear, null);
+        clear.OnNext();
+        Assert.True(EngineHost.RunUntil(() => GameObject.Find(scene) != null, 5f));
+        Assert.Null(GameObject.Find("Stage2"));
     }
 }

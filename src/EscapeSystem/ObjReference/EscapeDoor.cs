@@ -5,7 +5,7 @@ using EscapeSystem.ObjReferenceInterface;
 namespace EscapeSystem.ObjReference
 {
 	/// <summary>
-	/// 脱出ドア
+	/// 脱出ドア。開いたらステージクリア画面へ
 	/// </summary>
 	public class EscapeDoor : ReferenceEvent, IReference
 	{
@@ -33,6 +33,7 @@ namespace EscapeSystem.ObjReference
 				anima.Play( "開く" );
 				yield return new WaitWhile( () => anima.GetCurrentAnimatorStateInfo( 0 ).normalizedTime < 1f );
 			}
+			manager.GetUIManager.StageClear();
 		}
 	}
 }
