@@ -23,7 +23,7 @@ public static class HomeScene
     public static Home Build(bool package)
     {
         RenderSettings.ambientLight = SceneLight;
-        BuildCameraFade();
+        StageScenes.BuildCameraFade();
         BuildAdManager();
         new GameObject("AudioController").AddComponent<AudioController>();
 
@@ -46,21 +46,6 @@ public static class HomeScene
         var child = new GameObject(name);
         child.transform.SetParent(parent.transform);
         return child.AddComponent<T>();
-    }
-
-    /// <summary>The CameraFade object: a body with the fade image and the loading caption.</summary>
-    public static CameraFade BuildCameraFade()
-    {
-        var root = new GameObject("CameraFade(Prefab)");
-        var body = new GameObject("Body");
-        body.transform.SetParent(root.transform);
-        new GameObject("Image").AddComponent<Image>().transform.SetParent(body.transform);
-        var label = new GameObject("Label").AddComponent<Text>();
-        label.transform.SetParent(body.transform);
-        var camerafade = root.AddComponent<CameraFade>();
-        EngineHost.SetField(camerafade, "body", body);
-        EngineHost.SetField(camerafade, "loading_label", label);
-        return camerafade;
     }
 
     /// <summary>The AdManager object: its tk2dCamera with a Camera, the nend interstitial, and nend banners "上段バナー" and "下段バナー".</summary>

@@ -1,27 +1,10 @@
 using System;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 public class CameraFadeTests
 {
     private static CameraFade fade;
-
-    /// <summary>The CameraFade object as the title scene holds it: a body with the fade image and caption.</summary>
-    public static CameraFade BuildCameraFade()
-    {
-        var root = new GameObject("CameraFade(Prefab)");
-        var body = new GameObject("Body");
-        body.transform.SetParent(root.transform);
-        var image = new GameObject("Image").AddComponent<Image>();
-        image.transform.SetParent(body.transform);
-        var label = new GameObject("Label").AddComponent<Text>();
-        label.transform.SetParent(body.transform);
-        var camerafade = root.AddComponent<CameraFade>();
-        EngineHost.SetField(camerafade, "body", body);
-        EngineHost.SetField(camerafade, "loading_label", label);
-        return camerafade;
-    }
 
     private static void Load(string scene)
     {
@@ -34,7 +17,7 @@ public class CameraFadeTests
     public CameraFadeTests()
     {
         EngineHost.Reset();
-        EngineHost.RegisterScene("A", () => fade = BuildCameraFade());
+        EngineHost.RegisterScene("A", () => fade = StageScenes.BuildCameraFade());
         EngineHost.RegisterScene("B", () => new GameObject("B object"));
         Load("A");
     }
