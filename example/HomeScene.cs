@@ -37,8 +37,31 @@ public static class HomeScene
         title.transform.SetParent(home.transform);
         title.SetActive(false);
         EngineHost.SetField(home, "title", title);
+        title.AddComponent<SpriteRenderer>();
+        var titlesprite = title.AddComponent<GameExtention.SpriteAssetChange>();
+        EngineHost.SetField(titlesprite, "filename", "title");
+        EngineHost.SetField(home, "spriteloader", titlesprite);
+        BuildAssetBundleUtility();
         EngineHost.SetField(home, "light", Child<AmbienteLight>(home, "AmbienteLight"));
         return home;
+    }
+
+    /// <summary>The asset-bundle loader with its progress bar and the bundles of the title and stage sprites.</summary>
+    public static GameExtention.AssetBundleUtility BuildAssetBundleUtility()
+    {
+        var data = ScriptableObject.CreateInstance<AssetBundleData>();
+        data.abtags = new System.Collections.Generic.List<string> { "title_sprite", "bgm_audio", "stage_sprite" };
+        data.asset_filenames = new System.Collections.Generic.List<string> { "title", "bgm", "stage01" };
+        var utility = new GameObject("AssetBundle").AddComponent<GameExtention.AssetBundleUtility>();
+        var progress = Child<DLProgressBar>(utility, "DLProgressBar");
+        var body = new GameObject("Bar");
+        body.transform.SetParent(progress.transform);
+        body.SetActive(false);
+        EngineHost.SetField(progress, "body", body);
+        EngineHost.SetField(progress, "bar", body.AddComponent<Image>());
+        EngineHost.SetField(utility, "dlprogressbar", progress);
+        EngineHost.SetField(utility, "data", data);
+        return utility;
     }
 
     private static T Child<T>(Component parent, string name) where T : Component

@@ -58,6 +58,9 @@ public class Home : MonoBehaviour
 
         CameraFade.IsFadeLock = false;
         yield return CameraFade.Start(CameraFade.Mode.Out, 0.5f);
+        // The sprites in the asset bundles are loaded once, before the title and the stages use them.
+        yield return GameExtention.AssetBundleUtility.AysncLoad();
+        spriteloader.SpriteAssetLoad();
 
 	    if (!ispackage)
 	    {

@@ -13,7 +13,12 @@ public class AssetBundleTests : IClassFixture<GameServerFixture>
     {
         this.server = server;
         EngineHost.Reset();
-        // A fresh start of the app: nothing loaded yet (the flag is static, as it lives for the whole app).
+        FreshStart();
+    }
+
+    /// <summary>A fresh start of the app: nothing loaded yet (the flag is static, as it lives for the whole app).</summary>
+    public static void FreshStart()
+    {
         typeof(AssetBundleUtility).GetField("_isLoaded", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, false);
     }
 
@@ -25,18 +30,7 @@ public class AssetBundleTests : IClassFixture<GameServerFixture>
         SpriteAssetChange loader = null;
         EngineHost.RegisterScene("Home", () =>
         {
-            var data = ScriptableObject.CreateInstance<AssetBundleData>();
-            data.abtags = new List<string> { "title_sprite", "bgm_audio", "stage_sprite" };
-            data.asset_filenames = new List<string> { "title", "bgm", "stage01" };
-            var progress = new GameObject("DLProgressBar").AddComponent<DLProgressBar>();
-            bar = new GameObject("Bar");
-            bar.transform.SetParent(progress.transform);
-            bar.SetActive(false);
-            EngineHost.SetField(progress, "body", bar);
-            EngineHost.SetField(progress, "bar", bar.AddComponent<Image>());
-            var utility = new GameObject("AssetBundle").AddComponent<AssetBundleUtility>();
-            EngineHost.SetField(utility, "dlprogressbar", progress);
-            EngineHost.SetField(utility, "data", data);
+            bar = HomeScene.BuildAssetBundleUtility().transform.Find("DLProgressBar/Bar").gameObject;
             var title = new GameObject("title");
             render = title.AddComponent<SpriteRenderer>();
             loader = title.AddComponent<SpriteAssetChange>();

@@ -15,6 +15,7 @@ public class TitleTests : IClassFixture<GameServerFixture>
     {
         this.server = server;
         EngineHost.Reset();
+        AssetBundleTests.FreshStart();
         EngineHost.RegisterScene("OP", () => opened++);
         EngineHost.RegisterScene("Select", () => selected++);
     }
@@ -41,6 +42,7 @@ public class TitleTests : IClassFixture<GameServerFixture>
         home.GameStart();
         Assert.True(EngineHost.RunUntil(() => title.activeSelf, 5f));
         Assert.Contains(server.Requests, r => r.StartsWith("POST /tenku/appli_log.php form: hash=") && r.EndsWith(" os=android device_type=Host Device.26"));
+        Assert.Equal("title", title.GetComponent<SpriteRenderer>().sprite.name);
         Assert.True(EngineHost.RunUntil(() => BannersShown, 2f));
         Assert.False(CameraFade.IsActive);
         EngineHost.RunSeconds(5f);
