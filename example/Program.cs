@@ -1,5 +1,6 @@
 // The start: does what Unity does for the game's scripts. It registers the scenes it runs, loads the title, runs
-// frames (the game's log lines print as they come), presses Game Start and runs until the opening's scene is loaded.
+// frames (the game's log lines print as they come), presses Game Start, plays the opening with its next button and runs
+// until the first stage has faded in.
 // Requests go to GAME_SERVER (see run.sh), where the server stand-in prints what arrives.
 using System;
 using UnityEngine;
@@ -10,8 +11,8 @@ public static class Program
     public static int Main()
     {
         HomeScene.Register();
-        // The opening's objects come with its own issue; until then scene "OP" is empty.
-        if (!EngineHost.HasScene("OP")) EngineHost.RegisterScene("OP", () => { });
+        MenuScenes.Register();
+        StageScenes.Register();
 
         SceneManager.LoadScene("Home");
         EngineHost.Frame();
@@ -25,6 +26,21 @@ public static class Program
         home.GameStart();
         if (!EngineHost.RunUntil(() => SceneManager.GetActiveScene().name == "OP", 30f)) return Fail("scene OP was not loaded");
         Console.WriteLine("== Scene OP loaded");
+
+        UIOpening opening = null;
+        if (!EngineHost.RunUntil(() => (opening = UnityEngine.Object.FindObjectOfType<UIOpening>()) != null, 5f)) return Fail("scene UI was not merged");
+        GameObject next = opening.transform.Find("Body/NextButton").gameObject;
+        for (int page = 1; page <= MenuScenes.OpeningPages; page++)
+        {
+            if (!EngineHost.RunUntil(() => next.activeSelf, 30f)) return Fail("page " + page + " of the opening did not show");
+            Console.WriteLine("== Opening page " + page + ": Next");
+            opening.OnNext();
+        }
+        if (!EngineHost.RunUntil(() => SceneManager.GetActiveScene().name == "Stage1", 30f)) return Fail("scene Stage1 was not loaded");
+        Console.WriteLine("== Scene Stage1 loaded");
+        BaseGameManager stage = UnityEngine.Object.FindObjectOfType<BaseGameManager>();
+        if (!EngineHost.RunUntil(() => stage.IsInit && !CameraFade.IsActive, 30f)) return Fail("stage 1 did not start");
+        Console.WriteLine("== Stage 1 started");
         return 0;
     }
 

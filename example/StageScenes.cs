@@ -30,6 +30,7 @@ public static class StageScenes
     {
         var root = new GameObject("UI Root");
         UIManager uimanager = root.AddComponent<UIManager>();
+        MenuScenes.BuildUI(root); // the opening and the ending (example/MenuScenes.cs)
 
         UIToolBar toolbar = Child("ToolBar", root).AddComponent<UIToolBar>();
         GameObject bottombar = Child("BottomBar", toolbar.gameObject, false);

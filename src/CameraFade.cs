@@ -157,11 +157,16 @@ public class CameraFade : Singleton<CameraFade>
     private void Awake()
     {
 
-        // Only the instance that passes CheckInstance is renamed and kept across scene loads.
+        // Only the instance that passes CheckInstance is renamed and kept across scene loads. A
+        // duplicate is destroyed and leaves the shared state alone.
         if (CheckInstance())
         {
             name = "CameraFade";
             DontDestroyOnLoad(gameObject);
+        }
+        else
+        {
+            return;
         }
         // A body left visible in the scene is hidden, with alpha 0 and an empty caption, before
         // any fade runs.

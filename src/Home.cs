@@ -43,6 +43,8 @@ public class Home : MonoBehaviour
     /// </summary>
     private IEnumerator Start()
     {
+        // Arriving through Trans (the caller set the lock), that transition uncovers the screen.
+        bool istrans = CameraFade.IsFadeLock;
         CameraFade.SetCameraActive(true);
         CameraFade.IsLoadingTextShow = false;
         BgEffectManager bgeffect = transform.GetComponentInChildren<BgEffectManager>(true);
@@ -57,7 +59,10 @@ public class Home : MonoBehaviour
         yield return ActTransmission.DataTransmission.LogToServer(false, data);
 
         CameraFade.IsFadeLock = false;
-        yield return CameraFade.Start(CameraFade.Mode.Out, 0.5f);
+        if (!istrans)
+        {
+            yield return CameraFade.Start(CameraFade.Mode.Out, 0.5f);
+        }
 
 	    if (!ispackage)
 	    {

@@ -23,6 +23,7 @@ public class TitleTests : IClassFixture<GameServerFixture>
     private void LoadHome(bool package = false)
     {
         HomeScene.Register(package);
+        CameraFade.IsFadeLock = false; // a cold start: no transition holds the lock
         SceneManager.LoadScene("Home");
         EngineHost.Frame();
         home = Object.FindObjectOfType<Home>();
