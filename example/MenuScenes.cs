@@ -21,7 +21,7 @@ public static class MenuScenes
 
     private static T Build<T>(string name) where T : Component
     {
-        HomeScene.BuildCameraFade();
+        StageScenes.BuildCameraFade();
         return new GameObject(name).AddComponent<T>();
     }
 

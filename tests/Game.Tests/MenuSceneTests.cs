@@ -17,7 +17,7 @@ public class MenuSceneTests : IClassFixture<GameServerFixture>
     /// <summary>Goes to the scene as the game does: from a scene holding the CameraFade, a transition with the lock.</summary>
     private static void Load(string scene)
     {
-        EngineHost.RegisterScene("Boot", () => HomeScene.BuildCameraFade());
+        EngineHost.RegisterScene("Boot", () => StageScenes.BuildCameraFade());
         SceneManager.LoadScene("Boot");
         EngineHost.Frame();
         CameraFade.IsFadeLock = true;
