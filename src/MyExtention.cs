@@ -31,6 +31,11 @@ public static class MyExtention
         return color;
     }
 
+    public static void SetColor(this SpriteRenderer renderer, float alpha)
+    {
+        renderer.color = renderer.color.SetColor(alpha);
+    }
+
     public static List<string> IntToString(this List<int> list, string format)
     {
         return list.Select(value => value.ToString(format)).ToList();
