@@ -1,10 +1,11 @@
 // The start: does what Unity does for the game's scripts. It registers the scenes it runs, loads the title, runs
-// frames (the game's log lines print as they come), presses Game Start, plays the opening with its next button and runs
-// until the first stage has faded in.
+// frames (the game's log lines print as they come), presses Game Start, plays the opening with its next button, taps
+// stage 1's exit door, presses the clear screen's buttons and runs until the second stage has faded in.
 // Requests go to GAME_SERVER (see run.sh), where the server stand-in prints what arrives.
 using System;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using EscapeSystem;
 
 public static class Program
 {
@@ -40,7 +41,21 @@ public static class Program
         Console.WriteLine("== Scene Stage1 loaded");
         BaseGameManager stage = UnityEngine.Object.FindObjectOfType<BaseGameManager>();
         if (!EngineHost.RunUntil(() => stage.IsInit && !CameraFade.IsActive, 30f)) return Fail("stage 1 did not start");
-        Console.WriteLine("== Stage 1 started");
+        Console.WriteLine("== Stage 1 started: the exit door");
+        BgObjEvent door = stage.GetComponentInChildren<EscapeSystem.BgObjManager>(true).GetBgObjEvent("空の門", "脱出ドア");
+        EngineHost.TapWorld(stage.GetCameraCon.GetBgCamera.GetComponent<Camera>(), door.transform.position);
+        UI.UIStageClear clear = UnityEngine.Object.FindObjectOfType<UI.UIStageClear>();
+        if (!EngineHost.RunUntil(() => clear.IsFadeScreen, 30f)) return Fail("the door did not hand over to the clear screen");
+        EngineHost.RunSeconds(1f);
+        Console.WriteLine("== Clear button");
+        clear.OnClearButton();
+        if (!EngineHost.RunUntil(() => clear.IsClearScreen, 30f)) return Fail("the clear screen did not show");
+        Console.WriteLine("== Stage clear: Next");
+        clear.OnNext();
+        if (!EngineHost.RunUntil(() => SceneManager.GetActiveScene().name == "Stage2", 30f)) return Fail("scene Stage2 was not loaded");
+        stage = UnityEngine.Object.FindObjectOfType<BaseGameManager>();
+        if (!EngineHost.RunUntil(() => stage.IsInit && !CameraFade.IsActive, 30f)) return Fail("stage 2 did not start");
+        Console.WriteLine("== Stage 2 started");
         return 0;
     }
 

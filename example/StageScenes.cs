@@ -15,11 +15,12 @@ using UI;
 
 public static class StageScenes
 {
-    /// <summary>Registers scene "UI" (showing the given texts) and scene "Stage1".</summary>
+    /// <summary>Registers scene "UI" (showing the given texts) and scenes "Stage1" and "Stage2".</summary>
     public static void Register(TextDataAsset texts = null)
     {
         EngineHost.RegisterScene("UI", () => BuildUI(texts ?? Texts()));
         EngineHost.RegisterScene("Stage1", () => BuildStage1());
+        EngineHost.RegisterScene("Stage2", () => BuildStage2());
     }
 
     /// <summary>
@@ -80,14 +81,9 @@ public static class StageScenes
     public static StageBuilder BuildStage1()
     {
         StageBuilder stage = StageBuilder.Create<BaseGameManager>();
-        stage.Background("浮島", "空の門");
+        stage.Gate("浮島");
         stage.Background("浮島", "野原");
         stage.Background("浮島", "公園");
-        BgObjEvent door = stage.BgEvent("空の門", "脱出ドア", new Vector2(0f, 1.5f), stage.Method<Bg04Method>().OnEscapeDoor);
-        door.gameObject.AddComponent<Animator>();
-        door.gameObject.AddComponent<EscapeDoor>();
-        stage.DoorFire("空の門");
-        stage.StoneInputDevice("空の門", new Vector2(0f, -2f));
         stage.Up("入力装置");
         stage.BgEvent("野原", "草", new Vector2(-1f, -2f), stage.Method<Bg05Method>().OnGrass);
         stage.Reference<Grass>();
@@ -96,6 +92,33 @@ public static class StageScenes
         stage.Reference<Pond>();
         stage.Up("池");
         return stage;
+    }
+
+    /// <summary>
+    /// Scene "Stage2", run by GameStage02: the torch in the ruins (遺跡), the candles and the magic circle in the field
+    /// (野原), and the four-stone code checked on OK at the gate.
+    /// </summary>
+    public static StageBuilder BuildStage2()
+    {
+        StageBuilder s = StageBuilder.Create<GameStage02>();
+        var m = (GameStage02)s.Manager;
+        s.Gate("浮島");
+        s.Background("浮島", "遺跡");
+        s.Background("浮島", "野原");
+        s.BgEvent("遺跡", "松明", new Vector2(1f, 0f), m.OnGetTorch);
+        s.BgEvent("遺跡", "箱", new Vector2(-1f, 0f), m.OnBox);
+        s.BgEvent("野原", "ろうそく", new Vector2(1f, 0f), m.OnUpCandle);
+        s.BgEvent("野原", "ろうそくの火", new Vector2(1f, 1f)).IsActive = false;
+        s.BgEvent("野原", "魔法陣", new Vector2(-1f, 1f)).gameObject.AddComponent<TweenAlpha>().enabled = false;
+        s.Up("松明(アイテム)");
+        s.Up("ろうそく");
+        s.UpEvent("ろうそく", "ろうそく(斜め)", new Vector2(0f, 0f), e => m.OnCandle());
+        s.UpEvent("ろうそく", "ろうそく(真上)", new Vector2(0f, 0f), e => m.OnCandle()).IsActive = false;
+        s.UpEvent("ろうそく", "ろうそくの火", new Vector2(0f, 1f)).IsActive = false;
+        s.UpEvent("ろうそく", "ろうそくの火1", new Vector2(1f, 1f)).IsActive = false;
+        s.UpEvent("ろうそく", "魔法陣", new Vector2(-1f, -2f)).gameObject.AddComponent<TweenAlpha>().enabled = false;
+        StageBuilder.SetEnum(s.StoneInput<UpStoneInputButton>("入力装置", 4, true, "00", 0), "okenable", "ON");
+        return s;
     }
 
     /// <summary>

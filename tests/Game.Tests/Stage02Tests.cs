@@ -10,32 +10,10 @@ public class Stage02Tests : IClassFixture<GameServerFixture>
     [Fact]
     public void TheTorchLightsTheCandlesTheCircleShowsAndTheCodeOpensTheDoor()
     {
-        BgObjEvent door = null;
-        TweenAlpha circle = null;
-        StageBuilder stage = StageScene.Load("Stage2", () =>
-        {
-            StageBuilder s = StageBuilder.Create<GameStage02>();
-            var m = (GameStage02)s.Manager;
-            door = s.Gate("浮島");
-            s.Background("浮島", "遺跡");
-            s.Background("浮島", "野原");
-            s.BgEvent("遺跡", "松明", new Vector2(1f, 0f), m.OnGetTorch);
-            s.BgEvent("遺跡", "箱", new Vector2(-1f, 0f), m.OnBox);
-            s.BgEvent("野原", "ろうそく", new Vector2(1f, 0f), m.OnUpCandle);
-            s.BgEvent("野原", "ろうそくの火", new Vector2(1f, 1f)).IsActive = false;
-            s.BgEvent("野原", "魔法陣", new Vector2(-1f, 1f)).gameObject.AddComponent<TweenAlpha>().enabled = false;
-            s.Up("松明(アイテム)");
-            s.Up("ろうそく");
-            s.UpEvent("ろうそく", "ろうそく(斜め)", new Vector2(0f, 0f), e => m.OnCandle());
-            s.UpEvent("ろうそく", "ろうそく(真上)", new Vector2(0f, 0f), e => m.OnCandle()).IsActive = false;
-            s.UpEvent("ろうそく", "ろうそくの火", new Vector2(0f, 1f)).IsActive = false;
-            s.UpEvent("ろうそく", "ろうそくの火1", new Vector2(1f, 1f)).IsActive = false;
-            circle = s.UpEvent("ろうそく", "魔法陣", new Vector2(-1f, -2f)).gameObject.AddComponent<TweenAlpha>();
-            circle.enabled = false;
-            StageBuilder.SetEnum(s.StoneInput<UpStoneInputButton>("入力装置", 4, true, "00", 0), "okenable", "ON");
-            return s;
-        }, StageScenes.Texts("共通/不正解/違うようだ", "ステージ2/ろうそく火有り/灯った"));
+        StageBuilder stage = StageScene.Load("Stage2", StageScenes.BuildStage2, StageScenes.Texts("共通/不正解/違うようだ", "ステージ2/ろうそく火有り/灯った"));
         UpScreenManager up = stage.UpScreen;
+        BgObjEvent door = stage.BgObj.GetBgObjEvent("空の門", "脱出ドア");
+        TweenAlpha circle = up.GetUpObjEvent("ろうそく", "魔法陣").GetObjComponent<TweenAlpha>();
 
         StageScene.Tap("遺跡", "松明");
         Assert.True(Session.GetBoolean("松明(アイテム)"));
