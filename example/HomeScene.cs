@@ -23,7 +23,7 @@ public static class HomeScene
     public static Home Build(bool package)
     {
         RenderSettings.ambientLight = SceneLight;
-        BuildCameraFade();
+        StageScenes.BuildCameraFade();
         BuildAdManager();
         new GameObject("AudioController").AddComponent<AudioController>();
 
@@ -37,8 +37,31 @@ public static class HomeScene
         title.transform.SetParent(home.transform);
         title.SetActive(false);
         EngineHost.SetField(home, "title", title);
+        title.AddComponent<SpriteRenderer>();
+        var titlesprite = title.AddComponent<GameExtention.SpriteAssetChange>();
+        EngineHost.SetField(titlesprite, "filename", "title");
+        EngineHost.SetField(home, "spriteloader", titlesprite);
+        BuildAssetBundleUtility();
         EngineHost.SetField(home, "light", Child<AmbienteLight>(home, "AmbienteLight"));
         return home;
+    }
+
+    /// <summary>The asset-bundle loader with its progress bar and the bundles of the title and stage sprites.</summary>
+    public static GameExtention.AssetBundleUtility BuildAssetBundleUtility()
+    {
+        var data = ScriptableObject.CreateInstance<AssetBundleData>();
+        data.abtags = new System.Collections.Generic.List<string> { "title_sprite", "bgm_audio", "stage_sprite" };
+        data.asset_filenames = new System.Collections.Generic.List<string> { "title", "bgm", "stage01" };
+        var utility = new GameObject("AssetBundle").AddComponent<GameExtention.AssetBundleUtility>();
+        var progress = Child<DLProgressBar>(utility, "DLProgressBar");
+        var body = new GameObject("Bar");
+        body.transform.SetParent(progress.transform);
+        body.SetActive(false);
+        EngineHost.SetField(progress, "body", body);
+        EngineHost.SetField(progress, "bar", body.AddComponent<Image>());
+        EngineHost.SetField(utility, "dlprogressbar", progress);
+        EngineHost.SetField(utility, "data", data);
+        return utility;
     }
 
     private static T Child<T>(Component parent, string name) where T : Component
@@ -46,21 +69,6 @@ public static class HomeScene
         var child = new GameObject(name);
         child.transform.SetParent(parent.transform);
         return child.AddComponent<T>();
-    }
-
-    /// <summary>The CameraFade object: a body with the fade image and the loading caption.</summary>
-    public static CameraFade BuildCameraFade()
-    {
-        var root = new GameObject("CameraFade(Prefab)");
-        var body = new GameObject("Body");
-        body.transform.SetParent(root.transform);
-        new GameObject("Image").AddComponent<Image>().transform.SetParent(body.transform);
-        var label = new GameObject("Label").AddComponent<Text>();
-        label.transform.SetParent(body.transform);
-        var camerafade = root.AddComponent<CameraFade>();
-        EngineHost.SetField(camerafade, "body", body);
-        EngineHost.SetField(camerafade, "loading_label", label);
-        return camerafade;
     }
 
     /// <summary>The AdManager object: its tk2dCamera with a Camera, the nend interstitial, and nend banners "上段バナー" and "下段バナー".</summary>

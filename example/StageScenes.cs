@@ -15,21 +15,23 @@ using UI;
 
 public static class StageScenes
 {
-    /// <summary>Registers scene "UI" (showing the given texts) and scene "Stage1".</summary>
+    /// <summary>Registers scene "UI" (showing the given texts) and scenes "Stage1" and "Stage2".</summary>
     public static void Register(TextDataAsset texts = null)
     {
         EngineHost.RegisterScene("UI", () => BuildUI(texts ?? Texts()));
         EngineHost.RegisterScene("Stage1", () => BuildStage1());
+        EngineHost.RegisterScene("Stage2", () => BuildStage2());
     }
 
     /// <summary>
-    /// Scene "UI": the root "UI Root" with the UI manager, the toolbar (arrows, bottom bar with six item slots) and the
-    /// text window. Item slots show the sprite of <paramref name="itemsprites"/> named as the item.
+    /// Scene "UI": the root "UI Root" with the UI manager, the toolbar (arrows, bottom bar with six item slots), the text
+    /// window and the stage-clear screen. Item slots show the sprite of <paramref name="itemsprites"/> named as the item.
     /// </summary>
     public static UIManager BuildUI(TextDataAsset texts, params string[] itemsprites)
     {
         var root = new GameObject("UI Root");
         UIManager uimanager = root.AddComponent<UIManager>();
+        MenuScenes.BuildUI(root); // the opening and the ending (example/MenuScenes.cs)
 
         UIToolBar toolbar = Child("ToolBar", root).AddComponent<UIToolBar>();
         GameObject bottombar = Child("BottomBar", toolbar.gameObject, false);
@@ -53,6 +55,22 @@ public static class StageScenes
         EngineHost.SetField(textwindow, "face", Child("Face", window).AddComponent<UI2DSprite>());
         EngineHost.SetField(textwindow, "sendbutton", Child("SendButton", window));
 
+        UIStageClear stageclear = Child("StageClear", root).AddComponent<UIStageClear>();
+        GameObject panel = Child("Panel", stageclear.gameObject, false);
+        GameObject clearfade = Child("ClearFade", panel);
+        GameObject fadesprite = Child("FadeSprite", clearfade);
+        fadesprite.AddComponent<UI2DSprite>().alpha = 0f;
+        GameObject clearbutton = Child("ClearButton", clearfade);
+        clearbutton.AddComponent<UI2DSprite>().alpha = 0f;
+        clearbutton.AddComponent<BoxCollider2D>();
+        TweenAlpha buttonfade = clearbutton.AddComponent<TweenAlpha>();
+        buttonfade.from = 0f;
+        buttonfade.enabled = false;
+        EngineHost.SetField(stageclear, "panel", panel);
+        EngineHost.SetField(stageclear, "clearfade", clearfade);
+        EngineHost.SetField(stageclear, "fadesprite", fadesprite);
+        EngineHost.SetField(stageclear, "clearbutton", buttonfade);
+        EngineHost.SetField(stageclear, "clearobj", Child("ClearObj", panel, false));
         return uimanager;
     }
 
@@ -63,14 +81,9 @@ public static class StageScenes
     public static StageBuilder BuildStage1()
     {
         StageBuilder stage = StageBuilder.Create<BaseGameManager>();
-        stage.Background("浮島", "空の門");
+        stage.Gate("浮島");
         stage.Background("浮島", "野原");
         stage.Background("浮島", "公園");
-        BgObjEvent door = stage.BgEvent("空の門", "脱出ドア", new Vector2(0f, 1.5f), stage.Method<Bg04Method>().OnEscapeDoor);
-        door.gameObject.AddComponent<Animator>();
-        door.gameObject.AddComponent<EscapeDoor>();
-        stage.DoorFire("空の門");
-        stage.StoneInputDevice("空の門", new Vector2(0f, -2f));
         stage.Up("入力装置");
         stage.BgEvent("野原", "草", new Vector2(-1f, -2f), stage.Method<Bg05Method>().OnGrass);
         stage.Reference<Grass>();
@@ -79,6 +92,33 @@ public static class StageScenes
         stage.Reference<Pond>();
         stage.Up("池");
         return stage;
+    }
+
+    /// <summary>
+    /// Scene "Stage2", run by GameStage02: the torch in the ruins (遺跡), the candles and the magic circle in the field
+    /// (野原), and the four-stone code checked on OK at the gate.
+    /// </summary>
+    public static StageBuilder BuildStage2()
+    {
+        StageBuilder s = StageBuilder.Create<GameStage02>();
+        var m = (GameStage02)s.Manager;
+        s.Gate("浮島");
+        s.Background("浮島", "遺跡");
+        s.Background("浮島", "野原");
+        s.BgEvent("遺跡", "松明", new Vector2(1f, 0f), m.OnGetTorch);
+        s.BgEvent("遺跡", "箱", new Vector2(-1f, 0f), m.OnBox);
+        s.BgEvent("野原", "ろうそく", new Vector2(1f, 0f), m.OnUpCandle);
+        s.BgEvent("野原", "ろうそくの火", new Vector2(1f, 1f)).IsActive = false;
+        s.BgEvent("野原", "魔法陣", new Vector2(-1f, 1f)).gameObject.AddComponent<TweenAlpha>().enabled = false;
+        s.Up("松明(アイテム)");
+        s.Up("ろうそく");
+        s.UpEvent("ろうそく", "ろうそく(斜め)", new Vector2(0f, 0f), e => m.OnCandle());
+        s.UpEvent("ろうそく", "ろうそく(真上)", new Vector2(0f, 0f), e => m.OnCandle()).IsActive = false;
+        s.UpEvent("ろうそく", "ろうそくの火", new Vector2(0f, 1f)).IsActive = false;
+        s.UpEvent("ろうそく", "ろうそくの火1", new Vector2(1f, 1f)).IsActive = false;
+        s.UpEvent("ろうそく", "魔法陣", new Vector2(-1f, -2f)).gameObject.AddComponent<TweenAlpha>().enabled = false;
+        StageBuilder.SetEnum(s.StoneInput<UpStoneInputButton>("入力装置", 4, true, "00", 0), "okenable", "ON");
+        return s;
     }
 
     /// <summary>
