@@ -221,6 +221,31 @@ public sealed class StageBuilder
         return upevent;
     }
 
+    /// <summary>
+    /// A tappable object in close-up <paramref name="uptag"/> (made first if missing), at the close-up's next free spot;
+    /// press runs <paramref name="onpress"/>.
+    /// </summary>
+    public UpObjEvent UpTap(string uptag, string eventtag, UnityAction onpress = null)
+    {
+        Transform up = UpScreen.transform.Find(uptag) ?? Up(uptag).transform;
+        int n = up.GetComponentsInChildren<UpObjEvent>(true).Length;
+        return UpEvent(uptag, eventtag, new Vector2(n % 4 * 1.25f - 2f, 2f - n / 4 * 1.25f), onpress == null ? null : e => onpress());
+    }
+
+    /// <summary>
+    /// The exit door (脱出ドア, with its Animator and EscapeDoor) above the input device (入力装置) on a background, with
+    /// the door fire.
+    /// </summary>
+    public BgObjEvent ExitGate(string bgtag)
+    {
+        BgObjEvent door = BgEvent(bgtag, "脱出ドア", new Vector2(0f, 1.5f), Method<Bg04Method>().OnEscapeDoor);
+        door.gameObject.AddComponent<Animator>();
+        door.gameObject.AddComponent<EscapeDoor>();
+        DoorFire(bgtag);
+        StoneInputDevice(bgtag, new Vector2(0f, -2f));
+        return door;
+    }
+
     /// <summary>A common object's reference (Grass, Pond, Wall…), initialised by the ObjReferenceGroup.</summary>
     public T Reference<T>() where T : Component { return StageScenes.Child(typeof(T).Name, references).AddComponent<T>(); }
 

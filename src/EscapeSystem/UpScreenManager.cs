@@ -127,7 +127,7 @@ namespace EscapeSystem
 		}
 
 		/// <summary>
-		/// アップ画面を外す（以後表示できない）
+		/// 開いて来たアップ画面を外す（表示中なら閉じる。後でまた表示はできる：持ったままのアイテムの画面もある）
 		/// </summary>
 		public void RemoveUpObj( params string[] upobjtags )
 		{
@@ -142,7 +142,6 @@ namespace EscapeSystem
 				{
 					Close();
 				}
-				upobjs.Remove( upobj );
 			}
 		}
 

@@ -210,7 +210,9 @@ namespace UnityEngine
             endsent = true;
             gameObject.SendMessage(message);
         }
-        public void SetBool(string name, bool value) { parameters[name] = value; }
+        /// <summary>The controller's transitions: setting the named bool true plays the named state.</summary>
+        public readonly Dictionary<string, string> boolStates = new Dictionary<string, string>();
+        public void SetBool(string name, bool value) { parameters[name] = value; if (value && boolStates.TryGetValue(name, out string next)) Play(next); }
         public bool GetBool(string name) { return parameters.TryGetValue(name, out object v) && (bool)v; }
         public void SetTrigger(string name) { parameters[name] = true; }
         public void ResetTrigger(string name) { parameters.Remove(name); }

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using EscapeSystem;
@@ -32,4 +33,7 @@ public static class StageScene
 
     /// <summary>Taps a close-up object through the close-up camera.</summary>
     public static void Tap(UpObjEvent upevent) { EngineHost.TapWorld(Stage.UpCamera, upevent.transform.position); }
+
+    /// <summary>Taps the close-up screen's close button (閉じる).</summary>
+    public static void CloseUp() { Tap(Stage.UpScreen.GetComponentsInChildren<UpObjEvent>().First(e => e.eventtag == "閉じる")); }
 }
