@@ -155,7 +155,7 @@ public class GameStage09 : BaseGameManager
 
     public void OnCombinationBowArrow()
     {
-        if (!(Session.GetBoolean("弓(アイテム)") || Session.GetBoolean("矢(アイテム)")))
+        if (!(Session.GetBoolean("弓(アイテム)") && Session.GetBoolean("矢(アイテム)")))
         {
             return;
         }

@@ -8,25 +8,19 @@ public class Stage08Tests : IClassFixture<GameServerFixture>
 {
     public Stage08Tests(GameServerFixture server) { }
 
-    private static void Tap(string uptag, string eventtag)
-    {
-        StageScene.Tap(StageScene.Stage.UpScreen.GetUpObjEvent(uptag, eventtag));
-        EngineHost.Frame();
-    }
-
     [Fact]
     public void TheTunePlayedOnTheWildernessBringsTheGemThatOpensTheDoor()
     {
-        BgObjEvent door = null, gem = null, grass = null, barrel = null;
+        BgObjEvent door = null, gem = null;
         StageBuilder stage = StageScene.Load("Stage8", () =>
         {
             StageBuilder s = StageBuilder.Create<GameStage08>();
             var m = (GameStage08)s.Manager;
             foreach (string bg in new[] { "空の門", "野原", "荒野", "公園" }) s.Background("浮島", bg);
             door = s.ExitGate("空の門");
-            grass = s.BgEvent("野原", "草", new Vector2(-1f, -2f), s.Method<Bg05Method>().OnGrass);
+            s.BgEvent("野原", "草", new Vector2(-1f, -2f), s.Method<Bg05Method>().OnGrass);
             s.Reference<Grass>();
-            barrel = s.BgEvent("公園", "樽", new Vector2(1f, -2f), s.Method<Bg02Method>().OnBarrel);
+            s.BgEvent("公園", "樽", new Vector2(1f, -2f), s.Method<Bg02Method>().OnBarrel);
             Animator bird = s.BgEvent("荒野", "鳥", new Vector2(0f, 3f)).gameObject.AddComponent<Animator>();
             bird.gameObject.AddComponent<AddEventSystem>();
             bird.boolStates["Event"] = "宝石を運ぶ";
@@ -56,26 +50,26 @@ public class Stage08Tests : IClassFixture<GameServerFixture>
         Animator doorstate = door.GetComponent<Animator>();
 
         bar.OnRight();
-        StageScene.Tap(grass);
-        Tap("草", "本");
-        Tap("本(アイテム)", "本");
-        Tap("本拡大(アイテム)", "1ページ目");
+        StageScene.TapBg("野原", "草");
+        StageScene.TapUp("草", "本");
+        StageScene.TapUp("本(アイテム)", "本");
+        StageScene.TapUp("本拡大(アイテム)", "1ページ目");
         Assert.True(stage.UpScreen.GetUpObjEvent("本拡大(アイテム)", "2ページ目").IsActive);
         StageScene.CloseUp();
         bar.OnLeft();
         bar.OnLeft();
-        StageScene.Tap(barrel);
-        Tap("樽", "笛");
-        Tap("笛(アイテム)", "笛");
-        foreach (string hole in new[] { "01", "03", "04", "05", "02" }) Tap("笛拡大(アイテム)", hole);
+        StageScene.TapBg("公園", "樽");
+        StageScene.TapUp("樽", "笛");
+        StageScene.TapUp("笛(アイテム)", "笛");
+        foreach (string hole in new[] { "01", "03", "04", "05", "02" }) StageScene.TapUp("笛拡大(アイテム)", hole);
         EngineHost.RunSeconds(0.6f);
         Assert.False(stage.UpScreen.IsUp);
         Assert.True(StageScene.UI.GetTextWindow.IsActive);
         EngineHost.RunSeconds(3f);
         bar.OnLeft();
         bar.OnItem(1);
-        Tap("笛(アイテム)", "笛");
-        foreach (string hole in new[] { "01", "04", "01", "03", "04", "05", "02" }) Tap("笛拡大(アイテム)", hole);
+        StageScene.TapUp("笛(アイテム)", "笛");
+        foreach (string hole in new[] { "01", "04", "01", "03", "04", "05", "02" }) StageScene.TapUp("笛拡大(アイテム)", hole);
         EngineHost.RunSeconds(0.6f);
         Assert.False(stage.UpScreen.IsUp);
         Assert.False(gem.IsActive);
@@ -89,8 +83,8 @@ public class Stage08Tests : IClassFixture<GameServerFixture>
         bar.OnRight();
         StageScene.Tap(door);
         Assert.Equal("", doorstate.CurrentState);
-        StageScene.Tap(stage.BgObj.GetBgObjEvent("空の門", "入力装置"));
-        Tap("入力装置", "台座");
+        StageScene.TapBg("空の門", "入力装置");
+        StageScene.TapUp("入力装置", "台座");
         Assert.True(stage.UpScreen.GetUpObjEvent("入力装置", "ジェム").IsActive);
         EngineHost.RunSeconds(2f);
         StageScene.Tap(door);

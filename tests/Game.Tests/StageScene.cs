@@ -34,6 +34,12 @@ public static class StageScene
     /// <summary>Taps a close-up object through the close-up camera.</summary>
     public static void Tap(UpObjEvent upevent) { EngineHost.TapWorld(Stage.UpCamera, upevent.transform.position); }
 
+    /// <summary>Taps the event <paramref name="eventtag"/> of close-up <paramref name="uptag"/> and runs a frame.</summary>
+    public static void TapUp(string uptag, string eventtag) { Tap(Stage.UpScreen.GetUpObjEvent(uptag, eventtag)); EngineHost.Frame(); }
+
+    /// <summary>Taps the event <paramref name="eventtag"/> of background <paramref name="bgtag"/> and runs a frame.</summary>
+    public static void TapBg(string bgtag, string eventtag) { Tap(Stage.BgObj.GetBgObjEvent(bgtag, eventtag)); EngineHost.Frame(); }
+
     /// <summary>Taps the close-up screen's close button (閉じる).</summary>
     public static void CloseUp() { Tap(Stage.UpScreen.GetComponentsInChildren<UpObjEvent>().First(e => e.eventtag == "閉じる")); }
 }
