@@ -125,6 +125,7 @@ public class GameStage10 : BaseGameManager
 
     private void OnSetWater()
     {
+        GetItem.ItemUsed("水入りボトル(アイテム)");
         EventLock(UI.ToolBarType.All, true);
         GetUpScreen.AllClose(false);
         StartCoroutine(IRippleAlphaTween());
