@@ -4,6 +4,7 @@ using EscapeSystem;
 using EscapeSystem.StoneInput;
 using UI;
 using UnityEngine.Events;
+using ObjReference = EscapeSystem.ObjReference;
 
 public class GameStage11 : BaseGameManager {
     private UpStoneInputBase input;
