@@ -138,7 +138,7 @@ public class GameStage12 : BaseGameManager
 
     public void OnJuteBag()
     {
-        if (!(Session.GetBoolean("岩(アイテム)") || Session.GetBoolean("麻袋(アイテム)")))
+        if (!(Session.GetBoolean("岩(アイテム)") && Session.GetBoolean("麻袋(アイテム)")))
         {
             return;
         }
