@@ -211,12 +211,13 @@ public sealed class StageBuilder
         return group;
     }
 
-    public GameObject GetBackground(string bgtag) { return groups.First(g => g.name == bgtag).gameObject; }
+    /// <summary>The background named <paramref name="bgtag"/> (in <paramref name="location"/>, when given).</summary>
+    public GameObject GetBackground(string bgtag, string location = null) { return groups.First(g => g.name == bgtag && (location == null || g.Location == location)).gameObject; }
 
-    /// <summary>A tappable object (a 1x1 collider) on a background; a tap runs <paramref name="onpress"/>.</summary>
-    public BgObjEvent BgEvent(string bgtag, string eventtag, Vector2 position, UnityAction onpress = null)
+    /// <summary>A tappable object (a 1x1 collider) on a background (of <paramref name="location"/>, when given); a tap runs <paramref name="onpress"/>.</summary>
+    public BgObjEvent BgEvent(string bgtag, string eventtag, Vector2 position, UnityAction onpress = null, string location = null)
     {
-        BgObjEvent bgevent = AddEvent<BgObjEvent>(GetBackground(bgtag), eventtag, position);
+        BgObjEvent bgevent = AddEvent<BgObjEvent>(GetBackground(bgtag, location), eventtag, position);
         EngineHost.SetField(bgevent, "eventtag", eventtag);
         if (onpress != null) bgevent.onpress.AddListener(onpress);
         return bgevent;

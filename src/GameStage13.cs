@@ -140,7 +140,7 @@ public class GameStage13 : BaseGameManager
 	IEnumerator IStageMove(Action action, string location, string stagetag)
 	{
 		CameraFade.IsLoadingTextShow = false;
-		CameraFade.SetFadeTexture();
+		CameraFade.SetFadeTexture(0);
 		AudioController.Play("st_13_st2move");
 		// The callback runs while the screen is covered, so the light change, the stage switch and
 		// the toolbar location update happen out of view.
