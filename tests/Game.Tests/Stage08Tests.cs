@@ -16,8 +16,8 @@ public class Stage08Tests : IClassFixture<GameServerFixture>
         {
             StageBuilder s = StageBuilder.Create<GameStage08>();
             var m = (GameStage08)s.Manager;
-            foreach (string bg in new[] { "空の門", "野原", "荒野", "公園" }) s.Background("浮島", bg);
-            door = s.ExitGate("空の門");
+            door = s.Gate("浮島");
+            foreach (string bg in new[] { "野原", "荒野", "公園" }) s.Background("浮島", bg);
             s.BgEvent("野原", "草", new Vector2(-1f, -2f), s.Method<Bg05Method>().OnGrass);
             s.Reference<Grass>();
             s.BgEvent("公園", "樽", new Vector2(1f, -2f), s.Method<Bg02Method>().OnBarrel);
@@ -50,26 +50,26 @@ public class Stage08Tests : IClassFixture<GameServerFixture>
         Animator doorstate = door.GetComponent<Animator>();
 
         bar.OnRight();
-        StageScene.TapBg("野原", "草");
-        StageScene.TapUp("草", "本");
-        StageScene.TapUp("本(アイテム)", "本");
-        StageScene.TapUp("本拡大(アイテム)", "1ページ目");
+        StageScene.Tap("野原", "草");
+        StageScene.Tap("草", "本");
+        StageScene.Tap("本(アイテム)", "本");
+        StageScene.Tap("本拡大(アイテム)", "1ページ目");
         Assert.True(stage.UpScreen.GetUpObjEvent("本拡大(アイテム)", "2ページ目").IsActive);
-        StageScene.CloseUp();
+        StageScene.Close();
         bar.OnLeft();
         bar.OnLeft();
-        StageScene.TapBg("公園", "樽");
-        StageScene.TapUp("樽", "笛");
-        StageScene.TapUp("笛(アイテム)", "笛");
-        foreach (string hole in new[] { "01", "03", "04", "05", "02" }) StageScene.TapUp("笛拡大(アイテム)", hole);
+        StageScene.Tap("公園", "樽");
+        StageScene.Tap("樽", "笛");
+        StageScene.Tap("笛(アイテム)", "笛");
+        foreach (string hole in new[] { "01", "03", "04", "05", "02" }) StageScene.Tap("笛拡大(アイテム)", hole);
         EngineHost.RunSeconds(0.6f);
         Assert.False(stage.UpScreen.IsUp);
         Assert.True(StageScene.UI.GetTextWindow.IsActive);
         EngineHost.RunSeconds(3f);
         bar.OnLeft();
         bar.OnItem(1);
-        StageScene.TapUp("笛(アイテム)", "笛");
-        foreach (string hole in new[] { "01", "04", "01", "03", "04", "05", "02" }) StageScene.TapUp("笛拡大(アイテム)", hole);
+        StageScene.Tap("笛(アイテム)", "笛");
+        foreach (string hole in new[] { "01", "04", "01", "03", "04", "05", "02" }) StageScene.Tap("笛拡大(アイテム)", hole);
         EngineHost.RunSeconds(0.6f);
         Assert.False(stage.UpScreen.IsUp);
         Assert.False(gem.IsActive);
@@ -78,13 +78,13 @@ public class Stage08Tests : IClassFixture<GameServerFixture>
         Assert.Equal(new Vector3(0f, -2f), gem.transform.localPosition);
 
         StageScene.Tap(gem);
-        StageScene.CloseUp();
+        StageScene.Close();
         bar.OnRight();
         bar.OnRight();
         StageScene.Tap(door);
         Assert.Equal("", doorstate.CurrentState);
-        StageScene.TapBg("空の門", "入力装置");
-        StageScene.TapUp("入力装置", "台座");
+        StageScene.Tap("空の門", "入力装置");
+        StageScene.Tap("入力装置", "台座");
         Assert.True(stage.UpScreen.GetUpObjEvent("入力装置", "ジェム").IsActive);
         EngineHost.RunSeconds(2f);
         StageScene.Tap(door);

@@ -15,8 +15,8 @@ public class Stage09Tests : IClassFixture<GameServerFixture>
         {
             StageBuilder s = StageBuilder.Create<GameStage09>();
             var m = (GameStage09)s.Manager;
-            foreach (string bg in new[] { "空の門", "野原", "荒野", "公園" }) s.Background("浮島", bg);
-            door = s.ExitGate("空の門");
+            door = s.Gate("浮島");
+            foreach (string bg in new[] { "野原", "荒野", "公園" }) s.Background("浮島", bg);
             s.BgEvent("野原", "草", new Vector2(-1f, -2f), s.Method<Bg05Method>().OnGrass);
             s.Reference<Grass>();
             s.BgEvent("荒野", "壁", new Vector2(-1f, 0f), s.Method<Bg01Method>().OnWall);
@@ -55,33 +55,33 @@ public class Stage09Tests : IClassFixture<GameServerFixture>
 
         bar.OnRight();
         bar.OnRight();
-        StageScene.TapBg("荒野", "壁");
-        StageScene.TapUp("壁", "弓");
-        StageScene.TapUp("弓(アイテム)", "弓");
+        StageScene.Tap("荒野", "壁");
+        StageScene.Tap("壁", "弓");
+        StageScene.Tap("弓(アイテム)", "弓");
         Assert.False(Session.GetBoolean("弓矢(アイテム)"));
         Assert.False(stage.BgObj.GetBgObjEvent("荒野", "弓").IsActive);
-        StageScene.CloseUp();
+        StageScene.Close();
         bar.OnLeft();
-        StageScene.TapBg("野原", "草");
-        StageScene.TapUp("草", "矢");
-        StageScene.TapUp("矢(アイテム)", "矢");
+        StageScene.Tap("野原", "草");
+        StageScene.Tap("草", "矢");
+        StageScene.Tap("矢(アイテム)", "矢");
         Assert.True(Session.GetBoolean("弓矢(アイテム)"));
-        StageScene.CloseUp();
-        StageScene.TapBg("野原", "氷");
+        StageScene.Close();
+        StageScene.Tap("野原", "氷");
         Assert.False(gem.IsActive);
         Assert.Contains("st_09_矢を放つ", AudioController.played);
 
         bar.OnLeft();
         bar.OnLeft();
-        StageScene.TapBg("公園", "樽");
-        StageScene.TapUp("樽", "本");
-        StageScene.TapUp("赤の魔術書(アイテム)", "本");
+        StageScene.Tap("公園", "樽");
+        StageScene.Tap("樽", "本");
+        StageScene.Tap("赤の魔術書(アイテム)", "本");
         Assert.True(stage.UpScreen.GetUpObjEvent("弓矢(アイテム)", "炎").IsActive);
         Assert.False(Session.GetBoolean("赤の魔術書(アイテム)"));
-        StageScene.CloseUp();
+        StageScene.Close();
         bar.OnRight();
         bar.OnRight();
-        StageScene.TapBg("野原", "氷");
+        StageScene.Tap("野原", "氷");
         Assert.True(gem.IsActive);
         Assert.False(Session.GetBoolean("弓矢(アイテム)"));
         EngineHost.RunSeconds(2.2f);
@@ -89,15 +89,15 @@ public class Stage09Tests : IClassFixture<GameServerFixture>
         Assert.True(gem.IsColl);
         Assert.Equal(new Vector3(1f, -2f), gem.transform.localPosition);
 
-        StageScene.TapBg("野原", "ジェム");
-        StageScene.CloseUp();
+        StageScene.Tap("野原", "ジェム");
+        StageScene.Close();
         bar.OnLeft();
-        StageScene.TapBg("空の門", "脱出ドア");
+        StageScene.Tap("空の門", "脱出ドア");
         Assert.Equal("", doorstate.CurrentState);
-        StageScene.TapBg("空の門", "入力装置");
-        StageScene.TapUp("入力装置", "台座");
+        StageScene.Tap("空の門", "入力装置");
+        StageScene.Tap("入力装置", "台座");
         EngineHost.RunSeconds(2f);
-        StageScene.TapBg("空の門", "脱出ドア");
+        StageScene.Tap("空の門", "脱出ドア");
         Assert.Equal("開く", doorstate.CurrentState);
     }
 }

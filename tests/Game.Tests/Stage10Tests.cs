@@ -19,8 +19,8 @@ public class Stage10Tests : IClassFixture<GameServerFixture>
         {
             StageBuilder s = StageBuilder.Create<GameStage10>();
             var m = (GameStage10)s.Manager;
-            foreach (string bg in new[] { "空の門", "遺跡", "公園" }) s.Background("浮島", bg);
-            door = s.ExitGate("空の門");
+            door = s.Gate("浮島");
+            foreach (string bg in new[] { "遺跡", "公園" }) s.Background("浮島", bg);
             for (int i = 0; i < 2; i++)
             {
                 ripples.Add(StageScenes.Child("波紋" + i, door.gameObject).AddComponent<MeshRenderer>());
@@ -48,36 +48,36 @@ public class Stage10Tests : IClassFixture<GameServerFixture>
         Animator doorstate = door.GetComponent<Animator>();
         List<GameObject> cracks = stage.UpScreen.GetUpObjEvent("池", "ひび").GetComponentsInChildren<Transform>(true).Skip(1).Select(t => t.gameObject).ToList();
 
-        StageScene.TapBg("空の門", "脱出ドア");
-        StageScene.TapBg("空の門", "空のボトル");
-        StageScene.CloseUp();
+        StageScene.Tap("空の門", "脱出ドア");
+        StageScene.Tap("空の門", "空のボトル");
+        StageScene.Close();
         bar.OnRight();
-        StageScene.TapBg("遺跡", "つるはし");
-        StageScene.CloseUp();
+        StageScene.Tap("遺跡", "つるはし");
+        StageScene.Close();
         bar.OnRight();
-        StageScene.TapBg("公園", "池");
-        StageScene.TapUp("池", "水");
+        StageScene.Tap("公園", "池");
+        StageScene.Tap("池", "水");
         Assert.False(Session.GetBoolean("水入りボトル(アイテム)"));
-        StageScene.TapUp("池", "岩");
-        StageScene.TapUp("池", "岩");
+        StageScene.Tap("池", "岩");
+        StageScene.Tap("池", "岩");
         Assert.Equal(new[] { true, true, false }, cracks.Select(c => c.activeSelf));
-        StageScene.TapUp("池", "岩");
+        StageScene.Tap("池", "岩");
         Assert.False(Session.GetBoolean("つるはし(アイテム)"));
         EngineHost.RunSeconds(2.2f);
         Assert.False(stage.UpScreen.GetUpObjEvent("池", "岩").IsActive);
         Assert.Equal(1f, water.GetComponent<SpriteRenderer>().color.a);
         Assert.True(water.IsColl);
         Assert.Equal(1f, stage.BgObj.GetBgObjEvent("公園", "穴").GetComponent<SpriteRenderer>().color.a);
-        StageScene.TapUp("池", "水");
+        StageScene.Tap("池", "水");
         Assert.True(Session.GetBoolean("水入りボトル(アイテム)"));
-        StageScene.CloseUp();
+        StageScene.Close();
 
         bar.OnRight();
-        StageScene.TapBg("空の門", "脱出ドア");
+        StageScene.Tap("空の門", "脱出ドア");
         EngineHost.RunSeconds(2f);
         Assert.All(ripples, r => Assert.Equal(1f, r.material.color.a));
         Assert.Equal("", doorstate.CurrentState);
-        StageScene.TapBg("空の門", "脱出ドア");
+        StageScene.Tap("空の門", "脱出ドア");
         Assert.Equal("開く", doorstate.CurrentState);
     }
 

@@ -17,10 +17,9 @@ public class Stage11Tests : IClassFixture<GameServerFixture>
         {
             StageBuilder s = StageBuilder.Create<GameStage11>();
             var m = (GameStage11)s.Manager;
-            foreach (string bg in new[] { "空の門", "野原", "公園" }) s.Background("浮島", bg);
-            door = s.ExitGate("空の門");
-            UpStoneInputButton input = s.StoneInput<UpStoneInputButton>("入力装置", 2);
-            foreach (UpStoneButton stone in input.GetComponentsInChildren<UpStoneButton>(true)) stone.name = "0" + stone.name;
+            door = s.Gate("浮島");
+            foreach (string bg in new[] { "野原", "公園" }) s.Background("浮島", bg);
+            var input = s.StoneInput<UpStoneInputButton>("入力装置", 2, false, "00");
             StageBuilder.SetEnum(input, "okenable", "OFF");
             StageBuilder.SetEnum(input, "addtype", "Add");
             s.BgEvent("野原", "切れ端", new Vector2(-2f, -2f), m.OnGetSnippetRight);
@@ -47,45 +46,45 @@ public class Stage11Tests : IClassFixture<GameServerFixture>
         UI.UIToolBar bar = StageScene.UI.ToolBar;
         Animator doorstate = door.GetComponent<Animator>();
 
+        EngineHost.RunSeconds(0.1f);
         bar.OnLeft();
-        StageScene.TapBg("公園", "宝箱");
-        StageScene.TapUp("宝箱", "開ける");
-        Assert.True(stage.UpScreen.GetUpObjEvent("宝箱", "ロープ").IsActive);
-        StageScene.CloseUp();
-        StageScene.TapBg("公園", "樽");
-        StageScene.TapUp("樽", "ナイフ");
-        StageScene.CloseUp();
-        StageScene.TapBg("公園", "宝箱");
-        StageScene.TapUp("宝箱", "開ける");
+        StageScene.Tap("公園", "宝箱");
+        StageScene.Tap("宝箱", "開ける");
+        Assert.True(stage.UpScreen.GetUpObj("宝箱").IsActive && stage.UpScreen.GetUpObjEvent("宝箱", "開ける").IsActive);
+        StageScene.Close();
+        StageScene.Tap("公園", "樽");
+        StageScene.Tap("樽", "ナイフ");
+        StageScene.Close();
+        StageScene.Tap("公園", "宝箱");
+        StageScene.Tap("宝箱", "開ける");
         Assert.False(Session.GetBoolean("ナイフ(アイテム)"));
-        StageScene.TapUp("宝箱", "開ける");
-        StageScene.TapUp("宝箱", "石版");
+        StageScene.Tap("宝箱", "開ける", 0f);
+        StageScene.Tap("宝箱", "石版");
         Assert.False(Session.GetBoolean("石版(アイテム)"));
         EngineHost.RunSeconds(0.3f);
-        StageScene.TapUp("宝箱", "石版");
+        StageScene.Tap("宝箱", "石版");
         Assert.True(Session.GetBoolean("石版(アイテム)"));
-        StageScene.CloseUp();
+        StageScene.Close();
 
         bar.OnLeft();
-        StageScene.TapBg("野原", "フクロウ");
-        StageScene.TapUp("フクロウ", "切れ端");
-        StageScene.CloseUp();
-        StageScene.TapBg("野原", "切れ端");
-        StageScene.TapUp("切れ端右(アイテム)", "切れ端");
+        StageScene.Tap("野原", "フクロウ");
+        StageScene.Tap("フクロウ", "切れ端");
+        StageScene.Close();
+        StageScene.Tap("野原", "切れ端");
+        StageScene.Tap("切れ端右(アイテム)", "切れ端");
         Assert.True(Session.GetBoolean("切れ端(アイテム)"));
         Assert.False(Session.GetBoolean("切れ端左(アイテム)") || Session.GetBoolean("切れ端右(アイテム)"));
-        StageScene.CloseUp();
+        StageScene.Close();
 
         bar.OnLeft();
-        StageScene.TapBg("空の門", "脱出ドア");
+        StageScene.Tap("空の門", "脱出ドア");
         Assert.Equal("", doorstate.CurrentState);
-        StageScene.TapBg("空の門", "入力装置");
-        foreach (string code in new[] { "111111111", "112212121" })
-            foreach (char key in code) { StageScene.TapUp("入力装置", key.ToString()); EngineHost.RunSeconds(0.2f); }
+        StageScene.Tap("空の門", "入力装置");
+        foreach (char key in "111111111112212121") StageScene.Tap("入力装置", "0" + key);
         EngineHost.RunSeconds(0.5f);
         Assert.False(stage.UpScreen.IsUp);
         EngineHost.RunSeconds(1f);
-        StageScene.TapBg("空の門", "脱出ドア");
+        StageScene.Tap("空の門", "脱出ドア");
         Assert.Equal("開く", doorstate.CurrentState);
     }
 }

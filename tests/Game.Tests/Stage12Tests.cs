@@ -15,8 +15,8 @@ public class Stage12Tests : IClassFixture<GameServerFixture>
         {
             StageBuilder s = StageBuilder.Create<GameStage12>();
             var m = (GameStage12)s.Manager;
-            foreach (string bg in new[] { "空の門", "野原", "遺跡" }) s.Background("浮島", bg);
-            door = s.ExitGate("空の門");
+            door = s.Gate("浮島");
+            foreach (string bg in new[] { "野原", "遺跡" }) s.Background("浮島", bg);
             s.UpTap("入力装置", "ジェム").IsActive = false;
             s.UpTap("入力装置", "台座", m.OnSetGem);
             s.BgEvent("野原", "草", new Vector2(-1f, -2f), s.Method<Bg05Method>().OnGrass);
@@ -43,42 +43,42 @@ public class Stage12Tests : IClassFixture<GameServerFixture>
         Animator doorstate = door.GetComponent<Animator>();
 
         bar.OnRight();
-        StageScene.TapBg("野原", "フクロウ");
-        StageScene.TapUp("フクロウ", "岩");
-        StageScene.TapUp("岩(アイテム)", "岩");
+        StageScene.Tap("野原", "フクロウ");
+        StageScene.Tap("フクロウ", "岩");
+        StageScene.Tap("岩(アイテム)", "岩");
         Assert.False(Session.GetBoolean("岩入り麻袋(アイテム)"));
-        StageScene.CloseUp();
+        StageScene.Close();
         bar.OnRight();
-        StageScene.TapBg("遺跡", "滑車");
-        StageScene.TapUp("滑車", "ロープ");
+        StageScene.Tap("遺跡", "滑車");
+        StageScene.Tap("滑車", "ロープ");
         Assert.False(stage.UpScreen.GetUpObjEvent("滑車", "麻袋").IsActive);
-        StageScene.CloseUp();
+        StageScene.Close();
         bar.OnLeft();
-        StageScene.TapBg("野原", "草");
-        StageScene.TapUp("草", "麻袋");
-        StageScene.TapUp("麻袋(アイテム)", "麻袋");
+        StageScene.Tap("野原", "草");
+        StageScene.Tap("草", "麻袋");
+        StageScene.Tap("麻袋(アイテム)", "麻袋");
         Assert.True(Session.GetBoolean("岩入り麻袋(アイテム)"));
         Assert.False(Session.GetBoolean("岩(アイテム)") || Session.GetBoolean("麻袋(アイテム)"));
-        StageScene.CloseUp();
+        StageScene.Close();
 
         bar.OnRight();
-        StageScene.TapBg("遺跡", "滑車");
-        StageScene.TapUp("滑車", "ジェム");
+        StageScene.Tap("遺跡", "滑車");
+        StageScene.Tap("滑車", "ジェム");
         Assert.False(Session.GetBoolean("ジェム(アイテム)"));
-        StageScene.TapUp("滑車", "ロープ");
+        StageScene.Tap("滑車", "ロープ");
         Assert.True(stage.UpScreen.GetUpObjEvent("滑車", "麻袋").IsActive);
         EngineHost.RunSeconds(1.7f);
-        StageScene.TapUp("滑車", "ジェム");
+        StageScene.Tap("滑車", "ジェム");
         Assert.True(Session.GetBoolean("ジェム(アイテム)"));
-        StageScene.CloseUp();
+        StageScene.Close();
 
         bar.OnRight();
-        StageScene.TapBg("空の門", "脱出ドア");
+        StageScene.Tap("空の門", "脱出ドア");
         Assert.Equal("", doorstate.CurrentState);
-        StageScene.TapBg("空の門", "入力装置");
-        StageScene.TapUp("入力装置", "台座");
+        StageScene.Tap("空の門", "入力装置");
+        StageScene.Tap("入力装置", "台座");
         EngineHost.RunSeconds(2f);
-        StageScene.TapBg("空の門", "脱出ドア");
+        StageScene.Tap("空の門", "脱出ドア");
         Assert.Equal("開く", doorstate.CurrentState);
     }
 }

@@ -17,11 +17,10 @@ public class Stage13Tests : IClassFixture<GameServerFixture>
         {
             StageBuilder s = StageBuilder.Create<GameStage13>();
             var m = (GameStage13)s.Manager;
-            foreach (string bg in new[] { "空の門", "野原", "公園" }) s.Background("浮島", bg);
+            door = s.Gate("浮島");
+            foreach (string bg in new[] { "野原", "公園" }) s.Background("浮島", bg);
             foreach (string bg in new[] { "野原", "遺跡" }) s.Background("St02浮島", bg);
-            door = s.ExitGate("空の門");
-            UpStoneInputButton input = s.StoneInput<UpStoneInputButton>("入力装置", 9);
-            foreach (UpStoneButton stone in input.GetComponentsInChildren<UpStoneButton>(true)) stone.name = "0" + stone.name;
+            UpStoneInputButton input = s.StoneInput<UpStoneInputButton>("入力装置", 9, false, "00");
             StageBuilder.SetEnum(input, "okenable", "OFF");
             s.BgEvent("公園", "樽", new Vector2(1f, -2f), s.Method<Bg02Method>().OnBarrel);
             s.BgEvent("野原", "St02へ", new Vector2(2f, 0f), m.OnMovedSt02, "浮島");
@@ -48,11 +47,11 @@ public class Stage13Tests : IClassFixture<GameServerFixture>
         UnityEngine.UI.Image fade = Object.FindObjectOfType<CameraFade>().GetComponentInChildren<UnityEngine.UI.Image>(true);
 
         bar.OnLeft();
-        StageScene.TapBg("公園", "樽");
-        StageScene.TapUp("樽", "鍵");
-        StageScene.CloseUp();
+        StageScene.Tap("公園", "樽");
+        StageScene.Tap("樽", "鍵");
+        StageScene.Close();
         bar.OnLeft();
-        StageScene.TapBg("野原", "St02へ");
+        StageScene.Tap("野原", "St02へ");
         EngineHost.RunSeconds(0.6f);
         Assert.Same(whiteout, fade.sprite);
         EngineHost.RunSeconds(1f);
@@ -61,31 +60,30 @@ public class Stage13Tests : IClassFixture<GameServerFixture>
         Assert.NotSame(whiteout, fade.sprite);
 
         bar.OnRight();
-        StageScene.TapBg("遺跡", "宝箱");
-        StageScene.TapUp("St13_宝箱", "開ける");
+        StageScene.Tap("遺跡", "宝箱");
+        StageScene.Tap("St13_宝箱", "開ける");
         Assert.False(Session.GetBoolean("宝箱の鍵(アイテム)"));
-        StageScene.TapUp("St13_宝箱", "開ける");
+        StageScene.Tap("St13_宝箱", "開ける");
         EngineHost.RunSeconds(0.3f);
-        StageScene.TapUp("St13_宝箱", "カード");
+        StageScene.Tap("St13_宝箱", "カード");
         Assert.True(Session.GetBoolean("青のカード(アイテム)"));
         Assert.True(stage.UpScreen.GetUpObj("カード(アイテム)").IsActive);
-        StageScene.CloseUp();
-        StageScene.TapBg("遺跡", "壁");
+        StageScene.Close();
+        StageScene.Tap("遺跡", "壁");
         Assert.True(stage.UpScreen.GetUpObj("St02_壁").IsActive);
-        StageScene.CloseUp();
+        StageScene.Close();
         bar.OnLeft();
-        StageScene.TapBg("野原", "浮島へ");
+        StageScene.Tap(stage.BgObj.GetBgObjEvent("野原", "浮島へ"));
         EngineHost.RunSeconds(1.6f);
         Assert.Equal("浮島", stage.BgObj.GetLocationName);
 
         bar.OnLeft();
-        StageScene.TapBg("空の門", "脱出ドア");
+        StageScene.Tap("空の門", "脱出ドア");
         Assert.Equal("", doorstate.CurrentState);
-        StageScene.TapBg("空の門", "入力装置");
-        foreach (string code in new[] { "9714", "9715" })
-            foreach (char key in code) { StageScene.TapUp("入力装置", key.ToString()); EngineHost.RunSeconds(0.2f); }
+        StageScene.Tap("空の門", "入力装置");
+        foreach (string key in new[] { "09", "07", "01", "04", "09", "07", "01", "05" }) StageScene.Tap("入力装置", key);
         EngineHost.RunSeconds(1.5f);
-        StageScene.TapBg("空の門", "脱出ドア");
+        StageScene.Tap("空の門", "脱出ドア");
         Assert.Equal("開く", doorstate.CurrentState);
     }
 }

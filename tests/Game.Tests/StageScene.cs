@@ -1,5 +1,4 @@
 using System;
-using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using EscapeSystem;
@@ -34,12 +33,21 @@ public static class StageScene
     /// <summary>Taps a close-up object through the close-up camera.</summary>
     public static void Tap(UpObjEvent upevent) { EngineHost.TapWorld(Stage.UpCamera, upevent.transform.position); }
 
-    /// <summary>Taps the event <paramref name="eventtag"/> of close-up <paramref name="uptag"/> and runs a frame.</summary>
-    public static void TapUp(string uptag, string eventtag) { Tap(Stage.UpScreen.GetUpObjEvent(uptag, eventtag)); EngineHost.Frame(); }
+    /// <summary>
+    /// Taps event <paramref name="eventtag"/> of close-up <paramref name="place"/> while one is shown, else of background
+    /// <paramref name="place"/> (moving there first with the toolbar's right button), then runs <paramref name="seconds"/>.
+    /// </summary>
+    public static void Tap(string place, string eventtag, float seconds = 0.2f)
+    {
+        if (Stage.UpScreen.IsUp) Tap(Stage.UpScreen.GetUpObjEvent(place, eventtag));
+        else
+        {
+            for (int i = 0; i < 10 && !Stage.GetBackground(place).activeSelf; i++) UI.ToolBar.OnRight();
+            Tap(Stage.BgObj.GetBgObjEvent(place, eventtag));
+        }
+        EngineHost.RunSeconds(seconds);
+    }
 
-    /// <summary>Taps the event <paramref name="eventtag"/> of background <paramref name="bgtag"/> and runs a frame.</summary>
-    public static void TapBg(string bgtag, string eventtag) { Tap(Stage.BgObj.GetBgObjEvent(bgtag, eventtag)); EngineHost.Frame(); }
-
-    /// <summary>Taps the close-up screen's close button (閉じる).</summary>
-    public static void CloseUp() { Tap(Stage.UpScreen.GetComponentsInChildren<UpObjEvent>().First(e => e.eventtag == "閉じる")); }
+    /// <summary>Taps the close-up's close button.</summary>
+    public static void Close() { Tap(Stage.UpScreen.transform.Find("閉じる").GetComponent<UpObjEvent>()); }
 }
