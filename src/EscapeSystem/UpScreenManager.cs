@@ -127,7 +127,7 @@ namespace EscapeSystem
 		}
 
 		/// <summary>
-		/// 開いて来たアップ画面を外す（表示中なら閉じる。後でまた表示はできる：持ったままのアイテムの画面もある）
+		/// 次の画面へ移ったアップ画面を外す（表示中なら閉じる）。持ったままのアイテムの画面もあるので、後でまた表示できる
 		/// </summary>
 		public void RemoveUpObj( params string[] upobjtags )
 		{
