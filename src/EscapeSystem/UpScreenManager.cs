@@ -127,7 +127,7 @@ namespace EscapeSystem
 		}
 
 		/// <summary>
-		/// 次の画面へ移ったアップ画面を外す（表示中なら閉じる）。持ったままのアイテムの画面もあるので、後でまた表示できる
+		/// アップ画面を外す（表示中なら閉じる。以後表示できない）。ただし持ったままのアイテムの画面は、アイテム欄からまた表示できるように残す
 		/// </summary>
 		public void RemoveUpObj( params string[] upobjtags )
 		{
@@ -141,6 +141,10 @@ namespace EscapeSystem
 				if( upobj == nowupobj )
 				{
 					Close();
+				}
+				if( !Session.GetBoolean( upobjtag ) )
+				{
+					upobjs.Remove( upobj );
 				}
 			}
 		}

@@ -181,6 +181,8 @@ public class EscapePartsTests
         up.Show("箱");
         up.RemoveUpObj("箱");
         Assert.False(up.IsUp);
+        up.Show("箱");
+        Assert.False(up.IsUp);
     }
 
     [Fact]

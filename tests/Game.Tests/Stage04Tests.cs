@@ -61,7 +61,7 @@ public class Stage04Tests : IClassFixture<GameServerFixture>
         StageScene.Tap("St04_宝箱", "魔道書");
         Assert.True(up.GetUpObj("3冊の魔術書").IsActive);
         Assert.True(Session.GetBoolean("赤の魔術書(アイテム)"));
-        Assert.False(up.GetUpObj("St04_宝箱").IsActive);
+        Assert.Null(up.GetUpObj("St04_宝箱"));
         StageScene.Tap("3冊の魔術書", "緑");
         Assert.True(up.GetUpObj("緑の魔術書の中").IsActive);
         StageScene.Close();
