@@ -235,12 +235,13 @@ public sealed class StageBuilder
         return group;
     }
 
-    public GameObject GetBackground(string bgtag) { return groups.First(g => g.name == bgtag).gameObject; }
+    /// <summary>The background named <paramref name="bgtag"/> (in <paramref name="location"/>, when given).</summary>
+    public GameObject GetBackground(string bgtag, string location = null) { return groups.First(g => g.name == bgtag && (location == null || g.Location == location)).gameObject; }
 
-    /// <summary>A tappable object (a 1x1 collider) on a background; a tap runs <paramref name="onpress"/>.</summary>
-    public BgObjEvent BgEvent(string bgtag, string eventtag, Vector2 position, UnityAction onpress = null)
+    /// <summary>A tappable object (a 1x1 collider) on a background (of <paramref name="location"/>, when given); a tap runs <paramref name="onpress"/>.</summary>
+    public BgObjEvent BgEvent(string bgtag, string eventtag, Vector2 position, UnityAction onpress = null, string location = null)
     {
-        BgObjEvent bgevent = AddEvent<BgObjEvent>(GetBackground(bgtag), eventtag, position);
+        BgObjEvent bgevent = AddEvent<BgObjEvent>(GetBackground(bgtag, location), eventtag, position);
         EngineHost.SetField(bgevent, "eventtag", eventtag);
         if (onpress != null) bgevent.onpress.AddListener(onpress);
         return bgevent;
@@ -274,6 +275,17 @@ public sealed class StageBuilder
         upevent.eventtag = eventtag;
         if (onpress != null) upevent.onpress.AddListener(onpress);
         return upevent;
+    }
+
+    /// <summary>
+    /// A tappable object in close-up <paramref name="uptag"/> (made first if missing), at the close-up's next free spot;
+    /// press runs <paramref name="onpress"/>.
+    /// </summary>
+    public UpObjEvent UpTap(string uptag, string eventtag, UnityAction onpress = null)
+    {
+        Transform up = UpScreen.transform.Find(uptag) ?? Up(uptag).transform;
+        int n = up.GetComponentsInChildren<UpObjEvent>(true).Length;
+        return UpEvent(uptag, eventtag, new Vector2(n % 4 * 1.25f - 2f, 2f - n / 4 * 1.25f), onpress == null ? null : e => onpress());
     }
 
     /// <summary>A common object's reference (Grass, Pond, Wall…), initialised by the ObjReferenceGroup.</summary>

@@ -127,7 +127,7 @@ namespace EscapeSystem
 		}
 
 		/// <summary>
-		/// アップ画面を外す（以後表示できない）
+		/// アップ画面を外す（表示中なら閉じる。以後表示できない）。ただし持ったままのアイテムの画面は、アイテム欄からまた表示できるように残す
 		/// </summary>
 		public void RemoveUpObj( params string[] upobjtags )
 		{
@@ -142,7 +142,10 @@ namespace EscapeSystem
 				{
 					Close();
 				}
-				upobjs.Remove( upobj );
+				if( !Session.GetBoolean( upobjtag ) )
+				{
+					upobjs.Remove( upobj );
+				}
 			}
 		}
 
