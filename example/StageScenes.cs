@@ -285,6 +285,14 @@ public sealed class StageBuilder
         return input;
     }
 
+    /// <summary>A tween T on the object, stopped until the code plays it (from and to are left to the caller).</summary>
+    public static T Tween<T>(Component obj) where T : UITweener
+    {
+        T tween = obj.gameObject.AddComponent<T>();
+        tween.enabled = false;
+        return tween;
+    }
+
     /// <summary>Sets an enum field (private enum types too) by the value's name, as the inspector would.</summary>
     public static void SetEnum(object target, string field, string value)
     {

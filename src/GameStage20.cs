@@ -151,8 +151,8 @@ public class GameStage20 : BaseGameManager
 
     public void OnSynthesisMemo()
     {
-        // Returns only when neither half is held.
-        if(!Session.GetBoolean("メモ左(アイテム)") && !Session.GetBoolean("メモ右(アイテム)")) return;
+        // Returns unless both halves are held.
+        if(!Session.GetBoolean("メモ左(アイテム)") || !Session.GetBoolean("メモ右(アイテム)")) return;
         GetItem.ItemUsed("メモ左(アイテム)","メモ右(アイテム)");
         GetItem.ItemGet("item_20_memo_03", "メモ(アイテム)");
         GetUpScreen.Show("メモ(アイテム)");     
