@@ -222,6 +222,21 @@ public sealed class StageBuilder
         return bgevent;
     }
 
+    /// <summary>
+    /// The gate (空の門) in <paramref name="location"/> as in Stage1: the exit door (Animator and EscapeDoor) wired to
+    /// Bg04Method, the door fire and the input device. Returns the door.
+    /// </summary>
+    public BgObjEvent Gate(string location)
+    {
+        Background(location, "空の門");
+        BgObjEvent door = BgEvent("空の門", "脱出ドア", new Vector2(0f, 1.5f), Method<Bg04Method>().OnEscapeDoor);
+        door.gameObject.AddComponent<Animator>();
+        door.gameObject.AddComponent<EscapeDoor>();
+        DoorFire("空の門");
+        StoneInputDevice("空の門", new Vector2(0f, -2f));
+        return door;
+    }
+
     /// <summary>A close-up named <paramref name="uptag"/>.</summary>
     public UpObj Up(string uptag)
     {
@@ -263,15 +278,16 @@ public sealed class StageBuilder
 
     /// <summary>
     /// A code-entry close-up: the stone input T on close-up <paramref name="uptag"/> with stones "1".."count" (three a
-    /// row), whose press, release and drag reach OnKeyDown, OnKeyRelease and OnKeyDragOver; with <paramref name="ok"/>
-    /// also an "OK" stone that reaches OnOK.
+    /// row; named by <paramref name="format"/> from <paramref name="first"/> on, e.g. "00", 0 gives "00".."NN"), whose
+    /// press, release and drag reach OnKeyDown, OnKeyRelease and OnKeyDragOver; with <paramref name="ok"/> also an
+    /// "OK" stone that reaches OnOK.
     /// </summary>
-    public T StoneInput<T>(string uptag, int count, bool ok = false) where T : UpStoneInputBase
+    public T StoneInput<T>(string uptag, int count, bool ok = false, string format = "0", int first = 1) where T : UpStoneInputBase
     {
         T input = Up(uptag).gameObject.AddComponent<T>();
         for (int i = 1; i <= count + (ok ? 1 : 0); i++)
         {
-            UpObjEvent key = UpEvent(uptag, i > count ? "OK" : i.ToString(), new Vector2((i - 1) % 3 - 1f, 1f - (i - 1) / 3));
+            UpObjEvent key = UpEvent(uptag, i > count ? "OK" : (i - 1 + first).ToString(format), new Vector2((i - 1) % 3 - 1f, 1f - (i - 1) / 3));
             UpStoneButton stone = key.gameObject.AddComponent<UpStoneButton>();
             EngineHost.SetField(stone, "normal", StageScenes.Child("Normal", key.gameObject).AddComponent<SpriteRenderer>());
             EngineHost.SetField(stone, "pushed", StageScenes.Child("Pushed", key.gameObject, false).AddComponent<SpriteRenderer>());

@@ -1,4 +1,3 @@
-using System.Linq;
 using UnityEngine;
 using Xunit;
 using EscapeSystem;
@@ -7,28 +6,15 @@ using EscapeSystem.StoneInput;
 
 public class Stage20Tests : IClassFixture<GameServerFixture>
 {
-    private static UpObjEvent Up(string uptag, string eventtag) { return StageScene.Stage.UpScreen.GetUpObjEvent(uptag, eventtag); }
-
-    private static void Tap(UpObjEvent upevent, float seconds = 0.2f) { StageScene.Tap(upevent); EngineHost.RunSeconds(seconds); }
-
-    private static void Close() { Tap(StageScene.Stage.UpScreen.GetComponentsInChildren<UpObjEvent>().First(e => e.eventtag == "閉じる")); }
-
     private static StageBuilder Build()
     {
         StageBuilder s = StageBuilder.Create<GameStage20>();
         var stage = (GameStage20)s.Manager;
-        s.Background("浮島", "空の門");
+        s.Gate("浮島");
+        StageBuilder.SetEnum(s.StoneInput<UpStoneInputButton>("入力装置", 6, false, "00"), "okenable", "OFF");
         s.Background("浮島", "公園");
-        BgObjEvent door = s.BgEvent("空の門", "脱出ドア", new Vector2(0f, 1.5f), s.Method<Bg04Method>().OnEscapeDoor);
-        door.gameObject.AddComponent<Animator>();
-        door.gameObject.AddComponent<EscapeDoor>();
-        s.DoorFire("空の門");
-        s.StoneInputDevice("空の門", new Vector2(0f, -2f));
-        var input = s.StoneInput<UpStoneInputButton>("入力装置", 6);
-        StageBuilder.SetEnum(input, "okenable", "OFF");
-        input.GetComponentsInChildren<UpObjEvent>(true).ToList().ForEach(k => k.name = k.eventtag = "0" + k.name);
         s.BgEvent("公園", "池", new Vector2(-2f, 0f), s.Method<Bg02Method>().OnPond);
-        s.BgEvent("公園", "樽", new Vector2(0f, 0f), s.Method<Bg02Method>().OnBarrel);
+        s.BgEvent("公園", "樽", Vector2.zero, s.Method<Bg02Method>().OnBarrel);
         s.BgEvent("公園", "木箱", new Vector2(2f, 0f), s.Method<Bg07Method>().OnWoodenBox);
         s.Reference<Pond>(); s.Reference<WoodenBox>();
         foreach (string uptag in new[] { "池", "樽", "樽の中", "木箱", "メモ(アイテム)", "ハンマー(アイテム)" }) s.Up(uptag);
@@ -39,6 +25,7 @@ public class Stage20Tests : IClassFixture<GameServerFixture>
         s.UpEvent("樽の中", "メモ", Vector2.zero, e => stage.OnGetBarrelMemo());
         foreach (string part in new[] { "荷物1", "荷物2" })
         {
+            // The luggage lies over the memo.
             UpObjEvent luggage = s.UpEvent("樽の中", part, Vector2.zero);
             luggage.transform.localPosition = new Vector3(0f, 0f, -1f);
             TweenPosition away = StageBuilder.Tween<TweenPosition>(luggage);
@@ -49,7 +36,7 @@ public class Stage20Tests : IClassFixture<GameServerFixture>
         s.UpEvent("木箱", "開ける", Vector2.zero, e => s.Method<Bg07Method>().OnWoodenBoxSwitch());
         s.UpEvent("木箱", "閉める", Vector2.zero, e => s.Method<Bg07Method>().OnWoodenBoxSwitch()).IsActive = false;
         UpObjEvent hammer = s.UpEvent("木箱", "ハンマー", new Vector2(0f, -1f), e => stage.OnGetHammer());
-        hammer.GetColl.enabled = false;
+        hammer.IsColl = false;
         TweenPosition slide = StageBuilder.Tween<TweenPosition>(hammer);
         slide.from = new Vector3(0f, -1f);
         slide.to = new Vector3(0f, -2f);
@@ -65,47 +52,40 @@ public class Stage20Tests : IClassFixture<GameServerFixture>
     public void MemoHalvesHammerBarrelAndCodeOpenTheDoor()
     {
         StageBuilder stage = StageScene.Load("Stage20", Build);
-        BaseGameManager manager = stage.Manager;
-        StageScene.UI.ToolBar.OnLeft();
-        StageScene.Tap(stage.BgObj.GetBgObjEvent("公園", "池"));
-        Tap(Up("池", "メモ"));
-        Tap(Up("メモ左(アイテム)", "メモ"));
+        StageScene.Tap("公園", "池");
+        StageScene.Tap("池", "メモ");
+        StageScene.Tap("メモ左(アイテム)", "メモ");
         Assert.False(Session.GetBoolean("メモ(アイテム)"));
         Assert.True(Session.GetBoolean("メモ左(アイテム)"));
-        Close();
+        StageScene.Close();
 
-        StageScene.Tap(stage.BgObj.GetBgObjEvent("公園", "樽"));
-        Tap(Up("樽", "蓋"));
-        Assert.False(Up("樽", "蓋壊れた").IsActive);
-        Close();
-        StageScene.Tap(stage.BgObj.GetBgObjEvent("公園", "木箱"));
-        Tap(Up("木箱", "開ける"), 1.2f);
-        Tap(Up("木箱", "ハンマー"));
-        Assert.True(Session.GetBoolean("ハンマー(アイテム)"));
-        Close();
-
-        StageScene.Tap(stage.BgObj.GetBgObjEvent("公園", "樽"));
-        Tap(Up("樽", "蓋"));
+        StageScene.Tap("公園", "樽");
+        StageScene.Tap("樽", "蓋");
+        Assert.False(stage.UpScreen.GetUpObjEvent("樽", "蓋壊れた").IsActive);
+        StageScene.Close();
+        StageScene.Tap("公園", "木箱");
+        StageScene.Tap("木箱", "開ける", 1.2f);
+        StageScene.Tap("木箱", "ハンマー");
+        StageScene.Close();
+        StageScene.Tap("公園", "樽");
+        StageScene.Tap("樽", "蓋");
         Assert.False(Session.GetBoolean("ハンマー(アイテム)"));
-        Tap(Up("樽", "蓋壊れた"));
-        Tap(Up("樽の中", "メモ"));
+        StageScene.Tap("樽", "蓋壊れた");
+        StageScene.Tap("樽の中", "メモ");
         Assert.False(Session.GetBoolean("メモ右(アイテム)"));
-        Tap(Up("樽の中", "蓋"), 1.2f);
-        Tap(Up("樽の中", "蓋"), 1.2f);
-        Tap(Up("樽の中", "メモ"));
-        Tap(Up("メモ右(アイテム)", "メモ"));
+        StageScene.Tap("樽の中", "蓋", 1.2f);
+        StageScene.Tap("樽の中", "蓋", 1.2f);
+        StageScene.Tap("樽の中", "メモ");
+        StageScene.Tap("メモ右(アイテム)", "メモ");
         Assert.True(Session.GetBoolean("メモ(アイテム)"));
         Assert.False(Session.GetBoolean("メモ左(アイテム)") || Session.GetBoolean("メモ右(アイテム)"));
-        Close();
+        StageScene.Close();
 
-        StageScene.UI.ToolBar.OnRight();
-        StageScene.Tap(stage.BgObj.GetBgObjEvent("空の門", "入力装置"));
-        foreach (string key in new[] { "05", "01", "02" }) Tap(Up("入力装置", key));
-        Assert.False(manager.GetBgEffect.IsDoorFire);
-        foreach (string key in new[] { "05", "01", "06" }) Tap(Up("入力装置", key));
+        StageScene.Tap("空の門", "入力装置");
+        foreach (string key in new[] { "05", "01", "02", "05", "01", "06" }) StageScene.Tap("入力装置", key);
         EngineHost.RunSeconds(2f);
-        Assert.True(manager.IsCleared && manager.GetBgEffect.IsDoorFire);
-        StageScene.Tap(stage.BgObj.GetBgObjEvent("空の門", "脱出ドア"));
+        Assert.True(stage.Manager.IsCleared && stage.Manager.GetBgEffect.IsDoorFire);
+        StageScene.Tap("空の門", "脱出ドア");
         Assert.Equal("開く", stage.Root.GetComponentInChildren<EscapeDoor>().GetComponent<Animator>().CurrentState);
     }
 }

@@ -32,4 +32,22 @@ public static class StageScene
 
     /// <summary>Taps a close-up object through the close-up camera.</summary>
     public static void Tap(UpObjEvent upevent) { EngineHost.TapWorld(Stage.UpCamera, upevent.transform.position); }
+
+    /// <summary>
+    /// Taps event <paramref name="eventtag"/> of close-up <paramref name="place"/> while one is shown, else of background
+    /// <paramref name="place"/> (moving there first with the toolbar's right button), then runs <paramref name="seconds"/>.
+    /// </summary>
+    public static void Tap(string place, string eventtag, float seconds = 0.2f)
+    {
+        if (Stage.UpScreen.IsUp) Tap(Stage.UpScreen.GetUpObjEvent(place, eventtag));
+        else
+        {
+            for (int i = 0; i < 10 && !Stage.GetBackground(place).activeSelf; i++) UI.ToolBar.OnRight();
+            Tap(Stage.BgObj.GetBgObjEvent(place, eventtag));
+        }
+        EngineHost.RunSeconds(seconds);
+    }
+
+    /// <summary>Taps the close-up's close button.</summary>
+    public static void Close() { Tap(Stage.UpScreen.transform.Find("閉じる").GetComponent<UpObjEvent>()); }
 }
