@@ -164,6 +164,7 @@ public class GameStage25 : BaseGameManager {
 		yield return this.TextWindowShow("ステージ25", "開始イベント");
 		yield return null;
 		this.EventLock(UI.ToolBarType.All, false);
+		this.isinit = true;
 	}
 
 	/// <summary>
