@@ -19,6 +19,7 @@ public static class StageScene
     public static StageBuilder Load(string scene, Func<StageBuilder> build, TextDataAsset texts = null, params string[] itemsprites)
     {
         EngineHost.Reset();
+        Session.AllDelete(); // a fresh play: no item flags left by an earlier test's stage
         EngineHost.RegisterScene("UI", () => { StageScenes.BuildUI(texts ?? StageScenes.Texts(), itemsprites); AdManagerTests.BuildAdManager(); });
         EngineHost.RegisterScene(scene, () => Stage = build());
         SceneManager.LoadScene(scene);
