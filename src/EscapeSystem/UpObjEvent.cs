@@ -1,15 +1,13 @@
 using UnityEngine;
 using UnityEngine.Events;
 
-using GameExtention;
-
 namespace EscapeSystem
 {
 	/// <summary>
 	/// アップ画面のイベントオブジェクト。
 	/// タップの押した時・離した時・ドラッグ時に、シーンで登録したメソッドへ自分を渡す
 	/// </summary>
-	public class UpObjEvent : BaseObject, IObjEvent
+	public class UpObjEvent : BaseObjEvent
 	{
 		[System.Serializable]
 		public class TouchEvent : UnityEvent<UpObjEvent>
@@ -32,54 +30,9 @@ namespace EscapeSystem
 			get { return gameObject.name; }
 		}
 
-		public string SearchTag
+		public override string SearchTag
 		{
 			get { return eventtag; }
-		}
-
-		public bool IsActive
-		{
-			get { return gameObject.activeSelf; }
-			set { gameObject.SetActive( value ); }
-		}
-
-		public Collider2D GetColl
-		{
-			get { return GetComponent<Collider2D>(); }
-		}
-
-		public bool IsColl
-		{
-			get { return GetColl != null && GetColl.enabled; }
-			set
-			{
-				if( GetColl != null )
-				{
-					GetColl.enabled = value;
-				}
-			}
-		}
-
-		public bool IsRender
-		{
-			get { return GetComponent<Renderer>() != null && GetComponent<Renderer>().enabled; }
-			set
-			{
-				if( GetComponent<Renderer>() != null )
-				{
-					GetComponent<Renderer>().enabled = value;
-				}
-			}
-		}
-
-		public Transform GetTransform
-		{
-			get { return CacheTransform; }
-		}
-
-		public T GetObjComponent<T>() where T : Component
-		{
-			return GetComponent<T>();
 		}
 
 		/// <summary>
