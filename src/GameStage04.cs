@@ -81,9 +81,10 @@ public class GameStage04 : BaseGameManager
 			// "炎" is set as soon as the answer is correct. After that, a tap during the effects
 			// returns silently instead of showing the frozen-door text again.
 			if (!Session.GetBoolean ("炎", false)) {
-				TextWindowShow ("ステージ4", "凍った扉");
+				Coroutine text = TextWindowShow ("ステージ4", "凍った扉");
 				// The bottom toolbar is hidden while the frozen-door text is shown.
 				GetUIManager.ToolBar.IsToolBarActive (UI.ToolBarType.Bottom, false);
+				StartCoroutine (IBottomBarAfterText (text));
 			}
 
 			return;
@@ -91,6 +92,12 @@ public class GameStage04 : BaseGameManager
 
 		base.EscapeDoorOpen ();
 	}//EscapeDoorOpen end
+
+	IEnumerator IBottomBarAfterText (Coroutine text)
+	{
+		yield return text;
+		GetUIManager.ToolBar.IsToolBarActive (UI.ToolBarType.Bottom, true);
+	}
 
 	#endregion
 

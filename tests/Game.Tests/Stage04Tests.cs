@@ -50,6 +50,11 @@ public class Stage04Tests : IClassFixture<GameServerFixture>
         StageScene.Tap(door);
         Assert.True(StageScene.UI.GetTextWindow.IsActive);
         Assert.Equal("", door.GetComponent<Animator>().CurrentState);
+        GameObject bottombar = StageScene.UI.transform.Find("ToolBar/BottomBar").gameObject;
+        Assert.False(bottombar.activeSelf);
+        Assert.True(EngineHost.RunUntil(() => !StageScene.UI.GetTextWindow.IsActive, 5f));
+        EngineHost.Frame();
+        Assert.True(bottombar.activeSelf);
 
         StageScene.Tap("遺跡", "樽");
         StageScene.Tap("樽", "鍵");
