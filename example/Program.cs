@@ -45,8 +45,8 @@ public static class Program
         BgObjEvent door = stage.GetComponentInChildren<EscapeSystem.BgObjManager>(true).GetBgObjEvent("空の門", "脱出ドア");
         EngineHost.TapWorld(stage.GetCameraCon.GetBgCamera.GetComponent<Camera>(), door.transform.position);
         UI.UIStageClear clear = UnityEngine.Object.FindObjectOfType<UI.UIStageClear>();
-        if (!EngineHost.RunUntil(() => clear.IsFadeScreen, 30f)) return Fail("the door did not hand over to the clear screen");
-        EngineHost.RunSeconds(1f);
+        Collider2D button = clear.transform.Find("Panel/ClearFade/ClearButton").GetComponent<Collider2D>();
+        if (!EngineHost.RunUntil(() => clear.IsFadeScreen && button.enabled, 30f)) return Fail("the door did not hand over to the clear screen");
         Console.WriteLine("== Clear button");
         clear.OnClearButton();
         if (!EngineHost.RunUntil(() => clear.IsClearScreen, 30f)) return Fail("the clear screen did not show");

@@ -57,7 +57,7 @@ public static class StageScenes
 
         UIStageClear stageclear = Child("StageClear", root).AddComponent<UIStageClear>();
         GameObject panel = Child("Panel", stageclear.gameObject, false);
-        GameObject clearfade = Child("ClearFade", panel);
+        GameObject clearfade = Child("ClearFade", panel, false);
         GameObject fadesprite = Child("FadeSprite", clearfade);
         fadesprite.AddComponent<UI2DSprite>().alpha = 0f;
         GameObject clearbutton = Child("ClearButton", clearfade);

@@ -6,8 +6,9 @@ cd "$(dirname "$0")/.."
 port="${PORT:-8089}"
 dotnet build stubs/GameServer/GameServer.csproj -nologo -v q >/dev/null
 dotnet build example/Example.csproj -nologo -v q >/dev/null
-dotnet stubs/GameServer/bin/Debug/net10.0/GameServer.dll "$port" > >(sed -u 's/^/[server] /') &
+exec 3< <(dotnet stubs/GameServer/bin/Debug/net10.0/GameServer.dll "$port")
 server=$!
 trap 'kill "$server" 2>/dev/null' EXIT
-until (exec 3<>"/dev/tcp/127.0.0.1/$port") 2>/dev/null; do sleep 0.2; done
+read -r line <&3 && echo "[server] $line"
+sed -u 's/^/[server] /' <&3 &
 GAME_SERVER="http://127.0.0.1:$port" dotnet example/bin/Debug/net10.0/Example.dll

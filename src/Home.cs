@@ -54,6 +54,8 @@ public class Home : MonoBehaviour
         // This result decides whether the ActPackage view appears instead of the title and
         // banners.
         bool ispackage = actpackage.EnableDisplay();
+        ActTransmission.DataTransmission.SetHash();
+        yield return ServerExamination.IRequestWWW();
         ActTransmission.PostData data = new ActTransmission.PostData("device_type", PublicMethod.StringBuild(DeviceInfo.GetAndroidType, ".", DeviceInfo.GetAndroidAPILevel));
         // The device type log must finish sending before the fade starts.
         yield return ActTransmission.DataTransmission.LogToServer(false, data);

@@ -74,7 +74,7 @@ namespace ActTransmission
         public static IEnumerator IPostRequest(string url, bool ostype, params PostData[] postdata)
         {
             var adddata = new WWWForm();
-            adddata.AddField("hash", PlayerPrefs.GetString("クッキー", "sm000000000000"));
+            adddata.AddField("hash", PlayerPrefs.GetString("hash", "sm000000000000"));
 
             // The form sends os=1 for iOS and os="android" otherwise, and the server receives
             // these two different value forms.

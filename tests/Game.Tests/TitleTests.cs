@@ -42,7 +42,10 @@ public class TitleTests : IClassFixture<GameServerFixture>
         LoadHome();
         home.GameStart();
         Assert.True(EngineHost.RunUntil(() => title.activeSelf, 5f));
-        Assert.Contains(server.Requests, r => r.StartsWith("POST /tenku/appli_log.php form: hash=") && r.EndsWith(" os=android device_type=Host Device.26"));
+        string hash = PlayerPrefs.GetString("hash");
+        Assert.Matches("^[0-9]{16}$", hash);
+        Assert.Contains("GET /tenku/init_and.php ?version=102", server.Requests);
+        Assert.Contains("POST /tenku/appli_log.php form: hash=" + hash + " os=android device_type=Host Device.26", server.Requests);
         Assert.Equal("title", title.GetComponent<SpriteRenderer>().sprite.name);
         Assert.True(EngineHost.RunUntil(() => BannersShown, 2f));
         Assert.False(CameraFade.IsActive);
@@ -54,6 +57,10 @@ public class TitleTests : IClassFixture<GameServerFixture>
         Assert.True(EngineHost.RunUntil(() => SceneManager.GetActiveScene().name == "OP", 3f));
         Assert.Equal(1, opened);
         Assert.Equal(0, selected);
+
+        LoadHome(); // a second start keeps the hash
+        Assert.True(EngineHost.RunUntil(() => title.activeSelf, 5f));
+        Assert.Equal(2, server.Requests.Count(r => r.Contains("hash=" + hash + " os=android device_type=")));
     }
 
     [Fact]
