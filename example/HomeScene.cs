@@ -1,6 +1,6 @@
 // The host's side of scene "Home": it makes the objects that the title scene file would hold, with the names and
 // serialized fields that the game's code looks up (scene files are not written): the CameraFade object, the
-// AdManager with its 2D camera, nend interstitial and the two banners, an AudioController, and Home with its
+// AdManager with its 2D camera, ads and AudioController (scene "UI" holds it too), and Home with its
 // background effects, package view, escape banner, title and light. The example program registers this scene;
 // tests/Game.Tests compiles this file too.
 using AdSettings.Nend;
@@ -25,7 +25,6 @@ public static class HomeScene
         RenderSettings.ambientLight = SceneLight;
         StageScenes.BuildCameraFade();
         BuildAdManager();
-        new GameObject("AudioController").AddComponent<AudioController>();
 
         var home = new GameObject("Home").AddComponent<Home>();
         Child<BgEffectManager>(home, "BgEffectManager");
@@ -71,23 +70,45 @@ public static class HomeScene
         return child.AddComponent<T>();
     }
 
-    /// <summary>The AdManager object: its tk2dCamera with a Camera, the nend interstitial, and nend banners "上段バナー" and "下段バナー".</summary>
+    /// <summary>
+    /// The AdManager object as a scene holds it, with the scene's AudioController: a tk2dCamera with its Camera (one unit
+    /// a pixel), the nend interstitial, the rectangle's placeholder, and an AdSetting with the nend banners "上段バナー"
+    /// and "下段バナー", the custom-placed 300x250 rectangle "レクタングル" and the Five ids. Scenes "Home" and "UI" hold it.
+    /// </summary>
     public static AdManager BuildAdManager()
     {
+        new GameObject("AudioController").AddComponent<AudioController>();
         var adman = new GameObject("AdManager").AddComponent<AdManager>();
         var camera = Child<Camera>(adman, "Camera2D");
         camera.gameObject.AddComponent<tk2dCamera>();
         camera.orthographicSize = Screen.height / 2f;
         camera.transform.position = new Vector3(0, 0, -10);
         Child<NendAdInterstitial>(adman, "NendAdInterstitial");
+        Placeholder(adman, "レクタングル", new Vector3(0, -100, 0), 300, 250);
         var setting = ScriptableObject.CreateInstance<AdSetting>();
-        foreach (string tag in new[] { "上段バナー", "下段バナー" })
+        foreach (string tag in new[] { "上段バナー", "下段バナー", "レクタングル" })
         {
             var banner = new AdNendSettings.AdBannerInfo();
             EngineHost.SetField(banner, "calltag", tag);
-            setting.GetNendInfo.GetBannerInfo.Add(banner);
+            (tag == "レクタングル" ? setting.GetNendInfo.GetRectanInfo : setting.GetNendInfo.GetBannerInfo).Add(banner);
         }
+        EngineHost.SetField(setting.GetNendInfo.GetRectanInfo[0], "size", AdNendSettings.BannerSize.SIZE_300x250);
+        EngineHost.SetField(setting.GetNendInfo.GetRectanInfo[0], "bitgravity", 0x40);
+        EngineHost.SetField(setting.GetFiveInfo.GetAndroid, "appid", "five-app");
+        EngineHost.SetField(setting.GetFiveInfo.GetAndroid.GetInterInfo, "slotid", "five-slot");
         EngineHost.SetField(adman, "setting", setting);
         return adman;
+    }
+
+    /// <summary>A placeholder child of the AdManager: an AdSpriteBase whose one base object is a w x h pixel sprite.</summary>
+    public static AdSpriteBase Placeholder(AdManager owner, string tag, Vector3 position, int w, int h)
+    {
+        var placeholder = Child<AdSpriteBase>(owner, tag);
+        placeholder.basetag = tag;
+        var box = Child<SpriteRenderer>(placeholder, "Box");
+        box.sprite = Sprite.Create(new Texture2D(w, h), new Rect(0, 0, w, h), new Vector2(0.5f, 0.5f), 1f);
+        box.transform.position = position;
+        placeholder.BaseObjList.Add(new AdSpriteBase.BaseObj { point = AdSpriteBaseoObj.Point.CENTER, obj = box.transform });
+        return placeholder;
     }
 }

@@ -25,13 +25,14 @@ public static class StageScenes
 
     /// <summary>
     /// Scene "UI": the root "UI Root" with the UI manager, the toolbar (arrows, bottom bar with six item slots), the text
-    /// window and the stage-clear screen. Item slots show the sprite of <paramref name="itemsprites"/> named as the item.
+    /// window, the stage-clear screen and the AdManager (example/HomeScene.cs). Item slots show the sprite of <paramref name="itemsprites"/> named as the item.
     /// </summary>
     public static UIManager BuildUI(TextDataAsset texts, params string[] itemsprites)
     {
         var root = new GameObject("UI Root");
         UIManager uimanager = root.AddComponent<UIManager>();
         MenuScenes.BuildUI(root); // the opening and the ending (example/MenuScenes.cs)
+        HomeScene.BuildAdManager();
 
         UIToolBar toolbar = Child("ToolBar", root).AddComponent<UIToolBar>();
         GameObject bottombar = Child("BottomBar", toolbar.gameObject, false);

@@ -287,6 +287,11 @@ public class AdManager : Singleton<AdManager> {
             ZucksInterstitialInit();
         }
 
+        if (InterstitialType.HasFlag(AdType.AdInterstitialType.Five))
+        {
+            FiveAdInit();
+        }
+
         // UnityAdsInit can run twice, here and for the UnityAds wall; its own bit check turns the
         // second call into a no-op.
         UnityAdsInit();
@@ -522,11 +527,15 @@ public class AdManager : Singleton<AdManager> {
         {
             ZucksInterstitialShow();
         }
+        if (InterstitialType.HasFlag(AdType.AdInterstitialType.Five))
+        {
+            FiveInterstitialShow();
+        }
     }
 
     /// <summary>
     /// Unlike InterstitialShow, this plays GoodAd and never the i-mobile ads. The order GoodAd,
-    /// UnityAds, Nend, Zucks decides which network consumes a pending lock.
+    /// UnityAds, Nend, Zucks, Five decides which network consumes a pending lock.
     /// </summary>
     public virtual void FullScreenAdShow()
     {
@@ -548,6 +557,11 @@ public class AdManager : Singleton<AdManager> {
         if (InterstitialType.HasFlag(AdType.AdInterstitialType.Zucks))
         {
             ZucksInterstitialShow();
+        }
+
+        if (InterstitialType.HasFlag(AdType.AdInterstitialType.Five))
+        {
+            FiveInterstitialShow();
         }
     }
 

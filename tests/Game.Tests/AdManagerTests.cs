@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using AdSettings.Imobile;
 using AdSettings.Nend;
 using AdSettings.WebView;
@@ -17,50 +19,11 @@ public class AdManagerTests
         return target;
     }
 
-    /// <summary>A placeholder child of the AdManager: an AdSpriteBase whose one base object is a w x h pixel sprite.</summary>
-    public static AdSpriteBase Placeholder(AdManager owner, string tag, Vector3 position, int w, int h, AdSpriteBaseoObj.Point point = AdSpriteBaseoObj.Point.CENTER)
-    {
-        var placeholder = new GameObject(tag).AddComponent<AdSpriteBase>();
-        placeholder.transform.SetParent(owner.transform);
-        placeholder.basetag = tag;
-        var box = new GameObject("Box").AddComponent<SpriteRenderer>();
-        box.sprite = Sprite.Create(new Texture2D(w, h), new Rect(0, 0, w, h), new Vector2(0.5f, 0.5f), 1f);
-        box.transform.SetParent(placeholder.transform);
-        box.transform.position = position;
-        placeholder.BaseObjList.Add(new AdSpriteBase.BaseObj { point = point, obj = box.transform });
-        return placeholder;
-    }
-
-    /// <summary>
-    /// The AdManager object as a scene holds it: a tk2dCamera with its Camera (one unit a pixel), the nend
-    /// interstitial, the rectangle's placeholder, and an AdSetting with the nend banners "上段バナー" and
-    /// "下段バナー" and the custom-placed 300x250 rectangle "レクタングル". Call it inside a scene builder.
-    /// </summary>
-    public static AdManager BuildAdManager()
-    {
-        var adman = new GameObject("AdManager").AddComponent<AdManager>();
-        var camera = new GameObject("Camera2D").AddComponent<Camera>();
-        camera.gameObject.AddComponent<tk2dCamera>();
-        camera.orthographicSize = Screen.height / 2f;
-        camera.transform.SetParent(adman.transform);
-        camera.transform.position = new Vector3(0, 0, -10);
-        new GameObject("NendAdInterstitial").AddComponent<NendAdInterstitial>().transform.SetParent(adman.transform);
-        Placeholder(adman, "レクタングル", new Vector3(0, -100, 0), 300, 250);
-
-        var setting = ScriptableObject.CreateInstance<AdSetting>();
-        AdNendSettings nend = setting.GetNendInfo;
-        nend.GetBannerInfo.Add(Set(new AdNendSettings.AdBannerInfo(), "calltag", "上段バナー"));
-        nend.GetBannerInfo.Add(Set(new AdNendSettings.AdBannerInfo(), "calltag", "下段バナー"));
-        nend.GetRectanInfo.Add(Set(new AdNendSettings.AdBannerInfo(), "calltag", "レクタングル", "size", AdNendSettings.BannerSize.SIZE_300x250, "bitgravity", 0x40));
-        EngineHost.SetField(adman, "setting", setting);
-        return adman;
-    }
-
     public AdManagerTests()
     {
         EngineHost.Reset();
         AdManager.IsExclusion = false;
-        EngineHost.RegisterScene("Ad", () => manager = BuildAdManager());
+        EngineHost.RegisterScene("Ad", () => manager = HomeScene.BuildAdManager());
     }
 
     private static void Load()
@@ -102,6 +65,26 @@ public class AdManagerTests
     }
 
     [Fact]
+    public void AResumeAfterAPauseInAStageShowsTheFiveInterstitialWhenItIsTheMode()
+    {
+        var shown = new List<string>();
+        Action<LogType, string> record = (type, text) => { if (text.StartsWith("[Five] interstitial")) shown.Add(text); };
+        StageScene.Load("Stage1", () => { PlayerPrefs.SetString("interstitialmode", "five"); return StageScenes.BuildStage1(); });
+        Debug.logged += record;
+        try
+        {
+            EngineHost.Pause();
+            EngineHost.Resume();
+        }
+        finally
+        {
+            Debug.logged -= record;
+        }
+        Assert.Equal(new[] { "[Five] interstitial slot five-slot shown" }, shown);
+        Assert.Equal(0, AdManager.Instance.GetComponentInChildren<NendAdInterstitial>().ShownCount);
+    }
+
+    [Fact]
     public void ExclusionSkipsOneFullScreenAd()
     {
         Load();
@@ -121,7 +104,7 @@ public class AdManagerTests
         PlayerPrefs.SetString("interstitialmode", "goodad");
         EngineHost.RegisterScene("Ad", () =>
         {
-            manager = BuildAdManager();
+            manager = HomeScene.BuildAdManager();
             AdSetting setting = manager.GetAdSettings;
             setting.GetImobileInfo.GetBannerInfo.Add(Set(new AdImobileSettings.AdInlineInfo(), "calltag", "上段バナー", "spotid", "top"));
             setting.GetImobileInfo.GetBannerInfo.Add(Set(new AdImobileSettings.AdInlineInfo(), "calltag", "下段バナー", "spotid", "bottom"));
@@ -168,10 +151,10 @@ public class AdManagerTests
         icons.GetIcons.Add(new AdNendSettings.Icon());
         EngineHost.RegisterScene("Ad", () =>
         {
-            manager = BuildAdManager();
+            manager = HomeScene.BuildAdManager();
             manager.GetAdSettings.GetNendInfo.GetIconInfo.Add(icons);
             // Pointinit moves the icon's box to its reference point, the screen's centre.
-            Placeholder(manager, "アイコン", new Vector3(200, 300, 0), 100, 100);
+            HomeScene.Placeholder(manager, "アイコン", new Vector3(200, 300, 0), 100, 100);
         });
         Load();
 

@@ -5,8 +5,7 @@ using EscapeSystem;
 using UI;
 
 /// <summary>
-/// Runs a stage scene in a test: a fresh engine, scene "UI" (example/StageScenes.cs, with the AdManager of
-/// AdManagerTests) and the stage scene made by the
+/// Runs a stage scene in a test: a fresh engine, scene "UI" (example/StageScenes.cs) and the stage scene made by the
 /// given builder; the stage is loaded and run until its manager has finished its fade-in (IsInit).
 /// Usage: <c>var stage = StageScene.Load("Stage5", () => { var s = StageBuilder.Create&lt;GameStage05&gt;(); ...; return s; });</c>
 /// </summary>
@@ -20,7 +19,7 @@ public static class StageScene
     {
         EngineHost.Reset();
         Session.AllDelete(); // a fresh play: no item flags left by an earlier test's stage
-        EngineHost.RegisterScene("UI", () => { StageScenes.BuildUI(texts ?? StageScenes.Texts(), itemsprites); AdManagerTests.BuildAdManager(); });
+        EngineHost.RegisterScene("UI", () => StageScenes.BuildUI(texts ?? StageScenes.Texts(), itemsprites));
         EngineHost.RegisterScene(scene, () => Stage = build());
         SceneManager.LoadScene(scene);
         EngineHost.Frame();
