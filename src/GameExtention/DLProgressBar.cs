@@ -13,10 +13,15 @@ public class DLProgressBar : MonoBehaviour
 	[SerializeField]	// 進捗を示すバー
 	private Image bar = null;
 
-	/// <summary>表示切替</summary>
+	/// <summary>表示切替: 表示するとバーは空から</summary>
 	public bool IsActive
 	{
-		set { body.SetActive(value); }
+		set
+		{
+			body.SetActive(value);
+			if (value)
+				bar.fillAmount = 0f;
+		}
 	}
 
 	/// <summary>index番目まで読み込んだ進捗を表示</summary>

@@ -27,7 +27,7 @@ namespace TenkeyBase
         {
             SetEvent(pushedevent);
             // Colliders are appended on every call, so calling Init twice adds duplicates.
-            this.gameObject.GetComponentsInChildren<Collider2D>().ToList().ForEach(temp => {
+            this.gameObject.GetComponentsInChildren<Collider2D>(true).ToList().ForEach(temp => {
                 coll2ds.Add(temp);    
             });
         }

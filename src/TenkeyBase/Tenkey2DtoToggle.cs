@@ -77,7 +77,7 @@ namespace TenkeyBase
 		{
 			this.SetEvent(pushedevent);
 
-			List<Collider2D> tmps = this.gameObject.GetComponentsInChildren<Collider2D>().ToList();
+			List<Collider2D> tmps = this.gameObject.GetComponentsInChildren<Collider2D>(true).ToList();
 
 			// ボタンのリストを取得
 			tmps.ForEach(temp => this.coll2ds.Add(temp));
@@ -108,10 +108,16 @@ namespace TenkeyBase
 		/// </summary>
 		public virtual void PushedKeyClear()
 		{
-			// One slot per key stays, since OnTenKey indexes it by the key's name.
+			// One slot per key stays, since OnTenKey indexes it by the key's name. A key that was
+			// changed shows state 0 again.
 			for (int i = 0; i < this.pushedkeys.Count; i++)
 			{
+				bool changed = this.pushedkeys[i] != 0;
 				this.pushedkeys[i] = 0;
+				if (changed)
+				{
+					ToggleChange(this.coll2ds.Find(coll2d => coll2d.name == i.ToString()).GetComponent<UI2DSprite>(), i);
+				}
 			}
 		}
 

@@ -51,7 +51,7 @@ namespace TenkeyBase
 		{
 			this.SetEvent(pushedevent);
 
-			List<Collider2D> tmps = this.gameObject.GetComponentsInChildren<Collider2D>().ToList();
+			List<Collider2D> tmps = this.gameObject.GetComponentsInChildren<Collider2D>(true).ToList();
 
 			// ボタンのリストを取得
 			tmps.ForEach(temp => this.coll2ds.Add(temp));

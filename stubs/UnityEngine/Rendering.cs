@@ -226,8 +226,10 @@ namespace UnityEngine
     }
 
     /// <summary>Plays for <see cref="duration"/> seconds (or until stopped, when looping); no particles are drawn.</summary>
-    public class ParticleSystem : Component
+    public class ParticleSystem : Behaviour
     {
+        /// <summary>The engine's play-on-awake: a particle system plays when its object becomes active.</summary>
+        private void OnEnable() { Play(); }
         private float started = -1f;
         private bool playing;
         public float duration { get; set; } = 1f;

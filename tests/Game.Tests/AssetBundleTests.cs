@@ -39,10 +39,21 @@ public class AssetBundleTests : IClassFixture<GameServerFixture>
         UnityEngine.SceneManagement.SceneManager.LoadScene("Home");
         EngineHost.Frame();
 
-        bool barshown = false;
+        GameServerFixture.Unreachable(() =>
+        {
+            AssetBundleUtility.AysncLoad(); // the load fails
+            EngineHost.Frames(3);
+        });
+        Assert.False(AssetBundleUtility.IsLoaded);
+
+        float? firstfill = null;
         AssetBundleUtility.AysncLoad();
-        Assert.True(EngineHost.RunUntil(() => (barshown |= bar.activeSelf) && AssetBundleUtility.IsLoaded && !bar.activeSelf, 5f));
-        Assert.True(barshown);
+        Assert.True(EngineHost.RunUntil(() =>
+        {
+            if (bar.activeSelf && firstfill == null) firstfill = bar.GetComponent<Image>().fillAmount;
+            return firstfill != null && AssetBundleUtility.IsLoaded && !bar.activeSelf;
+        }, 5f));
+        Assert.Equal(0f, firstfill);
         Assert.Equal("stage_sprite", AssetBundleUtility.GetAssetBundleTag("stage01"));
         Assert.Null(AssetBundleUtility.GetAsset("bgm_audio"));
         loader.SpriteAssetLoad();

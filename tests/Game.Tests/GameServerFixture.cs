@@ -39,6 +39,24 @@ public sealed class GameServerFixture : IDisposable
         get { Thread.Sleep(100); lock (lines) return lines.Skip(1).ToList(); }
     }
 
+    /// <summary>Runs <paramref name="run"/> with GAME_SERVER pointed at a free port where nothing answers.</summary>
+    public static void Unreachable(Action run)
+    {
+        string gameserver = Environment.GetEnvironmentVariable("GAME_SERVER");
+        var probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        Environment.SetEnvironmentVariable("GAME_SERVER", "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port);
+        probe.Stop();
+        try
+        {
+            run();
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("GAME_SERVER", gameserver);
+        }
+    }
+
     public void Dispose()
     {
         Environment.SetEnvironmentVariable("GAME_SERVER", null);

@@ -6,7 +6,7 @@ using Xunit;
 
 public class KeypadTests
 {
-    private GameObject pad;
+    private GameObject pad, closeup;
     private List<GameObject> lamps;
     private readonly List<List<int>> reports = new List<List<int>>();
 
@@ -15,13 +15,19 @@ public class KeypadTests
         EngineHost.Reset();
     }
 
-    /// <summary>A keypad object as a close-up holds it: keys "0".."n-1" (and "OK") with colliders, and the error and success lamps.</summary>
+    /// <summary>
+    /// A keypad object as a close-up holds it: keys "0".."n-1" (and "OK") with colliders, and the error and success lamps.
+    /// The close-up is hidden, as at the stage's start when the keypads are initialised.
+    /// </summary>
     private T Build<T>(int keys, bool ok, string lampfield, System.Action<T> fields) where T : MonoBehaviour
     {
         T component = null;
         EngineHost.RegisterScene("Stage", () =>
         {
+            closeup = new GameObject("UpObj");
+            closeup.SetActive(false);
             pad = new GameObject("Tenkey");
+            pad.transform.SetParent(closeup.transform);
             foreach (string name in Enumerable.Range(0, keys).Select(i => i.ToString()).Concat(ok ? new[] { "OK" } : new string[0]))
             {
                 var key = new GameObject(name);
@@ -67,6 +73,7 @@ public class KeypadTests
             EngineHost.SetField(t, "displaycount", 3);
         });
         tenkey.Init(Report);
+        closeup.SetActive(true);
         foreach (string k in new[] { "1", "2", "3", "4" }) tenkey.OnTenKey(Key(k));
         Assert.Equal("BCD", label.text);
         tenkey.OnEnterKey();
@@ -99,6 +106,7 @@ public class KeypadTests
             EngineHost.SetField(t, "sprites", sprites);
         });
         tenkey.Init(Report);
+        closeup.SetActive(true);
         foreach (string k in new[] { "7", "3", "9" }) tenkey.OnTenKey(Key(k));
         Assert.Equal(new[] { "digit3", "digit7" }, slots.Select(slot => slot.sprite2D.name));
         tenkey.OnEnterKey();
@@ -121,6 +129,7 @@ public class KeypadTests
             EngineHost.SetField(t, "fliptype", EngineHost.GetField(t, "fliptype").GetType().GetEnumValues().GetValue(1));
         });
         tenkey.Init(Report);
+        closeup.SetActive(true);
         tenkey.OnTenKey(Key("1"), Key("1"));
         tenkey.OnTenKey(Key("2"), Key("2"));
         tenkey.OnTenKey(Key("2"), Key("2"));
@@ -131,6 +140,7 @@ public class KeypadTests
 
         AssertErrorBlink(tenkey.TenkeyErr());
         tenkey.PushedKeyClear();
+        Assert.Equal(UIBasicSprite.Flip.Nothing, Key("1").flip);
         tenkey.IsPushedCheck = true;
         tenkey.OnTenKey(Key("0"), Key("0"));
         Assert.Equal(new[] { 1, 0, 0 }, reports[1]);
@@ -151,6 +161,7 @@ public class KeypadTests
             EngineHost.SetField(t, "target_parents", parents);
         });
         tenkey.Init(Report);
+        closeup.SetActive(true);
         tenkey.OnLever(Key("1"));
         tenkey.OnLever(Key("1"));
         tenkey.OnLever(Key("0"));

@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Net;
-using System.Net.Sockets;
 using ActTransmission;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -73,22 +71,13 @@ public class ServerLogTests : IClassFixture<GameServerFixture>
 
         var warnings = new List<string>();
         Action<LogType, string> record = (type, text) => { if (type == LogType.Warning) warnings.Add(text); };
-        string gameserver = Environment.GetEnvironmentVariable("GAME_SERVER");
-        var probe = new TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        Environment.SetEnvironmentVariable("GAME_SERVER", "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port);
-        probe.Stop();
         Debug.logged += record;
-        try
+        GameServerFixture.Unreachable(() =>
         {
             sender.StartCoroutine(ServerExamination.IRequestWWW());
             EngineHost.Frames(3);
-        }
-        finally
-        {
-            Debug.logged -= record;
-            Environment.SetEnvironmentVariable("GAME_SERVER", gameserver);
-        }
+        });
+        Debug.logged -= record;
         Assert.False(ServerExamination.IsDone);
         Assert.NotEqual(primary, ServerExamination.BaseURL);
         Assert.StartsWith("http://backup-server.example/", ServerExamination.BaseURL);

@@ -58,12 +58,16 @@ public class Stage10Tests : IClassFixture<GameServerFixture>
         StageScene.Tap("公園", "池");
         StageScene.Tap("池", "水");
         Assert.False(Session.GetBoolean("水入りボトル(アイテム)"));
-        StageScene.Tap("池", "岩");
+        StageScene.Tap("池", "岩", 1.2f); // its rock effect plays for a second and goes back to the pool
         StageScene.Tap("池", "岩");
         Assert.Equal(new[] { true, true, false }, cracks.Select(c => c.activeSelf));
         StageScene.Tap("池", "岩");
         Assert.False(Session.GetBoolean("つるはし(アイテム)"));
         EngineHost.RunSeconds(2.2f);
+        var effects = (List<ParticlePool>)EngineHost.GetField(stage.Manager, "effectrocks");
+        Assert.Equal(2, effects.Distinct().Count());
+        Assert.Same(effects[0], effects[1]);
+        Assert.All(effects, e => Assert.False(e.IsActive));
         Assert.False(stage.UpScreen.GetUpObjEvent("池", "岩").IsActive);
         Assert.Equal(1f, water.GetComponent<SpriteRenderer>().color.a);
         Assert.True(water.IsColl);
