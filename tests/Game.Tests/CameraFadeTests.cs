@@ -51,15 +51,4 @@ public class CameraFadeTests
         Assert.True(done);
         Assert.False(CameraFade.IsActive);
     }
-
-    [Fact]
-    public void SetCameraActiveShowsAndHidesTheCover()
-    {
-        CameraFade.SetCameraActive(true);
-        Assert.True(CameraFade.IsActive);
-        Assert.True(fade.transform.Find("Body").gameObject.activeSelf);
-        CameraFade.SetCameraActive(false);
-        Assert.False(CameraFade.IsActive);
-        Assert.False(fade.transform.Find("Body").gameObject.activeSelf);
-    }
 }

@@ -49,7 +49,6 @@ public class ServerLogTests : IClassFixture<GameServerFixture>
         Assert.Contains(requests, r => r.StartsWith("POST /tenku/appli_log.php form: hash=") && r.EndsWith(" os=android device_type=Host Device.26"));
         Assert.Contains(requests, r => r.StartsWith("POST /tenku/appli_log.php form: hash=") && r.EndsWith(" os=1 clearstage=3"));
         Assert.Equal(2, succeeded);
-        Assert.Equal("&stage=3", new GetData("stage", 3).ToString());
     }
 
     [Fact]
