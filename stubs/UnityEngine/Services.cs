@@ -14,18 +14,14 @@ namespace UnityEngine
     {
         private static readonly Dictionary<string, object> values = new Dictionary<string, object>();
         public static bool HasKey(string key) { return values.ContainsKey(key); }
-        public static void DeleteKey(string key) { values.Remove(key); }
         public static void DeleteAll() { values.Clear(); }
-        public static void Save() { }
         public static string GetString(string key, string defaultValue = "") { return values.TryGetValue(key, out object v) && v is string s ? s : defaultValue; }
         public static void SetString(string key, string value) { values[key] = value; }
         public static int GetInt(string key, int defaultValue = 0) { return values.TryGetValue(key, out object v) && v is int i ? i : defaultValue; }
         public static void SetInt(string key, int value) { values[key] = value; }
-        public static float GetFloat(string key, float defaultValue = 0f) { return values.TryGetValue(key, out object v) && v is float f ? f : defaultValue; }
-        public static void SetFloat(string key, float value) { values[key] = value; }
     }
 
-    public enum LogType { Error, Assert, Warning, Log, Exception }
+    public enum LogType { Error, Warning, Log, Exception }
 
     public static class Debug
     {
@@ -38,62 +34,42 @@ namespace UnityEngine
             logged?.Invoke(type, text);
         }
         public static void Log(object message) { Write(LogType.Log, message); }
-        public static void Log(object message, Object context) { Write(LogType.Log, message); }
-        public static void LogFormat(string format, params object[] args) { Write(LogType.Log, string.Format(format, args)); }
         public static void LogWarning(object message) { Write(LogType.Warning, message); }
-        public static void LogWarning(object message, Object context) { Write(LogType.Warning, message); }
         public static void LogWarningFormat(string format, params object[] args) { Write(LogType.Warning, string.Format(format, args)); }
         public static void LogError(object message) { Write(LogType.Error, message); }
-        public static void LogError(object message, Object context) { Write(LogType.Error, message); }
-        public static void LogErrorFormat(string format, params object[] args) { Write(LogType.Error, string.Format(format, args)); }
         public static void LogException(Exception e) { Write(LogType.Exception, e); }
     }
 
-    public enum RuntimePlatform { Android = 11, IPhonePlayer = 8, WindowsEditor = 7, OSXEditor = 0 }
+    public enum RuntimePlatform { Android = 11, IPhonePlayer = 8 }
 
     public static class Application
     {
         /// <summary>Every address OpenURL was asked to open, in order.</summary>
         public static readonly List<string> openedURLs = new List<string>();
-        public static RuntimePlatform platform { get; set; } = RuntimePlatform.Android;
-        public static bool isEditor { get { return false; } }
-        public static int targetFrameRate { get; set; } = -1;
-        public static string version { get; set; } = "1.0";
-        public static string persistentDataPath { get { return System.IO.Path.GetTempPath(); } }
+        public static RuntimePlatform platform { get; } = RuntimePlatform.Android;
         public static void OpenURL(string url) { openedURLs.Add(url); Console.WriteLine("OpenURL: " + url); }
-        public static void Quit() { Console.WriteLine("Application.Quit"); }
     }
 
     public static class Screen
     {
-        public static int width { get; set; } = 640;
-        public static int height { get; set; } = 1136;
-        public static float dpi { get; set; } = 320f;
+        public static int width { get; } = 640;
+        public static int height { get; } = 1136;
+        public static float dpi { get; } = 320f;
     }
 
     public static class SystemInfo
     {
-        public static string deviceModel { get; set; } = "Host Device";
-        public static string operatingSystem { get; set; } = "Android OS 8.0.0 / API-26";
-        public static string deviceUniqueIdentifier { get; set; } = "host-device";
+        public static string deviceModel { get; } = "Host Device";
+        public static string operatingSystem { get; } = "Android OS 8.0.0 / API-26";
     }
 
-    public enum AndroidActivityIndicatorStyle { DontShow = -1, Large = 0, InversedLarge = 1, Small = 2, InversedSmall = 3 }
+    public enum AndroidActivityIndicatorStyle { Small = 2 }
     public static class Handheld
     {
         public static bool indicatorShown { get; private set; }
         public static void SetActivityIndicatorStyle(AndroidActivityIndicatorStyle style) { }
         public static void StartActivityIndicator() { indicatorShown = true; }
         public static void StopActivityIndicator() { indicatorShown = false; }
-    }
-
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-    public struct Touch
-    {
-        public int fingerId { get; set; }
-        public Vector2 position { get; set; }
-        public TouchPhase phase { get; set; }
-        public int tapCount { get; set; }
     }
 
     /// <summary>One finger (mouse button 0, touch 0), set by the host through EngineHost.Press / Move / Release.</summary>
@@ -110,31 +86,14 @@ namespace UnityEngine
         public static bool GetMouseButtonDown(int button) { return button == 0 && down; }
         public static bool GetMouseButton(int button) { return button == 0 && (held || down); }
         public static bool GetMouseButtonUp(int button) { return button == 0 && up; }
-        public static bool touchSupported { get { return true; } }
-        public static int touchCount { get { return held || down || up ? 1 : 0; } }
-        public static Touch GetTouch(int index)
-        {
-            TouchPhase phase = down ? TouchPhase.Began : up ? TouchPhase.Ended : TouchPhase.Moved;
-            return new Touch { position = pos, phase = phase, tapCount = 1 };
-        }
-        public static bool GetKeyDown(KeyCode key) { return false; }
     }
-    public enum KeyCode { None = 0, Escape = 27, Space = 32 }
 
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
     [AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
-    [AttributeUsage(AttributeTargets.Class)] public sealed class DisallowMultipleComponent : Attribute { }
-    [AttributeUsage(AttributeTargets.Class)] public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menu) { } public AddComponentMenu(string menu, int order) { } }
-    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)] public sealed class RequireComponent : Attribute { public RequireComponent(Type t) { } }
-    [AttributeUsage(AttributeTargets.Class)] public sealed class CreateAssetMenu : Attribute { public string fileName { get; set; } public string menuName { get; set; } }
+    [AttributeUsage(AttributeTargets.Class)] public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menu) { } }
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public abstract class PropertyAttribute : Attribute { }
     public sealed class RangeAttribute : PropertyAttribute { public readonly float min, max; public RangeAttribute(float min, float max) { this.min = min; this.max = max; } }
-    public sealed class HeaderAttribute : PropertyAttribute { public HeaderAttribute(string header) { } }
-    public sealed class TooltipAttribute : PropertyAttribute { public TooltipAttribute(string tooltip) { } }
-    public sealed class SpaceAttribute : PropertyAttribute { public SpaceAttribute(float height = 8) { } }
-    public sealed class MultilineAttribute : PropertyAttribute { public MultilineAttribute(int lines = 3) { } }
-    public sealed class TextAreaAttribute : PropertyAttribute { public TextAreaAttribute() { } public TextAreaAttribute(int min, int max) { } }
 
     public sealed class WWWForm
     {
@@ -157,7 +116,6 @@ namespace UnityEngine
         public string error { get; private set; }
         /// <summary>Waits for the answer: the frame clock does not move while the network works.</summary>
         public bool isDone { get { Wait(); return true; } }
-        public float progress { get { return isDone ? 1f : 0f; } }
         public Dictionary<string, string> responseHeaders { get; } = new Dictionary<string, string>();
         public override bool keepWaiting { get { return !isDone; } }
 
@@ -210,7 +168,6 @@ namespace UnityEngine.Events
     {
         private readonly List<UnityAction> listeners = new List<UnityAction>();
         public void AddListener(UnityAction call) { listeners.Add(call); }
-        public void RemoveListener(UnityAction call) { listeners.Remove(call); }
         public void RemoveAllListeners() { listeners.Clear(); }
         public void Invoke() { foreach (UnityAction a in listeners.ToList()) a(); }
     }
@@ -218,8 +175,6 @@ namespace UnityEngine.Events
     {
         private readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
         public void AddListener(UnityAction<T0> call) { listeners.Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { listeners.Remove(call); }
-        public void RemoveAllListeners() { listeners.Clear(); }
         public void Invoke(T0 arg) { foreach (UnityAction<T0> a in listeners.ToList()) a(arg); }
     }
 }
@@ -235,27 +190,18 @@ namespace UnityEngine.UI
     public class Graphic : Behaviour
     {
         public Color color { get; set; } = Color.white;
-        public bool raycastTarget { get; set; } = true;
     }
     public class Text : Graphic
     {
         public string text { get; set; } = "";
-        public int fontSize { get; set; } = 14;
     }
     public class Image : Graphic
     {
-        public enum Type { Simple, Sliced, Tiled, Filled }
         public Sprite sprite { get; set; }
-        public Type type { get; set; }
         public float fillAmount { get; set; } = 1f;
         private Material mat;
         /// <summary>The image's own material, made on first use as Unity gives a default one.</summary>
-        public Material material { get { return mat ?? (mat = new Material((Shader)null)); } set { mat = value; } }
+        public Material material { get { return mat ?? (mat = new Material((Shader)null)); } }
         public Texture mainTexture { get { return sprite != null ? sprite.texture : null; } }
-    }
-    public class Button : Behaviour
-    {
-        public Events.UnityEvent onClick { get; } = new Events.UnityEvent();
-        public bool interactable { get; set; } = true;
     }
 }
