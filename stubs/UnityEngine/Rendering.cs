@@ -32,7 +32,6 @@ namespace UnityEngine
 
     public class Shader : Object
     {
-        public static Shader Find(string name) { return new Shader { name = name }; }
     }
 
     public class Material : Object
@@ -41,16 +40,12 @@ namespace UnityEngine
         public Shader shader { get; set; }
         public Texture mainTexture { get; set; }
         public Material(Shader shader) { this.shader = shader; }
-        public Material(Material source) { shader = source.shader; mainTexture = source.mainTexture; foreach (var c in source.colors) colors[c.Key] = c.Value; }
         public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
         public Color GetColor(string property) { return colors.TryGetValue(property, out Color c) ? c : Color.white; }
         public void SetColor(string property, Color value) { colors[property] = value; }
         private readonly Dictionary<string, float> floats = new Dictionary<string, float>();
         private readonly Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
-        public bool HasProperty(string property) { return true; }
-        public float GetFloat(string property) { return floats.TryGetValue(property, out float f) ? f : 0f; }
         public void SetFloat(string property, float value) { floats[property] = value; }
-        public Texture GetTexture(string property) { return textures.TryGetValue(property, out Texture t) ? t : null; }
         public void SetTexture(string property, Texture value) { textures[property] = value; }
     }
 
@@ -58,12 +53,7 @@ namespace UnityEngine
     {
         private Material mat;
         public bool enabled { get; set; } = true;
-        public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
-        public int sortingOrder { get; set; }
-        public string sortingLayerName { get; set; } = "Default";
-        public Material material { get { return mat ?? (mat = new Material((Shader)null) { name = name }); } set { mat = value; } }
-        public Material sharedMaterial { get { return material; } set { material = value; } }
-        public Material[] materials { get { return new[] { material }; } }
+        public Material material { get { return mat ?? (mat = new Material((Shader)null) { name = name }); } }
         /// <summary>World bounds: a unit square at the transform, scaled by it, unless a subclass knows its size.</summary>
         public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.Scale(LocalSize, transform.lossyScale)); } }
         internal virtual Vector3 LocalSize { get { return Vector3.one; } }
@@ -80,29 +70,13 @@ namespace UnityEngine
     {
         public Sprite sprite { get; set; }
         public Color color { get; set; } = Color.white;
-        public bool flipX { get; set; }
-        public bool flipY { get; set; }
         internal override Vector3 LocalSize { get { return sprite != null ? sprite.bounds.size : Vector3.one; } }
     }
-
-    public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
 
     public class Camera : Behaviour
     {
         public float orthographicSize { get; set; } = 5f;
-        public bool orthographic { get; set; } = true;
-        public float depth { get; set; }
-        public int cullingMask { get; set; } = -1;
-        public Color backgroundColor { get; set; } = Color.black;
-        public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.SolidColor;
-        public Rect rect { get; set; } = new Rect(0, 0, 1, 1);
-        public float aspect { get { return (float)Screen.width / Screen.height; } }
-        public int pixelWidth { get { return Screen.width; } }
-        public int pixelHeight { get { return Screen.height; } }
 
-        public static Camera main { get { return allCameras.FirstOrDefault(c => c.CompareTag("MainCamera")); } }
-        public static Camera[] allCameras { get { return FindObjectsOfType<Camera>().Where(c => c.enabled).ToArray(); } }
-        public static int allCamerasCount { get { return allCameras.Length; } }
 
         private float UnitsPerPixel { get { return orthographicSize * 2f / Screen.height; } }
         public Vector3 WorldToScreenPoint(Vector3 world)
@@ -115,15 +89,11 @@ namespace UnityEngine
             Vector3 p = transform.position;
             return new Vector3(p.x + (screen.x - Screen.width / 2f) * UnitsPerPixel, p.y + (screen.y - Screen.height / 2f) * UnitsPerPixel, p.z + screen.z);
         }
-        public Vector3 WorldToViewportPoint(Vector3 world) { Vector3 s = WorldToScreenPoint(world); return new Vector3(s.x / Screen.width, s.y / Screen.height, s.z); }
-        public Vector3 ViewportToWorldPoint(Vector3 v) { return ScreenToWorldPoint(new Vector3(v.x * Screen.width, v.y * Screen.height, v.z)); }
-        public Ray ScreenPointToRay(Vector3 screen) { return new Ray(ScreenToWorldPoint(screen), Vector3.forward); }
     }
 
     public class Collider2D : Behaviour
     {
-        public Vector2 offset { get; set; }
-        public bool isTrigger { get; set; }
+        public Vector2 offset { get; }
         public virtual Bounds bounds { get { return new Bounds(transform.position + Vector3.Scale(offset, transform.lossyScale), Vector3.Scale(LocalSize, transform.lossyScale)); } }
         internal virtual Vector3 LocalSize { get { SpriteRenderer r = GetComponent<SpriteRenderer>(); return r != null ? r.LocalSize : Vector3.one; } }
         public bool OverlapPoint(Vector2 point) { Bounds b = bounds; return point.x >= b.min.x && point.x <= b.max.x && point.y >= b.min.y && point.y <= b.max.y; }
@@ -133,28 +103,6 @@ namespace UnityEngine
         private Vector2? boxsize;
         public Vector2 size { get { return boxsize ?? (Vector2)base.LocalSize; } set { boxsize = value; } }
         internal override Vector3 LocalSize { get { return size; } }
-    }
-    public class CircleCollider2D : Collider2D
-    {
-        public float radius { get; set; } = 0.5f;
-        internal override Vector3 LocalSize { get { return new Vector3(radius * 2, radius * 2, 0); } }
-    }
-
-    public struct RaycastHit2D
-    {
-        public Collider2D collider { get; internal set; }
-        public Vector2 point { get; internal set; }
-        public Transform transform { get { return collider != null ? collider.transform : null; } }
-        public static implicit operator bool(RaycastHit2D hit) { return hit.collider != null; }
-    }
-
-    public struct LayerMask
-    {
-        public int value;
-        public static implicit operator int(LayerMask m) { return m.value; }
-        public static implicit operator LayerMask(int v) { return new LayerMask { value = v }; }
-        public static int NameToLayer(string name) { return 0; }
-        public static int GetMask(params string[] names) { return -1; }
     }
 
     /// <summary>Hit tests against the bounds of enabled 2D colliders on active objects, the nearest (lowest z) first.</summary>
@@ -166,28 +114,13 @@ namespace UnityEngine
             return Object.FindObjectsOfType<Collider2D>().Where(c => c.enabled && ((1 << c.gameObject.layer) & mask) != 0 && c.OverlapPoint(point))
                 .OrderBy(c => c.transform.position.z);
         }
-        public static Collider2D OverlapPoint(Vector2 point, int layerMask = DefaultRaycastLayers) { return Hits(point, layerMask).FirstOrDefault(); }
         public static Collider2D[] OverlapPointAll(Vector2 point, int layerMask = DefaultRaycastLayers) { return Hits(point, layerMask).ToArray(); }
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
-        {
-            return new RaycastHit2D { collider = OverlapPoint(origin, layerMask), point = origin };
-        }
-        public static RaycastHit2D GetRayIntersection(Ray ray, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
-        {
-            return Raycast(ray.origin, Vector2.zero, distance, layerMask);
-        }
-        public static RaycastHit2D[] GetRayIntersectionAll(Ray ray, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
-        {
-            return Hits(ray.origin, layerMask).Select(c => new RaycastHit2D { collider = c, point = ray.origin }).ToArray();
-        }
     }
 
     public struct AnimatorStateInfo
     {
-        internal string statename;
         public float normalizedTime { get; internal set; }
         public float length { get; internal set; }
-        public bool IsName(string name) { return statename == name; }
     }
 
     /// <summary>Plays named states: each lasts <see cref="stateLength"/> seconds, then stays at its end (normalizedTime 1).</summary>
@@ -199,8 +132,8 @@ namespace UnityEngine
         private bool endsent;
         /// <summary>Animation events: the message sent to this object when the named state reaches its end (the clip's event).</summary>
         public readonly Dictionary<string, string> endEvents = new Dictionary<string, string>();
-        public float speed { get; set; } = 1f;
-        public float stateLength { get; set; } = 1f;
+        public float speed { get; } = 1f;
+        public float stateLength { get; } = 1f;
         public string CurrentState { get { return state; } }
         public void Play(string stateName) { Play(stateName, -1, 0f); }
         public void Play(string stateName, int layer, float normalizedTime = 0f) { state = stateName; statestart = Time.time - normalizedTime * stateLength; endsent = false; }
@@ -213,15 +146,10 @@ namespace UnityEngine
         /// <summary>The controller's transitions: setting the named bool true plays the named state.</summary>
         public readonly Dictionary<string, string> boolStates = new Dictionary<string, string>();
         public void SetBool(string name, bool value) { parameters[name] = value; if (value && boolStates.TryGetValue(name, out string next)) Play(next); }
-        public bool GetBool(string name) { return parameters.TryGetValue(name, out object v) && (bool)v; }
-        public void SetTrigger(string name) { parameters[name] = true; }
-        public void ResetTrigger(string name) { parameters.Remove(name); }
-        public void SetInteger(string name, int value) { parameters[name] = value; }
-        public void SetFloat(string name, float value) { parameters[name] = value; }
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer)
         {
             float t = stateLength <= 0 ? 1f : Mathf.Clamp01((Time.time - statestart) * speed / stateLength);
-            return new AnimatorStateInfo { statename = state, normalizedTime = t, length = stateLength };
+            return new AnimatorStateInfo { normalizedTime = t, length = stateLength };
         }
     }
 
@@ -230,7 +158,7 @@ namespace UnityEngine
     {
         private float started = -1f;
         private bool playing;
-        public float duration { get; set; } = 1f;
+        public float duration { get; } = 1f;
         public bool loop { get; set; }
         public bool isPlaying { get { return playing && (loop || Time.time - started < duration); } }
         public bool isStopped { get { return !isPlaying; } }
@@ -239,9 +167,6 @@ namespace UnityEngine
         public void Stop() { Stop(true); }
         public void Stop(bool withChildren) { playing = false; }
         public void Emit(int count) { }
-        public void Clear() { }
-        public bool IsAlive() { return IsAlive(true); }
-        public bool IsAlive(bool withChildren) { return isPlaying; }
     }
 
     public static class RenderSettings
