@@ -8,7 +8,7 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-    public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSave = 52, NotEditable = 8, HideAndDontSave = 61 }
+    public enum HideFlags { HideInHierarchy = 1, NotEditable = 8 }
 
     public class Object
     {
@@ -26,11 +26,9 @@ namespace UnityEngine
             return ReferenceEquals(a, b);
         }
         public static bool operator !=(Object a, Object b) { return !(a == b); }
-        public static implicit operator bool(Object o) { return o != null; }
         public override bool Equals(object other) { return other is Object o ? this == o : other == null && this == null; }
         public override int GetHashCode() { return base.GetHashCode(); }
         public override string ToString() { return name + " (" + GetType().Name + ")"; }
-        public int GetInstanceID() { return base.GetHashCode(); }
 
         public static void Destroy(Object obj, float t = 0f)
         {
@@ -38,22 +36,13 @@ namespace UnityEngine
             if (t > 0f) { EngineHost.Later(t, () => Destroy(obj)); return; }
             EngineHost.pendingdestroy.Add(obj);
         }
-        public static void DestroyImmediate(Object obj) { EngineHost.DestroyNow(obj); }
         public static void DontDestroyOnLoad(Object obj)
         {
             GameObject go = obj is Component c ? c.gameObject : obj as GameObject;
             if (go != null) go.transform.root.gameObject.scene = SceneManagement.SceneManager.dontdestroy;
         }
 
-        public static T Instantiate<T>(T original) where T : Object { return (T)EngineHost.Clone(original, null); }
         public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)EngineHost.Clone(original, parent); }
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-        {
-            T copy = (T)EngineHost.Clone(original, null);
-            Transform t = copy is Component c ? c.transform : (copy as GameObject)?.transform;
-            if (t != null) { t.position = position; t.rotation = rotation; }
-            return copy;
-        }
         public static T FindObjectOfType<T>() where T : Object { return FindObjectsOfType<T>().FirstOrDefault(); }
         public static T[] FindObjectsOfType<T>() where T : Object
         {
@@ -80,7 +69,6 @@ namespace UnityEngine
             transform = new Transform();
             Attach(transform);
         }
-        public GameObject(string name, params Type[] types) : this(name) { foreach (Type t in types) AddComponent(t); }
 
         public bool activeSelf { get { return activeself; } }
         public bool activeInHierarchy { get { return !destroyed && activeself && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
@@ -109,23 +97,14 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() { return components.Where(c => !c.destroyed).OfType<T>().FirstOrDefault(); }
-        public Component GetComponent(Type type) { return components.FirstOrDefault(c => !c.destroyed && type.IsInstanceOfType(c)); }
-        public T[] GetComponents<T>() { return components.Where(c => !c.destroyed).OfType<T>().ToArray(); }
         public T GetComponentInChildren<T>(bool includeInactive = false) { return GetComponentsInChildren<T>(includeInactive).FirstOrDefault(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
             return transform.SelfAndDescendants().Where(t => includeInactive || t.gameObject.activeInHierarchy)
                 .SelectMany(t => t.gameObject.components).Where(c => !c.destroyed).OfType<T>().ToArray();
         }
-        public T GetComponentInParent<T>()
-        {
-            for (Transform t = transform; t != null; t = t.parent) { T c = t.gameObject.GetComponent<T>(); if (c != null) return c; }
-            return default(T);
-        }
-        public bool CompareTag(string t) { return tag == t; }
 
         public void SendMessage(string method, object value = null) { foreach (Component c in components.ToArray()) EngineHost.Send(c, method, value == null ? null : new[] { value }); }
-        public void BroadcastMessage(string method, object value = null) { foreach (Transform t in transform.SelfAndDescendants().ToList()) t.gameObject.SendMessage(method, value); }
 
         public static GameObject Find(string name)
         {
@@ -136,9 +115,6 @@ namespace UnityEngine
             }
             return null;
         }
-        public static GameObject FindWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
-        public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
-        public static GameObject[] FindGameObjectsWithTag(string tag) { return EngineHost.AllObjects().Where(g => g.activeInHierarchy && g.tag == tag).ToArray(); }
     }
 
     public class Component : Object
@@ -147,19 +123,10 @@ namespace UnityEngine
         public GameObject gameObject { get { return owner; } internal set { owner = value; } }
         public Transform transform { get { return owner.transform; } }
         public override string name { get { return owner != null ? owner.name : base.name; } set { if (owner != null) owner.name = value; else base.name = value; } }
-        public string tag { get { return owner.tag; } set { owner.tag = value; } }
 
         public T GetComponent<T>() { return owner.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return owner.GetComponent(type); }
-        public T[] GetComponents<T>() { return owner.GetComponents<T>(); }
         public T GetComponentInChildren<T>(bool includeInactive = false) { return owner.GetComponentInChildren<T>(includeInactive); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return owner.GetComponentsInChildren<T>(includeInactive); }
-        public T GetComponentInParent<T>() { return owner.GetComponentInParent<T>(); }
-        public bool CompareTag(string t) { return owner.tag == t; }
-        public void SendMessage(string method, object value = null) { owner.SendMessage(method, value); }
-        public void BroadcastMessage(string method, object value = null) { owner.BroadcastMessage(method, value); }
-
-        internal Component CloneShallow() { Component c = (Component)MemberwiseClone(); c.destroyed = false; return c; }
     }
 
     public class Behaviour : Component
@@ -189,11 +156,6 @@ namespace UnityEngine
             return StartCoroutine((IEnumerator)r);
         }
         public void StopCoroutine(Coroutine routine) { if (routine != null) routine.stopped = true; }
-        public void StopCoroutine(IEnumerator routine) { EngineHost.StopRoutines(this, r => r.Holds(routine)); }
-        public void StopCoroutine(string methodName) { EngineHost.StopRoutines(this, r => r.method == methodName); }
-        public void StopAllCoroutines() { EngineHost.StopRoutines(this, r => true); }
-        public void Invoke(string methodName, float time) { EngineHost.Later(time, () => { if (this != null) EngineHost.Send(this, methodName, null); }); }
-        public static void print(object message) { Debug.Log(message); }
     }
 
     public class ScriptableObject : Object
@@ -231,12 +193,7 @@ namespace UnityEngine
         public Transform root { get { Transform t = this; while (t.parentt != null) t = t.parentt; return t; } }
         public int childCount { get { return children.Count; } }
         public Transform GetChild(int index) { return children[index]; }
-        public int GetSiblingIndex() { return parentt == null ? 0 : parentt.children.IndexOf(this); }
-        public void SetSiblingIndex(int i) { if (parentt == null) return; parentt.children.Remove(this); parentt.children.Insert(Math.Min(i, parentt.children.Count), this); }
-        public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
-        public void SetAsFirstSibling() { SetSiblingIndex(0); }
         public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
-        public bool IsChildOf(Transform p) { for (Transform t = this; t != null; t = t.parentt) if (t == p) return true; return false; }
 
         public Transform Find(string path)
         {
@@ -248,7 +205,6 @@ namespace UnityEngine
             }
             return t;
         }
-        public Transform FindChild(string path) { return Find(path); }
         internal IEnumerable<Transform> SelfAndDescendants()
         {
             yield return this;
@@ -264,14 +220,9 @@ namespace UnityEngine
         public Quaternion rotation
         {
             get { return parentt == null ? localRotation : parentt.rotation * localRotation; }
-            set { localRotation = parentt == null ? value : Quaternion.Inverse(parentt.rotation) * value; }
         }
-        public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-        public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
+        public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } }
         public Vector3 lossyScale { get { return parentt == null ? localScale : Vector3.Scale(parentt.lossyScale, localScale); } }
-        public Vector3 right { get { return rotation * Vector3.right; } }
-        public Vector3 up { get { return rotation * Vector3.up; } }
-        public Vector3 forward { get { return rotation * Vector3.forward; } }
 
         public Vector3 TransformPoint(Vector3 p) { return position + rotation * Vector3.Scale(lossyScale, p); }
         public Vector3 InverseTransformPoint(Vector3 p)
@@ -279,9 +230,5 @@ namespace UnityEngine
             Vector3 s = lossyScale, d = Quaternion.Inverse(rotation) * (p - position);
             return new Vector3(s.x == 0 ? 0 : d.x / s.x, s.y == 0 ? 0 : d.y / s.y, s.z == 0 ? 0 : d.z / s.z);
         }
-        public void Translate(Vector3 v) { localPosition += v; }
-        public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
-        public void Rotate(Vector3 euler) { localRotation = localRotation * Quaternion.Euler(euler); }
-        public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
     }
 }
