@@ -11,7 +11,6 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal readonly MonoBehaviour owner;
-        internal readonly string method;
         private readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         private object waiting;
         private float waituntil;
@@ -23,11 +22,7 @@ namespace UnityEngine
         {
             this.owner = owner;
             stack.Push(routine);
-            string n = routine.GetType().Name;
-            method = n.StartsWith("<") ? n.Substring(1, n.IndexOf('>') - 1) : n;
         }
-
-        internal bool Holds(IEnumerator e) { return stack.Contains(e); }
 
         private bool Blocked(bool endofframe)
         {
@@ -36,7 +31,6 @@ namespace UnityEngine
                 case null: return false;
                 case WaitForEndOfFrame _: return !endofframe;
                 case WaitForSeconds _: return Time.time < waituntil;
-                case WaitForSecondsRealtime _: return Time.realtimeSinceStartup < waituntil;
                 case Coroutine c: return !c.done;
                 case CustomYieldInstruction y: return y.keepWaiting;
                 case AsyncOperation a: return !a.isDone;
@@ -66,7 +60,6 @@ namespace UnityEngine
                 if (y is IEnumerator nested) { stack.Push(nested); continue; }
                 waiting = y;
                 if (y is WaitForSeconds w) waituntil = Time.time + w.seconds;
-                if (y is WaitForSecondsRealtime wr) waituntil = Time.realtimeSinceStartup + wr.time;
                 if (y is Coroutine c && c.done) { waiting = null; continue; }
                 return;
             }
@@ -79,7 +72,6 @@ namespace UnityEngine
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
     public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
 
     public abstract class CustomYieldInstruction : IEnumerator
     {
@@ -94,26 +86,10 @@ namespace UnityEngine
         public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
         public override bool keepWaiting { get { return predicate(); } }
     }
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        private readonly Func<bool> predicate;
-        public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting { get { return !predicate(); } }
-    }
-    public class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        public float waitTime { get; set; }
-        internal float time { get { return waitTime; } }
-        public WaitForSecondsRealtime(float time) { waitTime = time; }
-        public override bool keepWaiting { get { return false; } }
-    }
 
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; internal set; }
-        public float progress { get { return isDone ? 1f : 0f; } }
-        public bool allowSceneActivation { get; set; } = true;
-        public int priority { get; set; }
     }
 
     /// <summary>The frame clock: every frame advances it by EngineHost.FrameStep, so a run is the same every time.</summary>
@@ -121,8 +97,6 @@ namespace UnityEngine
     {
         public static float time { get; private set; }
         public static float deltaTime { get; private set; }
-        public static float unscaledDeltaTime { get { return deltaTime; } }
-        public static float unscaledTime { get { return time; } }
         public static float realtimeSinceStartup { get { return time; } }
         public static float timeSinceLevelLoad { get { return time - levelstart; } }
         public static float timeScale { get; set; } = 1f;
