@@ -3,7 +3,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-public enum FiveAdFormat { INTERSTITIAL_PORTRAIT, INTERSTITIAL_LANDSCAPE }
+public enum FiveAdFormat { INTERSTITIAL_PORTRAIT }
 public enum FiveAdState { NOT_LOADED, LOADED, SHOWING, ERROR }
 public enum FiveAdErrorCode { NETWORK_ERROR, NO_CACHED_AD, NO_FILL, BAD_APP_ID, STORAGE_ERROR, INTERNAL_ERROR, UNSUPPORTED_OS_VERSION, INVALID_STATE, BAD_SLOT_ID, SUPPRESSED }
 
@@ -12,14 +12,6 @@ public interface FiveAdInterface { }
 public interface FiveAdListener
 {
     void OnFiveAdLoad(FiveAdInterface f);
-    void OnFiveAdError(FiveAdInterface f, FiveAdErrorCode errorCode);
-    void OnFiveAdClick(FiveAdInterface f);
-    void OnFiveAdClose(FiveAdInterface f);
-    void OnFiveAdStart(FiveAdInterface f);
-    void OnFiveAdPause(FiveAdInterface f);
-    void OnFiveAdResume(FiveAdInterface f);
-    void OnFiveAdViewThrough(FiveAdInterface f);
-    void OnFiveAdReplay(FiveAdInterface f);
 }
 
 public class FiveAdConfig

@@ -7,8 +7,8 @@ using UnityEngine;
 public static class IMobileSdkAdsUnityPlugin
 {
     public enum AdType { BANNER, MEDIUM_RECTANGLE }
-    public enum AdAlignPosition { LEFT, CENTER, RIGHT }
-    public enum AdValignPosition { TOP, MIDDLE, BOTTOM }
+    public enum AdAlignPosition { LEFT }
+    public enum AdValignPosition { TOP }
 
     /// <summary>The spot id of each inline view, by view id.</summary>
     private static readonly List<string> views = new List<string>();

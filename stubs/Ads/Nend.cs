@@ -6,7 +6,7 @@ using UnityEngine;
 
 namespace NendUnityPlugin.Common
 {
-    public enum NendErrorCode { FAILED_AD_REQUEST, FAILED_AD_DOWNLOAD }
+    public enum NendErrorCode { FAILED_AD_REQUEST }
 }
 
 namespace NendUnityPlugin.AD
@@ -47,7 +47,7 @@ namespace NendUnityPlugin.AD
     }
 
     public enum NendAdInterstitialStatusCode { SUCCESS, INVALID_RESPONSE_TYPE, FAILED_AD_REQUEST, FAILED_AD_DOWNLOAD }
-    public enum NendAdInterstitialClickType { DOWNLOAD, CLOSE }
+    public enum NendAdInterstitialClickType { DOWNLOAD }
     public enum NendAdInterstitialShowResult { AD_SHOW_SUCCESS }
 
     public class NendAdInterstitialLoadEventArgs : EventArgs
@@ -56,7 +56,7 @@ namespace NendUnityPlugin.AD
     }
     public class NendAdInterstitialClickEventArgs : EventArgs
     {
-        public NendAdInterstitialClickType ClickType { get; set; }
+        public NendAdInterstitialClickType ClickType { get; }
     }
     public class NendAdInterstitialShowEventArgs : EventArgs
     {
