@@ -35,6 +35,4 @@ public class AudioController : MonoBehaviour
     public static bool IsPlaying(string audioID) { return playing.Any(s => s.audioID == audioID && s.IsPlaying()); }
     public static void PauseAll() { paused = true; }
     public static void UnpauseAll() { paused = false; }
-    public static bool IsPaused { get { return paused; } }
-    public static void StopAll() { playing.Clear(); }
 }
