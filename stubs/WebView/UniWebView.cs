@@ -22,7 +22,6 @@ public class UniWebView : MonoBehaviour
     public UniWebViewEdgeInsets insets = new UniWebViewEdgeInsets(0, 0, 0, 0);
     public bool IsShown { get; private set; }
 
-    public void Load() { Load(url); }
     public void Load(string url)
     {
         this.url = url;
