@@ -32,10 +32,8 @@ public abstract class UITweener : MonoBehaviour
     private float direction = 1f;
     private float starttime = -1f;
 
-    public float tweenFactor { get { return factor; } set { factor = Mathf.Clamp01(value); Sample(factor, false); } }
+    public float tweenFactor { get { return factor; } }
     public Transform cachedTransform { get { return transform; } }
-    public GameObject cachedGameObject { get { return gameObject; } }
-    public bool isForward { get { return direction > 0f; } }
 
     [System.Obsolete("Use PlayForward() instead")]
     public void Play() { Play(true); }
@@ -47,7 +45,6 @@ public abstract class UITweener : MonoBehaviour
         starttime = -1f;
         enabled = true;
     }
-    public void Toggle() { Play(direction < 0f); }
     public void ResetToBeginning()
     {
         starttime = -1f;
@@ -55,8 +52,6 @@ public abstract class UITweener : MonoBehaviour
         Sample(factor, false);
     }
     public void SetOnFinished(EventDelegate.Callback del) { onFinished.Clear(); onFinished.Add(new EventDelegate(del)); }
-    public void AddOnFinished(EventDelegate.Callback del) { onFinished.Add(new EventDelegate(del)); }
-    public void RemoveOnFinished(EventDelegate del) { onFinished.Remove(del); }
 
     protected virtual void Start() { Update(); }
 
@@ -95,7 +90,6 @@ public class TweenPosition : UITweener
     public bool worldSpace;
     public Vector3 value
     {
-        get { return worldSpace ? transform.position : transform.localPosition; }
         set { if (worldSpace) transform.position = value; else transform.localPosition = value; }
     }
     protected override void OnUpdate(float f, bool isFinished) { value = from * (1f - f) + to * f; }
@@ -104,7 +98,7 @@ public class TweenPosition : UITweener
 public class TweenRotation : UITweener
 {
     public Vector3 from, to;
-    public Quaternion value { get { return transform.localRotation; } set { transform.localRotation = value; } }
+    public Quaternion value { set { transform.localRotation = value; } }
     protected override void OnUpdate(float f, bool isFinished)
     {
         value = Quaternion.Euler(new Vector3(Mathf.LerpUnclamped(from.x, to.x, f), Mathf.LerpUnclamped(from.y, to.y, f), Mathf.LerpUnclamped(from.z, to.z, f)));
@@ -114,7 +108,7 @@ public class TweenRotation : UITweener
 public class TweenScale : UITweener
 {
     public Vector3 from = Vector3.one, to = Vector3.one;
-    public Vector3 value { get { return transform.localScale; } set { transform.localScale = value; } }
+    public Vector3 value { set { transform.localScale = value; } }
     protected override void OnUpdate(float f, bool isFinished) { value = from * (1f - f) + to * f; }
 }
 
@@ -124,14 +118,6 @@ public class TweenAlpha : UITweener
     public float from = 1f, to = 1f;
     public float value
     {
-        get
-        {
-            UIWidget w = GetComponent<UIWidget>(); if (w != null) return w.alpha;
-            SpriteRenderer s = GetComponent<SpriteRenderer>(); if (s != null) return s.color.a;
-            UnityEngine.UI.Graphic g = GetComponent<UnityEngine.UI.Graphic>(); if (g != null) return g.color.a;
-            Renderer r = GetComponent<Renderer>(); if (r != null) return r.material.color.a;
-            return 1f;
-        }
         set
         {
             UIWidget w = GetComponent<UIWidget>(); if (w != null) { w.alpha = value; return; }
@@ -143,22 +129,9 @@ public class TweenAlpha : UITweener
     protected override void OnUpdate(float f, bool isFinished) { value = Mathf.LerpUnclamped(from, to, f); }
 }
 
-public class TweenColor : UITweener
-{
-    public Color from = Color.white, to = Color.white;
-    protected override void OnUpdate(float f, bool isFinished)
-    {
-        Color c = Color.Lerp(from, to, f);
-        UIWidget w = GetComponent<UIWidget>(); if (w != null) w.color = c;
-        SpriteRenderer s = GetComponent<SpriteRenderer>(); if (s != null) s.color = c;
-    }
-}
-
 public class UIWidget : MonoBehaviour
 {
     public Color color = Color.white;
-    public int depth;
-    public int width = 100, height = 100;
     public float alpha { get { return color.a; } set { color.a = value; } }
     public Transform cachedTransform { get { return transform; } }
     public GameObject cachedGameObject { get { return gameObject; } }
@@ -171,9 +144,8 @@ public class UILabel : UIWidget
 
 public class UIBasicSprite : UIWidget
 {
-    public enum Flip { Nothing, Horizontally, Vertically, Both }
+    public enum Flip { Nothing, Horizontally, Vertically }
     public Flip flip = Flip.Nothing;
-    public float fillAmount = 1f;
 }
 
 public class UI2DSprite : UIBasicSprite
