@@ -13,18 +13,11 @@ namespace UnityEngine.SceneManagement
         internal SceneData data;
         public string name { get { return data?.name; } }
         public bool isLoaded { get { return data != null && data.loaded; } }
-        public int buildIndex { get { return -1; } }
-        public int handle { get { return data == null ? 0 : data.handle; } }
-        public string path { get { return name; } }
-        public bool IsValid() { return data != null; }
-        public int rootCount { get { return GetRootGameObjects().Length; } }
         public GameObject[] GetRootGameObjects()
         {
             SceneData d = data;
             return d == null ? new GameObject[0] : EngineHost.objects.Where(g => !g.destroyed && g.scene.data == d && g.transform.parent == null).ToArray();
         }
-        public static bool operator ==(Scene a, Scene b) { return a.data == b.data; }
-        public static bool operator !=(Scene a, Scene b) { return a.data != b.data; }
         public override bool Equals(object o) { return o is Scene s && s.data == data; }
         public override int GetHashCode() { return data == null ? 0 : data.handle; }
     }
@@ -65,15 +58,11 @@ namespace UnityEngine.SceneManagement
             return d;
         }
 
-        public static int sceneCount { get { return loaded.Count; } }
-        public static Scene GetSceneAt(int i) { return new Scene { data = loaded[i] }; }
         public static Scene GetActiveScene() { return new Scene { data = active }; }
-        public static bool SetActiveScene(Scene s) { if (!s.isLoaded) return false; active = s.data; return true; }
         public static Scene GetSceneByName(string name) { return new Scene { data = loaded.LastOrDefault(d => d.name == name) }; }
 
         public static void LoadScene(string name) { LoadScene(name, LoadSceneMode.Single); }
         public static void LoadScene(string name, LoadSceneMode mode) { LoadSceneAsync(name, mode); }
-        public static AsyncOperation LoadSceneAsync(string name) { return LoadSceneAsync(name, LoadSceneMode.Single); }
         public static AsyncOperation LoadSceneAsync(string name, LoadSceneMode mode)
         {
             if (!EngineHost.HasScene(name)) { Debug.LogError("Scene '" + name + "' couldn't be loaded: no builder is registered for it."); return null; }
@@ -81,12 +70,6 @@ namespace UnityEngine.SceneManagement
             pending.Add(new KeyValuePair<string, LoadSceneMode>(name, mode));
             pendingops.Add(op);
             return op;
-        }
-        public static AsyncOperation UnloadSceneAsync(string name)
-        {
-            SceneData d = loaded.LastOrDefault(x => x.name == name);
-            if (d != null) Unload(d);
-            return new AsyncOperation { isDone = true };
         }
 
         private static void Unload(SceneData d)
