@@ -5,15 +5,9 @@ namespace ActTransmission
     /// </summary>
     public class GetData
     {
-        public string Key { get; private set; }
+        public string Key { get; }
 
-        public object Value { get; private set; }
-
-        public GetData(string key, object value)
-        {
-            Key = key;
-            Value = value;
-        }
+        public object Value { get; }
 
         /// <summary>
         /// "&amp;key=value"
