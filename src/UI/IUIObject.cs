@@ -5,8 +5,6 @@ namespace UI
 	/// </summary>
 	public interface IUIObject
 	{
-		bool IsActive { get; set; }
-
 		void Init( BaseGameManager manager );
 	}
 }
