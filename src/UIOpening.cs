@@ -40,11 +40,6 @@ public class UIOpening : MonoBehaviour
 	/// <value><c>true</c> if this instance is active; otherwise, <c>false</c>.</value>
 	public bool IsActive
 	{
-		get
-		{
-			return body.activeSelf;
-		}
-
 		set
 		{
 			body.SetActive(value);
