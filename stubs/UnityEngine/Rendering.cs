@@ -9,24 +9,21 @@ namespace UnityEngine
 {
     public class Texture : Object
     {
-        public int width { get; set; } = 64;
-        public int height { get; set; } = 64;
     }
     public class Texture2D : Texture
     {
-        public Texture2D(int width, int height) { this.width = width; this.height = height; }
+        public Texture2D(int width, int height) { }
     }
 
     public class Sprite : Object
     {
         public Texture2D texture { get; private set; }
         public Rect rect { get; private set; }
-        public Vector2 pivot { get; private set; }
         public float pixelsPerUnit { get; private set; } = 100f;
         public Bounds bounds { get { return new Bounds(Vector3.zero, new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit, 0)); } }
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f)
         {
-            return new Sprite { texture = texture, rect = rect, pivot = pivot, pixelsPerUnit = pixelsPerUnit, name = texture?.name ?? "" };
+            return new Sprite { texture = texture, rect = rect, pixelsPerUnit = pixelsPerUnit, name = texture?.name ?? "" };
         }
     }
 
@@ -37,9 +34,8 @@ namespace UnityEngine
     public class Material : Object
     {
         private readonly Dictionary<string, Color> colors = new Dictionary<string, Color>();
-        public Shader shader { get; set; }
         public Texture mainTexture { get; set; }
-        public Material(Shader shader) { this.shader = shader; }
+        public Material(Shader shader) { }
         public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
         public Color GetColor(string property) { return colors.TryGetValue(property, out Color c) ? c : Color.white; }
         public void SetColor(string property, Color value) { colors[property] = value; }
@@ -120,7 +116,6 @@ namespace UnityEngine
     public struct AnimatorStateInfo
     {
         public float normalizedTime { get; internal set; }
-        public float length { get; internal set; }
     }
 
     /// <summary>Plays named states: each lasts <see cref="stateLength"/> seconds, then stays at its end (normalizedTime 1).</summary>
@@ -149,7 +144,7 @@ namespace UnityEngine
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer)
         {
             float t = stateLength <= 0 ? 1f : Mathf.Clamp01((Time.time - statestart) * speed / stateLength);
-            return new AnimatorStateInfo { normalizedTime = t, length = stateLength };
+            return new AnimatorStateInfo { normalizedTime = t };
         }
     }
 
