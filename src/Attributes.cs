@@ -12,13 +12,8 @@ public class EnumFlagsAttribute : PropertyAttribute
 /// </summary>
 public class MyRangeAttribute : PropertyAttribute
 {
-    public readonly float min;
-    public readonly float max;
-
     public MyRangeAttribute(float min, float max)
     {
-        this.min = min;
-        this.max = max;
     }
 }
 
@@ -27,12 +22,7 @@ public class MyRangeAttribute : PropertyAttribute
 /// </summary>
 public class ButtonAttribute : PropertyAttribute
 {
-    public readonly string method;
-    public readonly string label;
-
     public ButtonAttribute(string method, string label)
     {
-        this.method = method;
-        this.label = label;
     }
 }
