@@ -99,10 +99,9 @@ namespace UnityEngine
         public static float deltaTime { get; private set; }
         public static float realtimeSinceStartup { get { return time; } }
         public static float timeSinceLevelLoad { get { return time - levelstart; } }
-        public static float timeScale { get; set; } = 1f;
         public static int frameCount { get; private set; }
         internal static float levelstart;
         internal static void Advance(float step) { deltaTime = step; time += step; frameCount++; }
-        internal static void Reset() { time = 0; deltaTime = 0; frameCount = 0; levelstart = 0; timeScale = 1f; }
+        internal static void Reset() { time = 0; deltaTime = 0; frameCount = 0; levelstart = 0; }
     }
 }
