@@ -86,14 +86,17 @@ public static class HomeScene
         Child<NendAdInterstitial>(adman, "NendAdInterstitial");
         Placeholder(adman, "レクタングル", new Vector3(0, -100, 0), 300, 250);
         var setting = ScriptableObject.CreateInstance<AdSetting>();
-        foreach (string tag in new[] { "上段バナー", "下段バナー", "レクタングル" })
+        foreach (string tag in new[] { "上段バナー", "下段バナー" })
         {
             var banner = new AdNendSettings.AdBannerInfo();
             EngineHost.SetField(banner, "calltag", tag);
-            (tag == "レクタングル" ? setting.GetNendInfo.GetRectanInfo : setting.GetNendInfo.GetBannerInfo).Add(banner);
+            setting.GetNendInfo.GetBannerInfo.Add(banner);
         }
-        EngineHost.SetField(setting.GetNendInfo.GetRectanInfo[0], "size", AdNendSettings.BannerSize.SIZE_300x250);
-        EngineHost.SetField(setting.GetNendInfo.GetRectanInfo[0], "bitgravity", 0x40);
+        var rectangle = new AdNendSettings.AdBannerInfo();
+        EngineHost.SetField(rectangle, "calltag", "レクタングル");
+        EngineHost.SetField(rectangle, "size", AdNendSettings.BannerSize.SIZE_300x250);
+        EngineHost.SetField(rectangle, "bitgravity", 0x40);
+        setting.GetNendInfo.GetRectanInfo.Add(rectangle);
         EngineHost.SetField(setting.GetFiveInfo.GetAndroid, "appid", "five-app");
         EngineHost.SetField(setting.GetFiveInfo.GetAndroid.GetInterInfo, "slotid", "five-slot");
         EngineHost.SetField(adman, "setting", setting);
