@@ -5,9 +5,15 @@ namespace ActTransmission
     /// </summary>
     public class GetData
     {
-        public string Key { get; }
+        public string Key { get; private set; }
 
-        public object Value { get; }
+        public object Value { get; private set; }
+
+        public GetData(string key, object value)
+        {
+            Key = key;
+            Value = value;
+        }
 
         /// <summary>
         /// "&amp;key=value"

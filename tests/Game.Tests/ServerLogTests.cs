@@ -50,6 +50,21 @@ public class ServerLogTests : IClassFixture<GameServerFixture>
     }
 
     [Fact]
+    public void TheGetLogCarriesTheHashAndTheCallersFields()
+    {
+        LoadSender(false, false);
+        DataTransmission.SetHash();
+        int succeeded = 0;
+        DataTransmission.SuccessAction = () => succeeded++;
+        sender.StartCoroutine(DataTransmission.IGetRequest(ServerExamination.BaseURL + "appli_log.php", false, new GetData("stage", 4), new GetData("hint", "on")));
+        EngineHost.Frames(2);
+        DataTransmission.SuccessAction = null;
+
+        Assert.Contains("GET /tenku/appli_log.php ?hash=" + PlayerPrefs.GetString("hash") + "&os=android&stage=4&hint=on", server.Requests);
+        Assert.Equal(1, succeeded);
+    }
+
+    [Fact]
     public void NoUploadWithoutTransmission()
     {
         int before = server.Requests.Count;
