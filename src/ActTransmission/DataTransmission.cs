@@ -356,7 +356,7 @@ namespace ActTransmission
             using (var www = new WWW(member_check_url, form))
             {
                 yield return www;
-                if (www.isDone)
+                if (string.IsNullOrEmpty(www.error))
                 {
                     Debug.Log("成功 : " + www.text);
                 }
@@ -375,7 +375,7 @@ namespace ActTransmission
             using (var www = new WWW(member_check_url, form))
             {
                 yield return www;
-                if (www.isDone)
+                if (string.IsNullOrEmpty(www.error))
                 {
                     Debug.Log("成功 : " + www.text);
                 }

@@ -492,7 +492,7 @@ namespace EscapeSystem
 						}
 						else
 						{
-							return null;
+							continue;
 						}
 					}
 				}

@@ -57,6 +57,7 @@ namespace EscapeSystem
                 {
                     lids[0].IsActive = true;
                     lids[1].IsActive = false;
+                    IsOpen = false;
                 }
 
                 if(OnClose != null)

@@ -47,6 +47,7 @@ namespace EscapeSystem {
 				if( lids[1].IsActive ) {
 					lids[0].IsActive = true;
 					lids[1].IsActive = false;
+					IsOpen = false;
 				}
 
 				if( OnClose != null ) OnClose();

@@ -71,9 +71,9 @@ namespace TenkeyBase
         protected override void OnEnable()
         {
             base.OnEnable();
-            // Element 1 of tenkeysysteminfo is the success state; the label is shown only when it
-            // is off.
-            if (!tenkeysysteminfo[1].activeSelf)
+            // Element 1 of tenkeysysteminfo is the success state; the label is shown unless it is
+            // on.
+            if (tenkeysysteminfo.Count < 2 || !tenkeysysteminfo[1].activeSelf)
             {
                 display_label.SetActive(true);
             }

@@ -134,9 +134,8 @@ namespace TenkeyBase
 
         protected virtual void OnEnable()
         {
-            // Reads element 1 without a count check, so at least two info objects are required
-            // here.
-            if (!tenkeysysteminfo[1].activeSelf)
+            // With a single info object there is no success state, so the keys always come back.
+            if (tenkeysysteminfo.Count < 2 || !tenkeysysteminfo[1].activeSelf)
             {
                 SetLampActive(TenkeySystemInfo.Err, false);
                 SetColl2DEnable(true);

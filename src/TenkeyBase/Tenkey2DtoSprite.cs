@@ -162,7 +162,7 @@ namespace TenkeyBase
 		{
 			base.OnEnable();
 
-			if (this.tenkeysysteminfo[1].activeSelf == false)
+			if (this.tenkeysysteminfo.Count < 2 || this.tenkeysysteminfo[1].activeSelf == false)
 			{
 				this.displays.ForEach(display => display.SetActive(true));
 			}

@@ -88,7 +88,7 @@ namespace TenkeyBase
 			{
 				for (int i = 0; i < 2; i++)
 				{
-					changesprites.Add(new Sprite());
+					changesprites.Add(Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero));
 				}
 			}
 
@@ -224,7 +224,6 @@ namespace TenkeyBase
 		/// <returns>Void</returns>
 		public virtual void UpTenKey(Tenkey2DButton key)
 		{
-			AudioController.Play("Tenkey_Btn");
 			key.ButtonSwitch(false);
 		}
 
@@ -306,9 +305,9 @@ namespace TenkeyBase
 		protected virtual void OnEnable()
 		{
 			// Unity stops coroutines when an object is disabled. If that happens mid-blink, this
-			// clears the error lamp and re-enables the keys once the object at index 1 is
-			// inactive.
-			if (this.tenkeyinfos[1].activeSelf == false)
+			// clears the error lamp and re-enables the keys unless an object at index 1 is
+			// active.
+			if (this.tenkeyinfos.Count < 2 || this.tenkeyinfos[1].activeSelf == false)
 			{
 				SetLampActive(TenkeySystemInfo.Err, false);
 				SetColl2DEnable(true);

@@ -170,9 +170,9 @@ namespace TenkeyBase
 
 		protected virtual void OnEnable()
 		{
-			// Unity stops coroutines on disable, so this clears an unfinished error blink when the
-			// object at index 1 is inactive.
-			if (this.tenkeyinfos[1].activeSelf == false)
+			// Unity stops coroutines on disable, so this clears an unfinished error blink unless an
+			// object at index 1 is active.
+			if (this.tenkeyinfos.Count < 2 || this.tenkeyinfos[1].activeSelf == false)
 			{
 				SetLampActive(TenkeySystemInfo.Err, false);
 				SetColl2DEnable(true);

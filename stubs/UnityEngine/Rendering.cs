@@ -17,6 +17,7 @@ namespace UnityEngine
 
     public class Sprite : Object
     {
+        private Sprite() { }
         public Texture2D texture { get; private set; }
         public Rect rect { get; private set; }
         public float pixelsPerUnit { get; private set; } = 100f;

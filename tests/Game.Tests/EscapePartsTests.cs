@@ -232,6 +232,14 @@ public class EscapePartsTests
         manager.UpScreenClose();
         Assert.True(closed);
         Assert.True(manager.GetUpScreen.GetUpObjEvent("宝箱", "開ける").IsActive);
+        Assert.False(chest.IsOpen);
+
+        WoodenBox box = stage.Root.GetComponentInChildren<WoodenBox>();
+        stage.Method<Bg07Method>().OnWoodenBox();
+        stage.Method<Bg07Method>().OnWoodenBoxSwitch();
+        Assert.True(box.IsOpen);
+        manager.UpScreenClose();
+        Assert.False(box.IsOpen);
 
         stage.Method<Bg07Method>().OnShelfLidTop();
         Assert.False(manager.GetUpScreen.GetUpObjEvent("空家前の棚", "上の蓋を開ける").IsActive);

@@ -60,6 +60,17 @@ public class KeypadTests
         Assert.True(KeysEnabled);
     }
 
+    /// <summary>With the error lamp alone, a close-up hidden mid-blink and shown again ends the blink.</summary>
+    private void AssertOneLampBlinkEndsOnShow(System.Func<Coroutine> blink)
+    {
+        lamps.RemoveAt(1);
+        blink();
+        closeup.SetActive(false);
+        closeup.SetActive(true);
+        Assert.False(lamps[0].activeSelf);
+        Assert.True(KeysEnabled);
+    }
+
     [Fact]
     public void Tenkey2DShowsTheEntryReportsItAndStartsAfreshAfterAnError()
     {
@@ -90,6 +101,9 @@ public class KeypadTests
         Assert.True(lamps[1].activeSelf);
         Assert.False(KeysEnabled);
         Assert.Equal("Tenkey_Open", AudioController.played.Last());
+
+        AssertOneLampBlinkEndsOnShow(tenkey.TenkeyErr);
+        Assert.True(label.gameObject.activeSelf);
     }
 
     [Fact]
@@ -118,6 +132,9 @@ public class KeypadTests
         tenkey.OnEnterKey();
         Assert.Equal(new[] { 5 }, reports[1]);
         Assert.Equal("digit5", slots[0].sprite2D.name);
+
+        AssertOneLampBlinkEndsOnShow(tenkey.TenkeyErr);
+        Assert.True(slots[0].gameObject.activeSelf);
     }
 
     [Fact]
@@ -144,6 +161,8 @@ public class KeypadTests
         tenkey.IsPushedCheck = true;
         tenkey.OnTenKey(Key("0"), Key("0"));
         Assert.Equal(new[] { 1, 0, 0 }, reports[1]);
+
+        AssertOneLampBlinkEndsOnShow(tenkey.TenkeyErr);
     }
 
     [Fact]
@@ -170,5 +189,6 @@ public class KeypadTests
         tenkey.OnLever(Key("1"));
         Assert.Equal(new[] { 1, 0 }, reports[3]);
         AssertErrorBlink(tenkey.TenkeyErr());
+        AssertOneLampBlinkEndsOnShow(tenkey.TenkeyErr);
     }
 }
