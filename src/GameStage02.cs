@@ -76,12 +76,11 @@ public class GameStage02 : BaseGameManager
     }
     protected override void EscapeDoorOpen(bool isfirst = true)
     {
-        // Nothing opens until StoneInputEventEnd has set IsDoorFire; the isfirst argument is
-        // ignored and true is always passed on.
+        // Nothing opens until StoneInputEventEnd has set IsDoorFire; isfirst is passed on.
         if (!GetBgEffect.IsDoorFire)
             return;
 
-        base.EscapeDoorOpen(true);
+        base.EscapeDoorOpen(isfirst);
     }
     /*Rayobj*/
     public void OnBox()

@@ -68,7 +68,7 @@ public class GameStage03 : BaseGameManager
 			return;
 		}//if end
 
-		base.EscapeDoorOpen ();
+		base.EscapeDoorOpen (isfirst);
 	}//EscapeDoorOpen end
 
 	#endregion

@@ -90,7 +90,7 @@ public class GameStage04 : BaseGameManager
 			return;
 		}//if end
 
-		base.EscapeDoorOpen ();
+		base.EscapeDoorOpen (isfirst);
 	}//EscapeDoorOpen end
 
 	IEnumerator IBottomBarAfterText (Coroutine text)

@@ -70,7 +70,7 @@ public class GameStage05 : BaseGameManager
 			return;
 		}//if end
 
-		base.EscapeDoorOpen ();
+		base.EscapeDoorOpen (isfirst);
 	}//EscapeDoorOpen end
 
 	#endregion

@@ -96,7 +96,7 @@ public class GameStage06 : BaseGameManager
 		if (!this.GetBgEffect.IsDoorFire)
 			return ;
 
-		base.EscapeDoorOpen();
+		base.EscapeDoorOpen(isfirst);
 	}
 
 	#endregion

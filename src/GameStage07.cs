@@ -99,7 +99,7 @@ public class GameStage07 : BaseGameManager
 		if (!this.GetBgEffect.IsDoorFire)
 			return ;
 
-		base.EscapeDoorOpen();
+		base.EscapeDoorOpen(isfirst);
 	}
 
 	#endregion

@@ -124,7 +124,7 @@ public class GameStage08 : BaseGameManager
 		if (!this.GetBgEffect.IsDoorFire)
 			return ;
 
-		base.EscapeDoorOpen();
+		base.EscapeDoorOpen(isfirst);
 	}
 
 	#endregion

@@ -93,7 +93,7 @@ public class GameStage09 : BaseGameManager
 
     /// <summary>
     /// The door only opens once the stone input has finished and set IsDoorFire; until then taps on
-    /// it do nothing. The base call always gets true, whatever isfirst was.
+    /// it do nothing. The base call gets isfirst as it came.
     /// </summary>
     override protected void EscapeDoorOpen(bool isfirst = true)
     {
@@ -101,7 +101,7 @@ public class GameStage09 : BaseGameManager
         {
             return;
         }
-        base.EscapeDoorOpen(true);
+        base.EscapeDoorOpen(isfirst);
     }
 
     /// <summary>

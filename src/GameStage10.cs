@@ -119,7 +119,7 @@ public class GameStage10 : BaseGameManager
         
         if (IsCleared)
         {
-            base.EscapeDoorOpen(true);
+            base.EscapeDoorOpen(isfirst);
         }
     }
 

@@ -69,7 +69,7 @@ public class GameStage11 : BaseGameManager {
         if (GetBgEffect.IsDoorFire == false)
             return;
 
-        base.EscapeDoorOpen();
+        base.EscapeDoorOpen(isfirst);
     }
 
     private void AnswerCheck(List<string> pushedkey)

@@ -85,7 +85,7 @@ public class GameStage12 : BaseGameManager
         {
             return;
         }
-        base.EscapeDoorOpen(true);
+        base.EscapeDoorOpen(isfirst);
     }
 
     /// <summary>

@@ -67,11 +67,11 @@ public class GameStage13 : BaseGameManager
 	protected override void EscapeDoorOpen(bool isfirst = true)
 	{
 		// In this class IsDoorFire is set by StoneInputEventEnd, so the door stays shut until the
-		// code is solved; the base call passes no argument, so it gets the default isfirst.
+		// code is solved; the base call gets isfirst as it came.
 		if (!GetBgEffect.IsDoorFire)
 			return;
 
-		base.EscapeDoorOpen();
+		base.EscapeDoorOpen(isfirst);
 	}
 
 	void AnswerCheck(List<string> pushedkey)

@@ -73,7 +73,7 @@ public class GameStage14 : BaseGameManager
 		if (!GetBgEffect.IsDoorFire)
 			return;
 
-		base.EscapeDoorOpen();
+		base.EscapeDoorOpen(isfirst);
 	}
 
 	void AnswerCheck(List<string> pushedkey)

@@ -82,7 +82,7 @@ public class GameStage15 : BaseGameManager
 		if (!GetBgEffect.IsDoorFire)
 			return;
 
-		base.EscapeDoorOpen();
+		base.EscapeDoorOpen(isfirst);
 	}
 
 	public void OnGrass()

@@ -102,7 +102,7 @@ public class GameStage16 : BaseGameManager {
 		if (!GetBgEffect.IsDoorFire) {
 			return;
 		}
-		base.EscapeDoorOpen(true);
+		base.EscapeDoorOpen(isfirst);
 	}
 
 	/// <summary>

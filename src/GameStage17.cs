@@ -112,7 +112,7 @@ public class GameStage17 : BaseGameManager {
 		if (!GetBgEffect.IsDoorFire) {
 			return;
 		}
-		base.EscapeDoorOpen(true);
+		base.EscapeDoorOpen(isfirst);
 	}
 
 	/// <summary>

@@ -82,7 +82,7 @@ public class GameStage18 : BaseGameManager {
 		if( !GetBgEffect.IsDoorFire )
 			return;
 			
-		base.EscapeDoorOpen();
+		base.EscapeDoorOpen(isfirst);
 	}
 
 	public void OnSetGem () {

@@ -79,9 +79,9 @@ public class GameStage19 : BaseGameManager
     protected override void EscapeDoorOpen(bool isfirst = true)
     {
         // IsDoorFire is set only in StoneInputEventEnd, so the exit stays shut until the gem
-        // puzzle is done; base is called with its default isfirst.
+        // puzzle is done; base is called with isfirst as it came.
         if (!GetBgEffect.IsDoorFire) return;
-        base.EscapeDoorOpen();
+        base.EscapeDoorOpen(isfirst);
     }
 
 

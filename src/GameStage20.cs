@@ -92,7 +92,7 @@ public class GameStage20 : BaseGameManager
     protected override void EscapeDoorOpen(bool isfirst = true)
     {
         if (!GetBgEffect.IsDoorFire) return;
-        base.EscapeDoorOpen();
+        base.EscapeDoorOpen(isfirst);
     }
 
     /// <summary>

@@ -93,10 +93,10 @@ public class GameStage21 : BaseGameManager
 	/// <param name="isfirst">初回接近ならTrue</param>
 	protected override void EscapeDoorOpen(bool isfirst = true)
 	{
-		// The door stays shut until StoneInputEventEnd sets IsDoorFire; isfirst is ignored and the
-		// base always receives true.
+		// The door stays shut until StoneInputEventEnd sets IsDoorFire; isfirst is passed on to the
+		// base.
 		if (GetBgEffect.IsDoorFire == false) return;
-		base.EscapeDoorOpen(true);
+		base.EscapeDoorOpen(isfirst);
 	}
 
 	/// <summary>

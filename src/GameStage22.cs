@@ -91,9 +91,9 @@ public class GameStage22 : BaseGameManager
 	/// <param name="isfirst">初回接近ならTrue</param>
 	protected override void EscapeDoorOpen(bool isfirst = true)
 	{
-		// Door opening waits for IsDoorFire from StoneInputEventEnd; isfirst is ignored.
+		// Door opening waits for IsDoorFire from StoneInputEventEnd; isfirst is passed on.
 		if (GetBgEffect.IsDoorFire == false) return;
-		base.EscapeDoorOpen(true);
+		base.EscapeDoorOpen(isfirst);
 	}
 
 	/// <summary>

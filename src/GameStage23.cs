@@ -133,7 +133,7 @@ public class GameStage23 : BaseGameManager
 	protected override void EscapeDoorOpen(bool isfirst = true)
 	{
 		if (GetBgEffect.IsDoorFire == false) return;
-		base.EscapeDoorOpen(true);
+		base.EscapeDoorOpen(isfirst);
 	}
 
 	/// <summary>

@@ -97,7 +97,7 @@ public class GameStage24 : BaseGameManager {
 		// IsDoorFire is set in this class only by StoneInputEventEnd, so the door stays shut until
 		// the code is solved.
 		if (!this.GetBgEffect.IsDoorFire) return;
-		base.EscapeDoorOpen();
+		base.EscapeDoorOpen(isfirst);
 	}
 
 	private void AnswerCheck(List<string> pushedkey) {
