@@ -1899,7 +1899,7 @@ public class AdManager : Singleton<AdManager> {
     /// <param name="finished"></param>
     public void SetUnityAdsEventFinished(Action finished)
     {
-        UnityAdsUtility.SetUnityAdsEventSkipped(finished);
+        UnityAdsUtility.SetUnityAdsEventFinished(finished);
     }
     #endregion
 

@@ -463,10 +463,6 @@ public class CameraFade : Singleton<CameraFade>
         while (diff <= interval)
         {
             Alpha = Mathf.Lerp(min, max, diff / interval);
-            // Because min is replaced by the current alpha each frame, every step lerps from where
-            // the last one ended, so the curve moves fast early and then slows. With interval 1,
-            // alpha 0.2 and diff 0.5, the next value is 0.2 + 0.8 × 0.5 = 0.6.
-            min = Alpha;
             loading_label.color.SetColor(Alpha);
 
             yield return null;
@@ -488,6 +484,12 @@ public class CameraFade : Singleton<CameraFade>
 
 
         IsActive = false;
+        // A fade-in with no scene to load leaves the screen covered, in its colour and sprite,
+        // until a fade-out uncovers it.
+        if (mode == Mode.In && string.IsNullOrEmpty(scenename))
+        {
+            yield break;
+        }
         IsBodyActive = false;
         fadeimage.material.color = initfadercolor;
 

@@ -88,6 +88,7 @@ public class GameStage08 : BaseGameManager
 		this.GetUpScreen.GetUpObj("笛拡大(アイテム)").AddCloseEvent(() => 
 			{
 				this.toneeffects.ForEach(toneeffect => toneeffect.AnimationFinish());
+				this.toneeffects.Clear();
 			});
 
 		this.GetUpScreen.GetUpObj("笛(アイテム)").AddShowEvent(() =>

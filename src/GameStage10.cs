@@ -149,9 +149,9 @@ public class GameStage10 : BaseGameManager
 
         while(diff <= interval)
         {
+            color = Color.Lerp(color, colorto, diff / interval);
             for(int i = 0; i < ripples.Count; i++)
             {
-                color = Color.Lerp(color, colorto, diff / interval);
                 ripples[i].material.SetColor("_Color", color);
             }
             yield return null;

@@ -228,8 +228,8 @@ public class GameStage25 : BaseGameManager {
 		// Every ripple's color is driven from the first ripple's starting color, with alpha moving
 		// toward 1 as diff/interval goes from 0 to 1.
 		while (diff <= interval) {
+			color = Color.Lerp(color, colorto, diff / interval);
 			for (int i = 0; i < this.ripples.Count; i++) {
-				color = Color.Lerp(color, colorto, diff / interval);
 				this.ripples[i].material.SetColor("_Color", color);
 			}
 			yield return null;

@@ -61,10 +61,9 @@ public class Tenkey : MonoBehaviour
         if (tenkeylamps.Count == 0)
             yield break;
 
-        // Always flashes the red lamp regardless of the index passed.
-        SetLampActive(TenkeyLamp.Red, true);
+        SetLampActive(index, true);
         yield return new WaitForSeconds(0.15f);
-        SetLampActive(TenkeyLamp.Red, false);
+        SetLampActive(index, false);
     }
 
     public void SetLampActive(TenkeyLamp index, bool isactive)

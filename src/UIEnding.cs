@@ -204,7 +204,6 @@ public class UIEnding : MonoBehaviour
 	public void OnReview()
 	{
 		// 終了ボタン全てのcollider2d停止　上で消されると種類関係なく消されてしまうので
-		AudioController.Play("UI_Btn");
 		buttons.ForEach(button => button.enabled = false);
 
 		Application.OpenURL(PlayerPrefs.GetString("reviewurl"));
@@ -217,7 +216,6 @@ public class UIEnding : MonoBehaviour
 	/// </summary>
 	public void OnMail()
 	{
-		AudioController.Play("UI_Btn");
 		Question2No();
 	}
 

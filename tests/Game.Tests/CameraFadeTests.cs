@@ -51,4 +51,17 @@ public class CameraFadeTests
         Assert.True(done);
         Assert.False(CameraFade.IsActive);
     }
+
+    [Fact]
+    public void AFadeInWithNoSceneLeavesTheScreenCoveredUntilAFadeOut()
+    {
+        GameObject body = fade.transform.Find("Body").gameObject;
+        CameraFade.Start(CameraFade.Mode.In, 0.5f);
+        EngineHost.RunSeconds(1f);
+        Assert.False(CameraFade.IsActive);
+        Assert.True(body.activeSelf);
+        CameraFade.Start(CameraFade.Mode.Out, 0.5f);
+        EngineHost.RunSeconds(1f);
+        Assert.False(body.activeSelf);
+    }
 }

@@ -35,7 +35,7 @@ public class WidgetTests
     private static string Anim(UpObjEvent key) { return key.GetComponent<Animator>().CurrentState; }
 
     [Fact]
-    public void TenkeySubmitsItsDigitsAndFlashesTheRedLamp()
+    public void TenkeySubmitsItsDigitsAndFlashesTheLampItIsAskedFor()
     {
         Tenkey tenkey = null;
         List<UpObjEvent> lamps = null, keys = null;
@@ -61,6 +61,9 @@ public class WidgetTests
         Assert.Equal("Tenkey_Error", AudioController.played.Last());
         EngineHost.RunSeconds(0.2f);
         Assert.False(lamps[0].IsActive);
+        tenkey.StartCoroutine(tenkey.ITenkeyLampActive(Tenkey.TenkeyLamp.Green));
+        Assert.True(lamps[1].IsActive && !lamps[0].IsActive);
+        Assert.Equal("Tenkey_Open", AudioController.played.Last());
         tenkey.Init();
         keys[2].OnPress();
         Assert.Empty(reports[1]);
