@@ -1311,7 +1311,7 @@ public class AdManager : Singleton<AdManager> {
                                     Bounds render = objs[j].RenderBox; //矩形
                                     // CeilToInt rounds up where the Nend code truncates, so the
                                     // two paths can differ by a pixel for the same placeholder.
-                                    left = (int)Mathf.CeilToInt((AdCamera.WorldToScreenPoint(Vector3.right * render.min.x)).x);
+                                    left = Mathf.CeilToInt((AdCamera.WorldToScreenPoint(Vector3.right * render.min.x)).x);
                                     top = Screen.height - Mathf.CeilToInt((AdCamera.WorldToScreenPoint(Vector3.up * render.max.y)).y);
                                     right = Screen.width - Mathf.CeilToInt((AdCamera.WorldToScreenPoint(Vector3.right * render.max.x)).x);
                                     bottom = Mathf.CeilToInt((AdCamera.WorldToScreenPoint(Vector3.up * render.min.y)).y);

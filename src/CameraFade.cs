@@ -657,8 +657,7 @@ public class CameraFade : Singleton<CameraFade>
             loading_label.text = string.Empty;
             for (int i = 0; i < loading_text.Length; i++)
             {
-                string text = loading_label.text + loading_text[i];
-                loading_label.text = text;
+                loading_label.text += loading_text[i];
                 yield return new WaitForSeconds(0.01f);
             }
             yield return new WaitForSeconds(trans_interval * UnityEngine.Random.Range(0.1f, 0.5f));

@@ -62,8 +62,7 @@ public class ElectricLight : MonoBehaviour
             Vector3 temp = upobj.LocalPosition;
             // Each frame lerps from the current position, which eases toward the target over 0.25
             // seconds.
-            float to = Mathf.Lerp(temp.y, height, diff / interval);
-            temp.y = to;
+            temp.y = Mathf.Lerp(temp.y, height, diff / interval);
             upobj.LocalPosition = temp;
             yield return null;
         }
