@@ -151,6 +151,6 @@ public class Home : MonoBehaviour
         // The fade lock is set before the transition begins.
         CameraFade.IsFadeLock = true;
 
-        yield return CameraFade.Trans(0.25f, scenename);
+        yield return CameraFade.Trans(Constans.FadeInterval, scenename);
     }
 }

@@ -27,7 +27,7 @@ public class ServerExamination
 		{
 			BaseURL = PublicMethod.StringBuild
 				(	"http://game-server.example/",
-				 	"tenku",
+				 	Constans.AppBundle,
 				 	"/"
 				 );
 		}
@@ -42,13 +42,13 @@ public class ServerExamination
 	{
 		// ##### サーバテスト #####
 		string xmlurl = string.Empty;
-			xmlurl = "init_and.php";
+			xmlurl = Constans.LoadXML_a_URL;
 			string url =
 			PublicMethod.StringBuild(			
 				BaseURL,
 				xmlurl,
 				"?version=",
-				"102"
+				Constans.バージョン
 				);		
 			
 			// Leaving the using block disposes the request, which also drops one still running
@@ -130,7 +130,7 @@ public class ServerExamination
 		// Later requests use this backup address; nothing here ever switches back.
 		BaseURL = PublicMethod.StringBuild
 			(	"http://backup-server.example/",
-			 	"tenku",
+			 	Constans.AppBundle,
 			 	"/"
 			 );
 	}

@@ -52,6 +52,6 @@ public class StageSelect : MonoBehaviour
 		yield return new WaitForSeconds(audio != null ? audio.clipLength : 0.2f);
 		CameraFade.IsFadeLock = true;
 
-		yield return CameraFade.Trans(0.25f, scenename);
+		yield return CameraFade.Trans(Constans.FadeInterval, scenename);
 	}
 }
