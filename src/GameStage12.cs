@@ -76,8 +76,7 @@ public class GameStage12 : BaseGameManager
     }
 
     /// <summary>
-    /// The door only opens once the stone input has finished and set IsDoorFire. The base call
-    /// always gets true.
+    /// The door only opens once the stone input has finished and set IsDoorFire; isfirst is passed on.
     /// </summary>
     override protected void EscapeDoorOpen(bool isfirst = true)
     {
