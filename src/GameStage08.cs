@@ -39,7 +39,7 @@ public class GameStage08 : BaseGameManager
 	private List<int> answers = new List<int> { 1, 3, 4, 5, 2 };
 	private List<int> pushpoints = new List<int>();
 	private int pushflags;
-	private Animator tweenerbird;
+	private Animator animatorbird;
 	private TweenPosition tweenergem;
 	private List<UpObjEvent> whistleholes = new List<UpObjEvent>();
 	/// <summary>
@@ -75,8 +75,8 @@ public class GameStage08 : BaseGameManager
 		this.itemgem = this.GetBgObj.GetBgObjEvent("荒野", "ジェム");
 		// The bird's animation event calls BirdAnimaEvent, which starts the gem tween. The end of
 		// that tween calls GemTweenFinish.
-		this.tweenerbird = this.GetBgObj.GetBgObjEventComponent<Animator>("荒野", "鳥");
-		this.tweenerbird.GetComponent<AddEventSystem>().AddEvent(BirdAnimaEvent);
+		this.animatorbird = this.GetBgObj.GetBgObjEventComponent<Animator>("荒野", "鳥");
+		this.animatorbird.GetComponent<AddEventSystem>().AddEvent(BirdAnimaEvent);
 		this.tweenergem = itemgem.GetObjComponent<TweenPosition>();
 		tweenergem.SetOnFinished(GemTweenFinish);
 
@@ -244,15 +244,15 @@ public class GameStage08 : BaseGameManager
 		var soundname = PublicMethod.StringBuild("st_08_笛_", pushpoint.ToString("d2"));
 		AudioController.Play(soundname);
 
-		bool flag = true;
-		// Compares only the pressed prefix with answers. For example, pressing 1 then 3 keeps the
-		// flag true, but pressing 1 then 4 fails at index 1 and clears the sequence.
+		bool ismatch = true;
+		// Compares only the pressed prefix with answers. For example, pressing 1 then 3 keeps
+		// ismatch true, but pressing 1 then 4 fails at index 1 and clears the sequence.
 		for (int i = 0; i < pushpoints.Count && i < answers.Count; i++)
 		{
-			flag &= pushpoints[i] == answers[i];
+			ismatch &= pushpoints[i] == answers[i];
 		}
 
-		if (flag)
+		if (ismatch)
 		{
 			// Only a full five-press match acts. A correct but shorter prefix just waits for more
 			// presses.
@@ -277,7 +277,7 @@ public class GameStage08 : BaseGameManager
 					this.GetItem.ItemUsed("笛(アイテム)");
 					CoroutineCommon.Wait(0.5f, () => {
 						this.GetUpScreen.AllClose(false);
-						this.tweenerbird.SetBool("Event", true);
+						this.animatorbird.SetBool("Event", true);
 					});
 				}
 			}
@@ -325,7 +325,7 @@ public class GameStage08 : BaseGameManager
 		// The gem becomes clickable only after it has landed. Then the bird is hidden and the lock
 		// taken for the tune is released.
 		this.itemgem.IsColl = true;
-		this.tweenerbird.gameObject.SetActive(false);
+		this.animatorbird.gameObject.SetActive(false);
 		EventLock(UI.ToolBarType.All, false);
 	}
 }

@@ -53,10 +53,10 @@ public class GameStage10 : BaseGameManager
         pondrock = GetUpScreen.GetUpObjEvent("池", "岩");
         crack = GetUpScreen.GetUpObjEvent("池", "ひび");
         // Each child of crack is one crack stage, revealed one per hit in child order.
-        var temps = crack.GetTransform.GetAllChildren<Transform>(true);
-        for(int i = 0; i < temps.Count; i++)
+        var crackstages = crack.GetTransform.GetAllChildren<Transform>(true);
+        for(int i = 0; i < crackstages.Count; i++)
         {
-            effectcracks.Add(temps[i].gameObject);
+            effectcracks.Add(crackstages[i].gameObject);
         }
         pondwater = GetUpScreen.GetUpObjEvent("池", "水");
         pondalpha = pondwater.GetObjComponent<TweenAlpha>();

@@ -105,20 +105,20 @@ public class GameStage19 : BaseGameManager
 
             // The texture is chosen by the color character in the item name; if none matches, the
             // name stays empty.
-            string getobjname = string.Empty;
+            string texname = string.Empty;
             if (itemname.Contains("赤"))
             {
-                getobjname = "item_19_gem_01";
+                texname = "item_19_gem_01";
             }
             else if (itemname.Contains("黄"))
             {
-                getobjname = "item_19_gem_02";
+                texname = "item_19_gem_02";
             }
             else if (itemname.Contains("氷"))
             {
-                getobjname = "item_19_gem_03";
+                texname = "item_19_gem_03";
             }
-            GetItem.ItemGet(getobjname, itemname);
+            GetItem.ItemGet(texname, itemname);
             GetUpScreen.Show(itemname);
         }
         else

@@ -191,12 +191,12 @@ public class GameStage24 : BaseGameManager {
 						// The brick is hidden and re-parented before the item is granted back, so
 						// it leaves the slot and the next press on this slot places a brick again.
 						block.Parent = this.blockparent;
-						var itemtag = string.Empty;
-						if (block.eventtag == "ブロックEXIT(アイテム)") itemtag = "item_24_bricks_exit";
-						else if (block.eventtag == "ブロックLAND(アイテム)") itemtag = "item_24_bricks_land";
-						else if (block.eventtag == "ブロックLEAF(アイテム)") itemtag = "item_24_bricks_leaf";
-						else if (block.eventtag == "ブロックTELL(アイテム)") itemtag = "item_24_bricks_tell";
-						this.GetItem.ItemGet(itemtag, block.eventtag, true);
+						var texname = string.Empty;
+						if (block.eventtag == "ブロックEXIT(アイテム)") texname = "item_24_bricks_exit";
+						else if (block.eventtag == "ブロックLAND(アイテム)") texname = "item_24_bricks_land";
+						else if (block.eventtag == "ブロックLEAF(アイテム)") texname = "item_24_bricks_leaf";
+						else if (block.eventtag == "ブロックTELL(アイテム)") texname = "item_24_bricks_tell";
+						this.GetItem.ItemGet(texname, block.eventtag, true);
 						this.GetUpScreen.Show(block.eventtag);
 					}
 				}
