@@ -273,8 +273,8 @@ namespace EscapeSystem
 		{
 			// The last entry of the current location's list; for A=[0,1] this returns 1.
 			// InitLocation never creates an empty list.
-			int key = locationlist[ GetLocationName ].Count;
-			return locationlist[ GetLocationName ][ key - 1 ];
+			int count = locationlist[ GetLocationName ].Count;
+			return locationlist[ GetLocationName ][ count - 1 ];
 		}
 		/// <summary>
 		/// 現在の場所内の最小IDを返す
@@ -413,8 +413,7 @@ namespace EscapeSystem
 			{
 				// 次のオブジェクトを表示
 				nowobj = bggroups[ id ].CacheGameObject;
-				string name = PublicMethod.StringBuild( bggroups[ id ].Location, "の", bggroups[ id ].Tag );
-				GetBgName = name;
+				GetBgName = PublicMethod.StringBuild( bggroups[ id ].Location, "の", bggroups[ id ].Tag );
 			}
 			catch ( System.Exception e )
 			{
@@ -433,11 +432,11 @@ namespace EscapeSystem
 		{
 			// Every group is hidden first. The id is shown only when no background was current
 			// yet; otherwise all stay hidden.
-			foreach ( var items in bggroups )
+			foreach ( var bggroup in bggroups )
 			{
-				if ( items.CacheGameObject.activeSelf )
+				if ( bggroup.CacheGameObject.activeSelf )
 				{
-					items.CacheGameObject.SetActive( false );
+					bggroup.CacheGameObject.SetActive( false );
 				}
 			}
 
@@ -535,8 +534,7 @@ namespace EscapeSystem
 			try
 			{
 				name = bggroups[ id ].Tag;
-				string bgname = PublicMethod.StringBuild( bggroups[ id ].Location, "の", bggroups[ id ].Tag );
-				GetBgName = bgname;
+				GetBgName = PublicMethod.StringBuild( bggroups[ id ].Location, "の", bggroups[ id ].Tag );
 			}
 			catch ( System.Exception e )
 			{

@@ -132,7 +132,7 @@ namespace EscapeSystem
 		public LevelData GetLevelData( string leveltag )
 		{
 			//シーンリストのタグチェック
-			var levellist = from dataobj in leveldatas where dataobj.leveltag == leveltag select dataobj;
+			var levellist = from leveldata in leveldatas where leveldata.leveltag == leveltag select leveldata;
 
 			// Null when no level has this tag.
 			return levellist.FirstOrDefault();
