@@ -60,9 +60,9 @@ namespace UI {
 
         public void Init(BaseGameManager _manager) {
             manager = _manager;
-            var a = SceneMerge.GetActiveSceneName().Replace("Stage", string.Empty);
+            var stagenumber = SceneMerge.GetActiveSceneName().Replace("Stage", string.Empty);
             // Scene "Stage3" gives 3. A name that doesn't parse leaves stageid at 0.
-            int.TryParse(a, out stageid);
+            int.TryParse(stagenumber, out stageid);
             // Two tweens sit on the same sprite. Index 0 dims the screen and index 1 completes the
             // fade. Init must run before FadeInit, which uses both.
             for (var i = 0; i < 2; i++) {
@@ -113,23 +113,22 @@ namespace UI {
         }
 
         public void EventStart() {
-            var a = new ActTransmission.PostData("clearstage", stageid);
-            StartCoroutine(ActTransmission.DataTransmission.LogToServer(false, a));
-            var text = PublicMethod.StringBuild(new object[]
+            StartCoroutine(ActTransmission.DataTransmission.LogToServer(false, new ActTransmission.PostData("clearstage", stageid)));
+            var unlockkey = PublicMethod.StringBuild(new object[]
             {
                 "ステージ",
                 stageid + 1,
                 "_解放"
             });
             // Clearing stage 3 unlocks stage 4 here and marks stage 3 cleared below.
-            PlayerPrefs.SetInt(text, 1);
-            var text2 = PublicMethod.StringBuild(new object[]
+            PlayerPrefs.SetInt(unlockkey, 1);
+            var clearkey = PublicMethod.StringBuild(new object[]
             {
                 "ステージ",
                 stageid,
                 "_クリア"
             });
-            PlayerPrefs.SetInt(text2, 1);
+            PlayerPrefs.SetInt(clearkey, 1);
             IsClearScreen = true;
             if (Singleton<AdManager>.Instance != null) {
                 Singleton<AdManager>.Instance.BannerHide(string.Empty);
@@ -172,14 +171,14 @@ namespace UI {
 
         public void OnMail() {
             AdManager.IsExclusion = true;
-            var text = "support@mail.example";
-            var subj = "android" + " " + "1.0.2" + " " + "天空" + "：不具合報告";
+            var address = "support@mail.example";
+            var subj = Constans.OS + " " + Constans.バンドルバージョン + " " + Constans.アプリ名 + "：不具合報告";
             // The subject has spaces and non-ASCII text, so it is escaped for the mailto URI.
             subj = PublicMethod.StringBuild(new object[] { PublicMethod.MyEscapeURL(subj) });
             var uri = PublicMethod.StringBuild(new object[]
             {
                 "mailto:",
-                text,
+                address,
                 "?subject=",
                 subj
             });
@@ -199,7 +198,7 @@ namespace UI {
             yield return new WaitForSeconds((audio != null) ? audio.clipLength : 0.1f);
             CameraFade.IsLoadingTextShow = true;
             CameraFade.IsFadeLock = true;
-            yield return CameraFade.Trans(0.25f, scenename);
+            yield return CameraFade.Trans(Constans.FadeInterval, scenename);
             yield break;
         }
     }
