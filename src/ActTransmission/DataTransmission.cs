@@ -81,7 +81,7 @@ namespace ActTransmission
             if (ostype)
                 adddata.AddField("os", 1);
             else
-                adddata.AddField("os", "android");
+                adddata.AddField("os", Constans.OS);
 
             for(int i = 0;i<postdata.Length;i++)
             {
@@ -164,7 +164,7 @@ namespace ActTransmission
             if (ostype)
                 adddata.Append(string.Format("&os={0}", 1));
             else
-                adddata.Append(string.Format("&os={0}", "android"));
+                adddata.Append(string.Format("&os={0}", Constans.OS));
 
             for(int i = 0;i<getdata.Length;i++)
             {
@@ -217,7 +217,7 @@ namespace ActTransmission
         /// <returns>The to server.</returns>
         public static IEnumerator LogToServer(bool ostype, params PostData[] postdata)
         {
-            var url = PublicMethod.StringBuild(ServerExamination.BaseURL, "appli_log.php");
+            var url = PublicMethod.StringBuild(ServerExamination.BaseURL, Constans.RegistryURL);
             // This only builds the enumerator. Nothing is sent until the caller passes it to
             // StartCoroutine.
             return IPostRequest(url, ostype, postdata);
@@ -298,10 +298,10 @@ namespace ActTransmission
             data.Append(PlayerPrefs.GetString("hash", "000000000000"));
 
             data.Append("&os=");
-            data.Append("android");
+            data.Append(Constans.OS);
 
             data.Append("&version=");
-            data.Append("102");
+            data.Append(Constans.バージョン);
 
             
             Debug.Log(data.ToString());
@@ -333,7 +333,7 @@ namespace ActTransmission
             WWWForm newform = new WWWForm();
 
             newform.AddField("myHash", PlayerPrefs.GetString("hash", "000000000000"), Encoding.UTF8);
-            newform.AddField("os", "android", Encoding.UTF8);
+            newform.AddField("os", Constans.OS, Encoding.UTF8);
 
             Handheld.SetActivityIndicatorStyle(AndroidActivityIndicatorStyle.Small);
             Handheld.StartActivityIndicator();

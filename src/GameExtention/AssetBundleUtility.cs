@@ -82,7 +82,7 @@ namespace GameExtention
 			}
 
 			// サーバーから読み込むための前準備(サーバーにアップしたアセットバンドルが保存されているURLを設置)
-			string bundleurl = PublicMethod.StringBuild("https://www.assets-host.example/", "tenku", "/import/AssetBundles/");
+			string bundleurl = PublicMethod.StringBuild("https://www.assets-host.example/", Constans.AppBundle, "/import/AssetBundles/");
 			AssetBundleManager.SetSourceAssetBundleURL(bundleurl);
 
 			// アセットバンドルマネージャを起動
